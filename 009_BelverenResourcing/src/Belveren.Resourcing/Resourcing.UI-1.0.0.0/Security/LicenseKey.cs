@@ -1,0 +1,15 @@
+using System;
+using Belveren.Resourcing.Security;
+
+namespace Belveren.Resourcing.UI.Security {
+
+	public class LicenseKey {
+
+		public static bool CanSavePage(Actions actions) {
+			if (actions.IsInRole(Action.ReplaceLicense)) {
+				return true;
+			}
+			return false;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+using Belveren.Resourcing.Security;
+
+namespace Belveren.Resourcing.UI.Security {
+
+	public class TimeOff {
+
+		public static bool CanVisitPage(Actions actions) {
+			if (actions.IsInRole(Action.EditTimeOffCategory) || actions.IsInRole(Action.AddTimeOffCategory)) {
+				return true;
+			} 
+			return false;
+		}
+
+		public static bool CanSavePage(Actions actions) {
+			if (actions.IsInRole(Action.EditTimeOffCategory) || actions.IsInRole(Action.AddTimeOffCategory)) {
+				return true;
+			} 
+			return false;
+		}
+
+		public static bool CanAddNewTimeOffCategory(Actions actions) {
+			return actions.IsInRole(Action.AddTimeOffCategory);
+		}
+	}
+}

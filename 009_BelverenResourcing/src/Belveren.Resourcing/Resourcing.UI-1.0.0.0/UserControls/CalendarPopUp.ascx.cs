@@ -1,0 +1,48 @@
+using System;
+using System.Web;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using Belveren.Resourcing;
+using Belveren.Platform.Security;
+using Belveren.Platform.Web;
+using Belveren.Resourcing.UI.Security;
+
+namespace Belveren.Resourcing.UI.UserControls
+{
+	public class CalendarPopUp : System.Web.UI.UserControl
+	{
+		public eWorld.UI.CalendarPopup calendar;
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// In the page load set the visible date equal to the selected date for the CalendarPopup.
+			calendar.VisibleDate = calendar.SelectedDate;
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.calendar.DateChanged += new eWorld.UI.DateChangedEventHandler(this.calendar_DateChanged);
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+
+		private void calendar_DateChanged(object sender, System.EventArgs e)
+		{
+			RaiseBubbleEvent(sender,e);
+		}
+	}
+}

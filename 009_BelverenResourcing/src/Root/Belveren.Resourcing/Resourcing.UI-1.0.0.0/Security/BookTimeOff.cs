@@ -1,0 +1,25 @@
+using System;
+using Belveren.Resourcing.Security;
+
+namespace Belveren.Resourcing.UI.Security {
+
+	public class BookTimeOff {
+		public static bool CanVisitPage(Actions actions) {
+			if (actions.IsInRole(Action.EditMyTimeOffBookings) || actions.IsInRole(Action.AddMyTimeOffBookings)) {
+				return true;
+			} 
+			return false;
+		}
+
+		public static bool CanSavePage(Actions actions) {
+			if (actions.IsInRole(Action.EditMyTimeOffBookings) || actions.IsInRole(Action.AddMyTimeOffBookings)) {
+				return true;
+			} 
+			return false;
+		}
+
+		public static bool CanAddNewBooking(Actions actions) {
+			return actions.IsInRole(Action.AddMyTimeOffBookings);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Belveren.WTO.UI
+{
+    public interface IAuthenticate
+    {
+        void Authenticate();
+    }
+}
