@@ -5,3 +5,5 @@ DB_USER=belveren
 DB_PASSWORD=belveren
 WTO_DB=wto
 RESOURCING_DB=resourcing
+WTO_TEST_DB=wto_test
+RESOURCING_TEST_DB=resourcing_test

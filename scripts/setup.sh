@@ -35,7 +35,7 @@ psql_admin() { $AS_POSTGRES psql -qtA -v ON_ERROR_STOP=1 -c "$1"; }
 if [ "$(psql_admin "SELECT 1 FROM pg_roles WHERE rolname='$DB_USER'")" != 1 ]; then
     psql_admin "CREATE ROLE $DB_USER LOGIN PASSWORD '$DB_PASSWORD'"
 fi
-for db in $WTO_DB $RESOURCING_DB; do
+for db in $WTO_DB $RESOURCING_DB $WTO_TEST_DB $RESOURCING_TEST_DB; do
     if [ "$(psql_admin "SELECT 1 FROM pg_database WHERE datname='$db'")" != 1 ]; then
         psql_admin "CREATE DATABASE $db OWNER $DB_USER"
     fi

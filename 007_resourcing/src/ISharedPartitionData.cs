@@ -1,5 +1,4 @@
 using Belveren.Platform.Model;
-using Belveren.Platform.Model.Data;
 using Belveren.Platform.Util;
 using Belveren.Resourcing.Model;
 using Belveren.Resourcing.Security;

@@ -19,7 +19,6 @@ using Belveren.Resourcing.Service;
 using Belveren.Resourcing.Persistence;
 using Belveren.Platform.Model;
 using Belveren.Platform.Util;
-using Belveren.Platform.Logging;
 using Belveren.Resourcing.Util;
 using Belveren.Platform.Web.Controls;
 using TimeOffBookingsSecurity = Belveren.Resourcing.UI.Security.TimeOffBookings;

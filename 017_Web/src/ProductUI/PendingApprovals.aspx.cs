@@ -22,9 +22,6 @@ using Belveren.Platform.Util;
 using Belveren.Platform.Util.Comparers;
 using Belveren.WTO.Util.Comparers;
 using System.Globalization;
-using Belveren.Platform.Security;
-using Belveren.Platform.Util.databaseUtilClasses;
-using Belveren.Platform.Exceptions;
 
 namespace Belveren.WTO.UI
 {

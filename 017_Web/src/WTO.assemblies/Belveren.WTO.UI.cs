@@ -403,7 +403,6 @@ namespace Belveren.WTO.UI {
     using Belveren.Web.UI.WebControls;
     using Belveren.Platform.Util;
     using Belveren.Platform.Web.Controls;
-    using Belveren.Platform.Web.Exceptions;
     using System.Collections;
     using System.Data;
     using System.Security.Principal;
@@ -422,8 +421,6 @@ namespace Belveren.WTO.UI {
     using System.ComponentModel;
     using Belveren.WTO.Validation.Exceptions;
     using System.IO;
-    using Belveren.Platform.Data;
-    using Belveren.Platform.ApplicationException;
     using Belveren.Helper.WTODataGenerator;
 
 	public class DataImport : BasePage , IAuthenticate {

@@ -18,7 +18,6 @@ using Belveren.WTO.UI.Help;
 using Belveren.WTO.Model;
 using Belveren.Web.UI.WebControls;
 using Belveren.WTO.UI.AccessControl;
-using Belveren.Platform.AccessControl;
 
 using log4net;
 using Belveren.WTO.UI.UserControls.WhatsNew;

@@ -12,7 +12,6 @@ using System.Web.SessionState;
 using Belveren.Platform.Model;
 using Belveren.Platform.Util;
 using Belveren.Platform.Util.Comparers;
-using Belveren.Platform.Web.Utilities;
 using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.Util;

@@ -15,8 +15,6 @@ using System.Web.UI.HtmlControls;
 using ComponentArt.Web.UI;
 using Belveren.Platform.Model;
 using Belveren.Platform.Persistence;
-using Belveren.Platform.Persistence.SqlRowMappers;
-using Belveren.Platform.Security;
 using Belveren.Platform.Util;
 using Belveren.Platform.Util.Comparers;
 using Belveren.Platform.Web.Controls;

@@ -3,7 +3,6 @@ using System.Collections;
 using Belveren.Platform.Model;
 using Belveren.Platform.Util;
 using Belveren.Platform.Persistence;
-using Belveren.Platform.Exceptions;
 using Gentle.Framework;
 using System.Text;
 using Belveren.WTO.Util;

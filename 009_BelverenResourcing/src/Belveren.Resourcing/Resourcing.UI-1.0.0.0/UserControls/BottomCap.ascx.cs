@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Belveren.Resourcing;
 using Belveren.Platform;
-using Belveren.Platform.Security;
 using Belveren.Platform.Web;
 using Belveren.Resourcing.UI.Security;
 

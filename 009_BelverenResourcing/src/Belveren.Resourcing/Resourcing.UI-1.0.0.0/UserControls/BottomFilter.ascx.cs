@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Belveren.Resourcing;
-using Belveren.Platform.Security;
 using Belveren.Platform.Web;
 using Belveren.Resourcing.UI.Security;
 

@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Belveren.Platform.Security;
 using Belveren.Platform.Web;
 using Belveren.Resourcing.UI.Security;
 

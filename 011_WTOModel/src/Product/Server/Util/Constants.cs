@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Collections;
 using Belveren.WTO.Globalization;
-using Belveren.Platform.Preferences;
 using Belveren.Platform.Model;
 
 #endregion

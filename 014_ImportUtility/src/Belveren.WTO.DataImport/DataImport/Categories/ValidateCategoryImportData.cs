@@ -8,7 +8,6 @@ using Belveren.WTO.Util;
 using Belveren.WTO.Configuration;
 using Belveren.WTO.Security;
 using Belveren.WTO.Persistence.Db;
-using Belveren.Platform.Persistence.Db;
 using Action = Belveren.WTO.Security.Action;
 
 namespace Belveren.WTO.DataImport.Categories

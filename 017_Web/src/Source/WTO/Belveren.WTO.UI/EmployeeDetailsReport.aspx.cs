@@ -16,10 +16,8 @@ using Belveren.Platform.Util;
 using Belveren.WTO.UI.UserControls;
 using Belveren.WTO.DataImport;
 using Belveren.WTO.DataExport;
-using Belveren.Platform.Exceptions;
 using System.Data.SqlClient;
 using Belveren.Helper.WTODataGenerator;
-using Belveren.Platform.Configuration;
 
 namespace Belveren.WTO.UI
 {

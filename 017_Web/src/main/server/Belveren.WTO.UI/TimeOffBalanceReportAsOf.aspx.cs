@@ -18,7 +18,6 @@ using Belveren.WTO.Persistence;
 using Belveren.WTO.Exceptions;
 using Constants = Belveren.WTO.Util.Constants;
 using Belveren.WTO.DataExport;
-using Belveren.Platform.Model.Exceptions;
 using Belveren.Platform.Util;
 using Belveren.Web.UI.WebControls;
 using ComponentArt.Web.UI;

@@ -6,7 +6,6 @@ using System.Web;
 using Belveren.WTO.Model;
 using Belveren.WTO.DataAccess;
 using Belveren.Platform.Model;
-using Belveren.Platform.Logging;
 using Belveren.Platform.Persistence;
 using Belveren.Platform.Util;
 

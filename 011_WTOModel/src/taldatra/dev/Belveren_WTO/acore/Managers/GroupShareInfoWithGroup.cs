@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using Gentle.Framework;
 using Belveren.Platform.Model;
-using Belveren.Platform.Resources;
-using Belveren.Platform.ResourceManagement;
 using Belveren.Platform.Util;
 
 namespace Belveren.WTO.Model

@@ -1,6 +1,4 @@
 using Gentle.Framework;
-using Belveren.Platform.Resources;
-using Belveren.Platform.ResourceManagement;
 using Belveren.Platform.Util;
 namespace Belveren.WTO.Model
 {

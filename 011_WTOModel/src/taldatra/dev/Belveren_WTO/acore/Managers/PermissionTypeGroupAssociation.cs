@@ -1,7 +1,5 @@
 using Gentle.Framework;
 using Belveren.Platform.Model;
-using Belveren.Platform.Resources;
-using Belveren.Platform.ResourceManagement;
 using Belveren.Platform.Util;
 using Belveren.WTO.Globalization;
 

@@ -7,7 +7,6 @@ using System.Security.Authentication;
 using System.Security.Cryptography;
 using Belveren.Platform.Model;
 using Belveren.Platform.Util;
-using Belveren.Platform.ExceptionManagement;
 
 using Xheo.Licensing;
 

@@ -1,0 +1,59 @@
+using System.Collections;
+using Belveren.Platform.Model;
+
+namespace Belveren.Platform.Util
+{
+    /// <summary>
+    /// The objects that an owner holds, with those added and removed since it was loaded,
+    /// so that saving the owner saves the added ones and deletes the removed ones.
+    /// </summary>
+    public class DomainCollection : IEnumerable
+    {
+        private readonly ArrayList items = new ArrayList();
+        private readonly ArrayList added = new ArrayList();
+        private readonly ArrayList removed = new ArrayList();
+
+        public ICollection AddedObjects
+        {
+            get { return added; }
+        }
+
+        public ICollection RemovedObjects
+        {
+            get { return removed; }
+        }
+
+        public void Add(DomainObject item)
+        {
+            items.Add(item);
+            added.Add(item);
+            removed.Remove(item);
+        }
+
+        /// <summary>Removes the item with this identity.</summary>
+        public void Remove(DomainIdentity identity)
+        {
+            foreach (DomainObject item in new ArrayList(items))
+                if (item.Identity.Equals(identity))
+                    Remove(item);
+        }
+
+        public void Remove(DomainObject item)
+        {
+            items.Remove(item);
+            added.Remove(item);
+            removed.Add(item);
+        }
+
+        public void RemoveAll()
+        {
+            foreach (DomainObject item in new ArrayList(items))
+                Remove(item);
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return items.GetEnumerator();
+        }
+    }
+}
