@@ -13,14 +13,14 @@ namespace Belveren.Platform.Util
         private readonly ArrayList added = new ArrayList();
         private readonly ArrayList removed = new ArrayList();
 
-        public ICollection AddedObjects
+        public DomainObject[] AddedObjects
         {
-            get { return added; }
+            get { return (DomainObject[])added.ToArray(typeof(DomainObject)); }
         }
 
-        public ICollection RemovedObjects
+        public DomainObject[] RemovedObjects
         {
-            get { return removed; }
+            get { return (DomainObject[])removed.ToArray(typeof(DomainObject)); }
         }
 
         public void Add(DomainObject item)
@@ -49,6 +49,12 @@ namespace Belveren.Platform.Util
         {
             foreach (DomainObject item in new ArrayList(items))
                 Remove(item);
+        }
+
+        /// <summary>The current items as an array of the given element type.</summary>
+        public System.Array ToArray(System.Type type)
+        {
+            return items.ToArray(type);
         }
 
         public IEnumerator GetEnumerator()

@@ -6,11 +6,9 @@ namespace Belveren.Helper.WTODataGenerator
     using System.Collections;
     using Belveren.WTO.Model;
     using Belveren.WTO.Util;
-    using Belveren.WTO.Util.Constants;
+    using static Belveren.WTO.Util.Constants;
     using Belveren.WTO.Persistence;
     using Belveren.WTO.Globalization;
-    using Belveren.WTO.Model.Tracking.EmailNotification;
-    using Belveren.WTO.Util.EmailNotification;
 
     public class DataImport
     {

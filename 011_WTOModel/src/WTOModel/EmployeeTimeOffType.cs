@@ -5,6 +5,7 @@ using Gentle.Framework;
 using Belveren.Platform.Util;
 using Belveren.WTO.Globalization;
 using Belveren.WTO.Persistence;
+using Belveren.WTO.Util;
 
 namespace Belveren.WTO.Model
 {
@@ -14,6 +15,12 @@ namespace Belveren.WTO.Model
 	[ TableName( "employee_timeoff_type" ) ]
 	public class EmployeeTimeOffType : TimeOffTypeBase
 	{
+		/// <summary>Values of IsAllowedDaysBlank.</summary>
+		public enum TimeOffConstants
+		{
+			NOT_BLANK = Constants.TimeOffTypeValuesInIsAllowedBlank.SetDays
+		}
+
 		#region Members
 		private string employeeId = string.Empty;
 		private string exceptionTypeId = string.Empty;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using Gentle.Common;
 using Gentle.Framework;
+using StatementType = Gentle.Framework.StatementType;
 using Belveren.Platform.Model;
 using Belveren.WTO.Model;
 

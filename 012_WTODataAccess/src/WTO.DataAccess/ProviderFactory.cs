@@ -16,7 +16,11 @@ namespace Belveren.WTO.DataAccess
         ODBC,
         SQLClient,
         OLEDB,
-        Unspecified
+        Unspecified,
+        // The names that the data export gives the same providers.
+        NONE = Unspecified,
+        MSSQLSERVER = SQLClient,
+        ORACLE = ODBC
     }
 
     /// <summary>

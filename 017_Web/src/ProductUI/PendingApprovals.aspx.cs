@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.Security;
-using Belveren.WTO.UI.Payroll;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
@@ -20,7 +19,6 @@ using Belveren.WTO.UI.Help;
 using Belveren.WTO.Util;
 using Belveren.Platform.Util;
 using Belveren.Platform.Util.Comparers;
-using Belveren.WTO.Util.Comparers;
 using System.Globalization;
 
 namespace Belveren.WTO.UI

@@ -9,7 +9,6 @@ namespace Belveren.WTO.UI
 	using System.Collections;
 	using Belveren.WTO.Model;
 	using Belveren.WTO.Persistence;
-	using Belveren.WTO.UI.Util;
 	using Belveren.WTO.Util;
 	using Belveren.WTO.UI.UserControls;
 	using Belveren.WTO.Globalization;

@@ -17,9 +17,7 @@ namespace Belveren.WTO.UI {
     using Belveren.WTO.Security;   
     using Belveren.WTO;
     using Belveren.WTO.Util;
-    using Belveren.Web.UI.HTMLControlExtender;
     using Belveren.WTO.Globalization;
-    using Belveren.WTO.UI.Forms;
     using Belveren.WTO.UI.UserControls;
     using System.Web.Configuration;
     using System.ComponentModel;
@@ -409,17 +407,13 @@ namespace Belveren.WTO.UI {
     using System.Web.Security;
     using Belveren.WTO.Security;
     using Belveren.WTO;
-    using Belveren.WTO.Security.XMLKeyValuePermissionPair;
     using Belveren.WTO.Util;
     using Belveren.WTO.UI.Helper;
-    using Belveren.WTO.UI.Forms;
     using Belveren.WTO.UI.UserControls;
-    using Belveren.WTO.Validation;
     using Belveren.WTO.Globalization;
     using System.Data.SqlClient;
     using System.Web.Configuration;
     using System.ComponentModel;
-    using Belveren.WTO.Validation.Exceptions;
     using System.IO;
     using Belveren.Helper.WTODataGenerator;
 

@@ -12,16 +12,11 @@ using eWorld.UI;
 using Belveren.Platform.Model;
 using Belveren.Platform.Util;
 using Belveren.Platform.Web.Controls;
-using Belveren.WTO.Exceptions;
 using Belveren.WTO.Globalization;
 using Belveren.WTO.Model;
-using Belveren.WTO.Util.Constants;
-using Belveren.WTO.Util.GenerateWTOAuditData;
-using Belveren.WTO.Util.ValueObjects;
+using static Belveren.WTO.Util.Constants;
 using Belveren.WTO.Util;
 using Belveren.WTO.Persistence;
-using Belveren.WTO.Util.CustomView;
-using Belveren.WTO.Util.Mail.TemplateHandler;
 using System.Net.Mail;
 using log4net;
 

@@ -10,9 +10,6 @@ using Belveren.WTO.Globalization;
 using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.Util;
-using Belveren.WTO.Util.Mail;
-using Belveren.WTO.Util.Mail.TemplateHandler;
-using Belveren.WTO.Util.GenerateWTOAuditData;
 
 using Constants = Belveren.WTO.Util.Constants;
 

@@ -22,7 +22,6 @@ namespace Belveren.WTO.UI
 	using Belveren.Platform.Util;
 	using Belveren.Platform.Model;
 	using System.Web.Configuration;
-	using Belveren.WTO.UI.WebControls;
 	using Action = Belveren.WTO.Security.Action;
 	
 	/// <summary>

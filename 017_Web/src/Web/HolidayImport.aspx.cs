@@ -10,7 +10,6 @@ using System.Resources;
 
 using Belveren.Platform.Util;
 using Belveren.WTO.Util;
-using Belveren.WTO.Logic;
 using Belveren.WTO.Model;
 using Belveren.WTO.UI.UserControls;
 using Belveren.WTO.Globalization;
@@ -18,7 +17,6 @@ using Belveren.WTO.DataImport;
 using Belveren.WTO.DataExport;
 using Belveren.WTO.UI.Help;
 using Belveren.Web.UI.WebControls;
-using Belveren.Localization.WebControls;
 
 namespace Belveren.WTO.UI {
     public class HolidayImport : BasePage, IAuthenticate {

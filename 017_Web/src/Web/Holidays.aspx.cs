@@ -9,7 +9,6 @@ using System.Resources;
 using System.Drawing;
 
 using Belveren.Platform.Util;
-using Belveren.WTO.Logic;
 using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.Util;
@@ -17,7 +16,6 @@ using Belveren.Platform.Util.Comparers;
 using Belveren.WTO.UI.Help;
 using Belveren.WTO.UI.UserControls;
 using Belveren.WTO.Globalization;
-using Belveren.WTO.Report.Util;
 using Belveren.Platform.Web.Controls;
 
 namespace Belveren.WTO.UI {

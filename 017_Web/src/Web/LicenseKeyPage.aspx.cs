@@ -17,10 +17,8 @@ using Belveren.WTO.Util;
 using Belveren.WTO.UI.Help;
 using Belveren.WTO.Model;
 using Belveren.Web.UI.WebControls;
-using Belveren.WTO.UI.AccessControl;
 
 using log4net;
-using Belveren.WTO.UI.UserControls.WhatsNew;
 using Belveren.Web.UI;
 using Belveren.Platform.Web.Controls;
 

@@ -17,8 +17,6 @@ using Belveren.WTO.Persistence;
 using Belveren.WTO.Util;
 using Belveren.WTO.UI.Helper;
 using Belveren.WTO.UI.UserControls;
-using Belveren.WTO.Util.SystemLocale;
-using Belveren.WTO.UI.Calendar.Common;
 using Belveren.WTO.UI.Help;
 using Page=System.Web.UI.Page;
 using CheckBox=Belveren.Web.UI.WebControls.CheckBox;

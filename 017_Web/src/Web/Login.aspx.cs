@@ -8,7 +8,6 @@ using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.Util;
 using Belveren.WTO.UI.Helper;
-using Belveren.WTO.Util.SystemLocale;
 using Belveren.WTO.UI.UserControls;
 using Belveren.WTO.Security;
 using Page = System.Web.UI.Page;

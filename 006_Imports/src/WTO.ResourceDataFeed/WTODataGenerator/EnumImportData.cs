@@ -1,4 +1,3 @@
-using Belveren.WTO.Data;
 using Belveren.WTO.Globalization;
 
 namespace Belveren.Helper.WTODataGenerator

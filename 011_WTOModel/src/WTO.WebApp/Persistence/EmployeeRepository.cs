@@ -4,6 +4,7 @@ using Belveren.Platform.Model;
 using Belveren.Platform.Util;
 using Belveren.Platform.Persistence;
 using Gentle.Framework;
+using StatementType = Gentle.Framework.StatementType;
 using System.Text;
 using Belveren.WTO.Util;
 using System.Data;

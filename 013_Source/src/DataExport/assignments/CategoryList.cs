@@ -7,7 +7,6 @@ using Belveren.WTO.Util;
 using Belveren.WTO.Model;
 using Belveren.WTO.DataExport;
 using Belveren.WTO.Globalization;
-using Belveren.WTO.Localization;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.DataAccess;
 

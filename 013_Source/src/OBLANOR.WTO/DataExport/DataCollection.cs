@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections;
 using System.IO;
 using Belveren.WTO.Util;
-using Belveren.WTO.Exceptions;
 
 namespace Belveren.WTO.DataExport
 {

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using System.IO;
 using System.Data.Odbc;
 
-using Belveren.WTO.Util.Constants;
+using static Belveren.WTO.Util.Constants;
 using Belveren.Platform.Util;
 using Belveren.WTO.DataImport.HolidayCalendar;
 using Belveren.WTO.DataImport.Categories;

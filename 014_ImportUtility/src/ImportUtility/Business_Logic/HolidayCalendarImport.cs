@@ -7,9 +7,8 @@ using Belveren.Platform.Util;
 using Belveren.WTO.Globalization;
 using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
-using Belveren.WTO.Persistence.Customizations;
 using Belveren.WTO.Util;
-using Belveren.WTO.Util.Constants;
+using static Belveren.WTO.Util.Constants;
 
 namespace Belveren.WTO.DataImport.HolidayCalendar
 {

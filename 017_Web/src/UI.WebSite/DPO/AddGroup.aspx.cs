@@ -11,7 +11,6 @@ using Belveren.Platform.Persistence;
 using Belveren.Platform.Util;
 using Belveren.WTO.Globalization;
 using Belveren.WTO.UI.Help;
-using Belveren.WTO.BusinessLogic;
 using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
 

@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Belveren.Platform.Util;
 using Belveren.Platform.Util.Comparers;
-using Belveren.WTO.JobCosting.Security;
 using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.Util;

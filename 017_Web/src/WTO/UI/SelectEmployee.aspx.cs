@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Belveren.WTO.Globalization;
-using Belveren.WTO.JobCosting.Security;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.Model;
 using Belveren.WTO.Security;

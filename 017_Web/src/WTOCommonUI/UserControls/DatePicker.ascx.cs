@@ -12,7 +12,6 @@ namespace Belveren.WTO.UI.UserControls
 	using System.Threading;
 	using ComponentArt.Web.UI;
 	using Belveren.WTO.Util;
-	using Belveren.WTO.Entities;
 
     public class DatePicker : UserControl 
     {

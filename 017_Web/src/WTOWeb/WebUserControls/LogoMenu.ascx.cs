@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ComponentArt.Web.UI;
-using Belveren.WTO.Business;
 using Belveren.WTO.Security;
 using Belveren.WTO.UI.Helper;
 using Belveren.WTO.Util;

@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
 using System.Web.UI.Design;
-using Belveren.WTO.Business;
 
 namespace Belveren.WTO.UI.UserControls
 {

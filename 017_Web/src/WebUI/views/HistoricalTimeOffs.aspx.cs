@@ -14,11 +14,8 @@ using Belveren.Platform.Web.Controls;
 using Belveren.WTO.Globalization;
 using Belveren.WTO.UI.Helper;
 using Belveren.WTO.UI.Help;
-using Belveren.WTO.Util.Io;
 using Belveren.WTO.UI.UserControls;
 using Belveren.WTO.Persistence;
-using Belveren.WTO.Util.Io.Notification;
-using Belveren.WTO.Util.Configuration;
 
 namespace Belveren.WTO.UI
 {

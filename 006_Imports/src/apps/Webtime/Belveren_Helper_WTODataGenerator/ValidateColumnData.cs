@@ -437,7 +437,7 @@ namespace Belveren.Helper.WTODataGenerator {
                                 if (groupItem != string.Empty) {
                                     if (g.Groups.Length > 0) {
                                         bool groupExists = false;
-                                        foreach (Group group in g.Groups) {
+                                        foreach (Belveren.WTO.Model.Group group in g.Groups) {
                                             if (group.Name.ToLower().Equals(groupItem.ToLower())) {
                                                 groupExists = true;
                                                 if (!group.Enabled) {

@@ -5,7 +5,6 @@ using Belveren.Platform.Model;
 using Belveren.Platform.Util;
 using Belveren.WTO.Util;
 using Belveren.WTO.Globalization;
-using Belveren.WTO.Util.Lists;
 using System.Web;
 
 

@@ -4,6 +4,7 @@ using System.Data;
 using System.Text;
 using Gentle.Common;
 using Gentle.Framework;
+using StatementType = Gentle.Framework.StatementType;
 using log4net;
 using Belveren.WTO.Model;
 using Belveren.WTO.Util;

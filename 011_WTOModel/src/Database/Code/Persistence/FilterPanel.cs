@@ -4,6 +4,7 @@ using System.Collections;
 using System.Text;
 using System.Web;
 using Gentle.Framework;
+using StatementType = Gentle.Framework.StatementType;
 using Belveren.WTO.Globalization;
 using Belveren.WTO.Model;
 using Belveren.WTO.Util;

@@ -21,7 +21,8 @@ namespace Belveren.WTO.Util
 		public enum DayOff
 		{
 			Partial,
-			HalfDay
+			HalfDay,
+			FullDay
 		}
 
 		public enum ActionId
@@ -45,7 +46,84 @@ namespace Belveren.WTO.Util
 			Calendar						= 16,
 			RequestTimeOff					= 17,
 			UserPreferences					= 18,
-			ChangePassword					= 19
+			ChangePassword					= 19,
+			Add								= 20,
+			AddEditChangePassword			= 21,
+			AddEditListCategories			= 22,
+			AddEditListEmailNotifications	= 23,
+			AddEditListEmployeeTypes		= 24,
+			AddEditListEmployees			= 25,
+			AddEditListHistoricalTimeOffRequest	= 26,
+			AddEditListHolidayCalendars		= 27,
+			AddEditMyTimeOffRequest			= 28,
+			AddEditPermissionTypes			= 29,
+			AddEditSystemLicensingPreferences	= 30,
+			AddEditSystemPreferences		= 31,
+			AddEditTimeOffTypes				= 32,
+			AddEditUserPreferences			= 33,
+			AddPending						= 34,
+			AdminPermTypes					= 35,
+			AdminTemplates					= 36,
+			AdminTimeOffAddRules			= 37,
+			AdministrationData				= 38,
+			AllEmployees_Id					= 39,
+			Approval						= 40,
+			ApproveAssignedTimeOffEntriesByOthers	= 41,
+			ApproveTimeOff					= 42,
+			BaseID							= 43,
+			ControlPages					= 44,
+			DefineTimeOffTypes				= 45,
+			EMPLOYEE_TYPES					= 46,
+			EditCost						= 47,
+			EmployeeSecurity				= 48,
+			ExceptionType					= 49,
+			ExtendedReport					= 50,
+			GroupList						= 51,
+			GroupSet						= 52,
+			Groups							= 53,
+			Holidays						= 54,
+			ImportHolidayCalendar			= 55,
+			ListApproveDenyTimeOffRequest	= 56,
+			MANAGE_USERS_AND_GROUP			= 57,
+			ManageCalendarDataExport		= 58,
+			ManageProjectDataExport			= 59,
+			ManageUserDataExport			= 60,
+			NavigateAdministration			= 61,
+			NavigateEditEmployees			= 62,
+			NavigateEditTimeOffTypes		= 63,
+			NavigateEnterTimeOff			= 64,
+			NavigateHierarchies				= 65,
+			NavigateMyAccruals				= 66,
+			NavigatePersonalPreferences		= 67,
+			NavigateReports					= 68,
+			NavigateViewCalendar			= 69,
+			NavigateViewMyTimeOffRequests	= 70,
+			NavigateViewTimeOffRequests		= 71,
+			OvertimeAgainstSubordinates		= 72,
+			Report							= 73,
+			Reports							= 74,
+			ReportsTemplate					= 75,
+			RequestTOTAssignedByOthers		= 76,
+			RiWTOTimeOffApprove				= 77,
+			RiWTOTimeOffModify				= 78,
+			SYSTEM_PREFERENCE				= 79,
+			SelectEmployee					= 80,
+			Supervisor						= 81,
+			TimeOffAgainstSubordinates		= 82,
+			TimeOffHistory					= 83,
+			TimeOffReports					= 84,
+			UserProfile						= 85,
+			ViewCalendar					= 86,
+			ViewCalendarForTimeOff			= 87,
+			ViewCost						= 88,
+			ViewEmployeeDetailsReport		= 89,
+			ViewMyApprovals					= 90,
+			ViewMyTimeOffBalance			= 91,
+			ViewMyTimeOffRequests			= 92,
+			ViewTimeOffBalanceAsOfReport	= 93,
+			ViewTimeOffBalanceReport		= 94,
+			ViewTimeOffDetailsReport		= 95,
+			Team_ExceptionsAndTimeOffs		= 96
 		}
 
 		public enum ActionType
@@ -56,7 +134,11 @@ namespace Belveren.WTO.Util
 			Approvals					= 3,
 			Reports						= 4,
 			Config						= 5,
-			Historical					= 6
+			Historical					= 6,
+			All_Employees				= 7,
+			Employee_Timesheet			= 8,
+			Supervisor					= 9,
+			Time_Off					= 10
 		}
 
 		public enum ActionItemId
@@ -72,7 +154,58 @@ namespace Belveren.WTO.Util
 			Withdraw					= 8,
 			Supervisor					= 9,
 			AllEmployee					= 10,
-			ShowCostData				= 11
+			ShowCostData				= 11,
+			APPROVE_TIME_SHEET			= 12,
+			Add							= 13,
+			AdministrationDataActionItemAccess	= 14,
+			AllEmployees_AddAll_Id		= 15,
+			AllItems					= 16,
+			CREATE_EMPLOYEE				= 17,
+			Categories					= 18,
+			ChangPasswordActionItemAccess	= 19,
+			Change						= 20,
+			ChangePassword				= 21,
+			Create						= 22,
+			DefaultItem					= 23,
+			EDIT_EMPLOYEE				= 24,
+			Employee					= 25,
+			EnterTORRequest				= 26,
+			ExportItem					= 27,
+			FinancialManager			= 28,
+			ImportHolidayCalendar		= 29,
+			ImportItem					= 30,
+			LookInScope_AllEmployees	= 31,
+			MANAGE						= 32,
+			NONE						= 33,
+			NoAccess					= 34,
+			NotSpecified				= 35,
+			Page						= 36,
+			PostBillingToClient			= 37,
+			PostBillingToHistory		= 38,
+			ProjectManager				= 39,
+			Read						= 40,
+			Remove						= 41,
+			SYSTEM_PREFERENCE_EDIT		= 42,
+			Save						= 43,
+			SelectAllEmployees			= 44,
+			TimeOffLiability			= 45,
+			TimeOffStatusReport			= 46,
+			Update						= 47,
+			User						= 48,
+			UserSettingPageLink			= 49,
+			VIEW						= 50,
+			ViewCostSummary				= 51,
+			ViewHolidayCalendars		= 52,
+			ViewLiability				= 53,
+			ViewOrEditDirectAndIndirect	= 54,
+			ViewReports					= 55,
+			ViewWriteAccess				= 56,
+			Team_ExceptionsAndTimeOffs_HistoricalTimeOff_window	= 57,
+			Team_ExceptionsAndTimeOffs_HistoricalTimeOff_ApprovedTimeOffRequestsRecords	= 58,
+			Team_ExceptionsAndTimeOffs_HistoricalTimeOff_DeleteTimeOffRequestsRecords	= 59,
+			Team_ExceptionsAndTimeOffs_HistoricalTimeOff_RejectTimeOffRequestsRecords	= 60,
+			Team_ExceptionsAndTimeOffs_HistoricalTimeOff_ReopenTimeOffRequestsRecords	= 61,
+			Team_ExceptionsAndTimeOffs_HistoricalTimeOff_SubmitTimeOffRequestsRecords	= 62
 		}
 		public enum IsPending : byte
 		{
@@ -90,7 +223,8 @@ namespace Belveren.WTO.Util
 		{
 			Expired,
 			UserAction,
-			PermissionChange
+			PermissionChange,
+			SessionExpired = Expired
 		}
 
         public const string ALLOWEDDAYS_HAPPENED = "Z";
@@ -182,7 +316,29 @@ namespace Belveren.WTO.Util
 			TimeOffRejected = 2,
 			TimeOffWithdrawn = 3,
 			Welcome = 4,
-            WelcomeWindowsAuthentication = 5
+            WelcomeWindowsAuthentication = 5,
+			FutureHolidayTimeOff = 6,
+			ApproveTimesheet = 7,
+			ViewTimesheet = 8,
+			Submitted = TimeOffSubmitted,
+			SubmitTimeoff = TimeOffSubmitted,
+			SUBMIT = TimeOffSubmitted,
+			SubmissionByEmployee = TimeOffSubmitted,
+			Approved = TimeOffApproved,
+			ApproveTimeoff = TimeOffApproved,
+			APPROVE = TimeOffApproved,
+			ApprovedTimeoffMail = TimeOffApproved,
+			ApprovalByEmployee = TimeOffApproved,
+			Rejected = TimeOffRejected,
+			RejectTimeoff = TimeOffRejected,
+			REJECT = TimeOffRejected,
+			RejectedTimeoffMail = TimeOffRejected,
+			PendingAction = TimeOffWithdrawn,
+			UnSubmitTimeoff = TimeOffWithdrawn,
+			WITHDRAW = TimeOffWithdrawn,
+			AdminToEmployee = Welcome,
+			NEW_USER_ADDED_NOTIFICATION = Welcome,
+			AdminToEmployee1 = WelcomeWindowsAuthentication
         }
 
 		public enum EmailbodyFormat
@@ -193,7 +349,9 @@ namespace Belveren.WTO.Util
         public enum ResetValueType
         {
             Specific = 0,
-            Maximum = 1
+            Maximum = 1,
+            Accural = 2,
+            Balance = 3
         }
         
         public enum RequestResolution
@@ -201,7 +359,15 @@ namespace Belveren.WTO.Util
             Full_Day = 0,
             Half_Day = 1,
             Quarter_Day = 2,
-            Hours = 3
+            Hours = 3,
+            NoOverride = Full_Day,
+            HalfDay = Half_Day,
+            FourHourBlock = Quarter_Day,
+            SINGLE_ENTRY_EVEN_HOURS = Full_Day,
+            MULTIPLE_ENTRY_EVEN_HOURS = Half_Day,
+            MULTIPLE_ENTRY_EXACT_TIME = Quarter_Day,
+            DAILY_ENTRY = Hours,
+            Hour = Hours
         }
 
         public enum DayTimeOffTypes
@@ -217,7 +383,13 @@ namespace Belveren.WTO.Util
             TimeOffStatusRequestReport = 1,
             PendingApprovals = 2,
             TimeOffStatus = 3,
-            TimeOffSummary = 4
+            TimeOffSummary = 4,
+            All = 5,
+            BalanceSummaryCalledFromFilterCriteria = 6,
+            BalanceSummaryCalledFromUI = 7,
+            MyTimeOffStatusSummary = 8,
+            TimeOffBalance = 9,
+            PendingApprovalPageCalledFromUI = (int)TimeOffRequestedFrom.PendingApproval
         }
 
         public enum AccrualActions
@@ -231,7 +403,8 @@ namespace Belveren.WTO.Util
         public enum TimesheetTemplate
         {
             Row = 0,
-            Grid = 1
+            Grid = 1,
+            Standard = 2
         }
 
 		public enum TimesheetPeriodType
@@ -295,18 +468,29 @@ namespace Belveren.WTO.Util
 			ExpImpEmployees				= 0,
 			ExpImpCategories			= 1,
 			ExpImpHolidayCalenders		= 2,
+			EmployeeExport				= 3,
+			CategoryExport				= 4,
+			HolidayExport				= 5,
+			EXPORTUSERS					= EmployeeExport,
+			CATEGORY					= CategoryExport,
+			HolidayCalendar				= HolidayExport,
 		}
 
 		public enum ImportType
 		{
 			Holiday						= 0,
-			Category					= 1
+			Category					= 1,
+			HolidayCalendars			= Holiday,
+			Migration					= Holiday
 		}
 	
 		public enum AllowedDaysType
 		{
 			SetTo						= 0,
-			CarryOver					= 1
+			CarryOver					= 1,
+			BALANCE						= 2,
+			FIXED						= 3,
+			CARRY_OVER					= CarryOver
 		}	
 		/// <summary>
 		/// Static method to fill values of Reporting Types into DropDown
@@ -329,14 +513,23 @@ namespace Belveren.WTO.Util
 		{
 			Days						= 0,
 			Hours						= 1,
-			Both						= 2
+			Both						= 2,
+			USAGE						= 3,
+			DaysAndHours				= 4,
+			ACCRUALS					= Days
 		}
 
 		public enum LoginEnabled 
 		{
 			Disabled			= 0,
 			Enabled			= 1,
-			All				= 2
+			All				= 2,
+			ActiveLogin		= 3,
+			DisabledLogin	= 4,
+			NoLogonAccess	= 5,
+			Disabled_TIME_OFFS	= Disabled,
+			Enabled_TIME_OFFS	= Enabled,
+			All_TIME_OFFS		= All
 		}
 
 
@@ -351,7 +544,11 @@ namespace Belveren.WTO.Util
 			AllEmployees				=0,
 			DirectIndirect				=1,
 			Direct						=2,
-			Indirect					=3
+			Indirect					=3,
+			DirectAndInDirectReports	=DirectIndirect,
+			ReportingDirects			=DirectIndirect,
+			DirectReports				=Direct,
+			InDirectReports				=Indirect
 		}
 
         public enum TimeoffStatus
@@ -364,6 +561,20 @@ namespace Belveren.WTO.Util
            ,Unsubmitted=5
            ,Waiting=6
            ,Withdrawn=7
+           ,CANCELLED=8
+           ,Pending=9
+           ,TOEdited=10
+           ,APPROVED=Approved
+           ,Accepted=Approved
+           ,REJECTED=Rejected
+           ,Regular=Saved
+           ,SAVED=Saved
+           ,NEW_REQUEST=Submitted
+           ,SUBMITTED=Submitted
+           ,InProcess=Submitted
+           ,ApprovalError=Resubmitted
+           ,ReSubmitted=Resubmitted
+           ,WITHDRAWN=Withdrawn
         }
 
         public enum TimeOffStatusDisplay
@@ -371,7 +582,9 @@ namespace Belveren.WTO.Util
 			NotSubmitted				=0,
 			Submitted					=1,
 			Approved					=2,
-			Rejected					=3
+			Rejected					=3,
+			Pending						=4,
+			Retracted					=5
         }
 
         public enum TimeOffAccrueReset
@@ -383,7 +596,9 @@ namespace Belveren.WTO.Util
 		public enum Tracking
 		{
 			DoNotTrackDaysRemaining		= 0,
-			DaysRemaining				= 1
+			DaysRemaining				= 1,
+			BalanceTracked				= 2,
+			NonBalanceTracked			= 3
 		}
 
 		public enum TORResolution
@@ -392,7 +607,12 @@ namespace Belveren.WTO.Util
 			HalfDay						= 2,
 			ThreeFourthDay				= 3,
 			QuarterDay					= 4,
-			PartialDay					= 5
+			PartialDay					= 5,
+			FirstHalf					= HalfDay,
+			FirstAndSecondHalf			= ThreeFourthDay,
+			SecondHalf					= QuarterDay,
+			Hours						= PartialDay,
+			Duration					= PartialDay
 		}
 
 		public enum TimesheetApproverTypes
@@ -415,7 +635,10 @@ namespace Belveren.WTO.Util
 			RequestMenu				= 1,
 			ListTimeOff				= 2,
 			PendingApproval			= 3,
-			HistoricalTimeOff		= 4
+			HistoricalTimeOff		= 4,
+			TimeOffList				= ListTimeOff,
+			PendingApprovals		= PendingApproval,
+			TimeOffHistory			= HistoricalTimeOff
 		}
 
 		public static string GetTORResolutionText(TORResolution item)
@@ -495,6 +718,90 @@ namespace Belveren.WTO.Util
             Assigned=  1,
             Removed = 2
         }
+
+		public const int ZERO = 0;
+		public const int ONE = 1;
+		public const int TWO = 2;
+		public const int FIVE = 5;
+		public const int SEVEN = 7;
+
+		// Values of TimeoffRequest.Status as stored (see TimeoffStatus).
+		public enum TimeOffStatus
+		{
+			Approved					= (int)TimeoffStatus.Approved,
+			Rejected					= (int)TimeoffStatus.Rejected,
+			Submitted					= (int)TimeoffStatus.Submitted,
+			Validated					= (int)TimeoffStatus.Resubmitted,
+			HasWorkFlow					= (int)TimeoffStatus.Waiting,
+			Retracted					= (int)TimeoffStatus.Withdrawn,
+			Canceled					= (int)TimeoffStatus.Unsubmitted,
+			APPROVED					= Approved,
+			REJECTED					= Rejected,
+			SUBMITTED					= Submitted,
+			RECALLED					= Validated
+		}
+
+		// Values of TimeoffRequest.Status as stored (see TimeoffStatus).
+		public enum TimeoffRequestStatus
+		{
+			Approved					= (int)TimeoffStatus.Approved,
+			Rejected					= (int)TimeoffStatus.Rejected,
+			Open						= (int)TimeoffStatus.Resubmitted,
+			Saved						= (int)TimeoffStatus.Saved,
+			Submitted					= (int)TimeoffStatus.Submitted,
+			Reserved					= (int)TimeoffStatus.Waiting
+		}
+
+		// Values of TimeoffRequest.AccrualCalculationStatus (see AcrrualCalculationStatus).
+		public enum AccrualCalculation
+		{
+			Calculated					= (int)AcrrualCalculationStatus.Completed
+		}
+
+		public enum UnReadYn
+		{
+			No							= 0,
+			Yes							= 1
+		}
+
+		public class GanttViewEditRange
+		{
+			public const string All = "All";
+		}
+
+		// Sent as "requestedFrom" to AddTimeOff.aspx, which reads it as a TimeOffRequestedFrom.
+		public enum TimeOffIncludesPage
+		{
+			ApproveTimeOff				= (int)TimeOffRequestedFrom.ListTimeOff
+		}
+
+		// Values of EmployeeTimeOffType.IsAllowed (see TimeOffTypeAssigned).
+		public enum TimeOffTypeValuesInIsAllowed
+		{
+			Disallowed					= (int)TimeOffTypeAssigned.NotAssigned,
+			AllowedWithDays				= (int)TimeOffTypeAssigned.Assigned,
+			Suspended					= (int)TimeOffTypeAssigned.Removed
+		}
+
+		// Values of EmployeeTimeOffType.IsAllowedDaysBlank.
+		public enum TimeOffTypeValuesInIsAllowedBlank
+		{
+			SetDays						= 0,
+			NoDays						= 1
+		}
+
+		// Values of EmployeeTimeOffType.IsAllowed (see TimeOffTypeAssigned).
+		public enum ExceptionAllowed
+		{
+			NotAssigned					= (int)TimeOffTypeAssigned.NotAssigned
+		}
+
+		// Values of SystemPreferences.TimeOffTrackingType (see TrackingTimeOffType).
+		public enum TimeOffTracking
+		{
+			Hours						= (int)TrackingTimeOffType.Hours,
+			Mixed						= (int)TrackingTimeOffType.Both
+		}
         
     }
 }

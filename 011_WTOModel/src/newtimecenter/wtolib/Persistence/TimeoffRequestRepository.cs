@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 
 using Gentle.Framework;
+
+using StatementType = Gentle.Framework.StatementType;
 using Gentle.Common;
 
 using Belveren.Platform.Model;
@@ -10,10 +12,8 @@ using Belveren.Platform.Util;
 using Belveren.WTO.Globalization;
 using Belveren.WTO.Model;
 using Belveren.WTO.Util;
-using Belveren.WTO.Exceptions;
 
 using System.Data;
-using Belveren.WTO.Helper;
 using System.Text;
 using System.Web;
 
@@ -176,7 +176,7 @@ namespace Belveren.WTO.Persistence
     {
       TimeoffRequestLifecycle statusDefinition = null;
       foreach (TimeoffRequestLifecycle definition in timeoffToBeSubmitted.LifecycleDetails)
-        if (Constants.LastRecordYn.Yes == definition.LastRecord)
+        if (Constants.LastRecordYn.Yes == (Constants.LastRecordYn)definition.LastRecord)
         {
           statusDefinition = definition;
           break;

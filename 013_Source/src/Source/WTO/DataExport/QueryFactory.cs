@@ -2,7 +2,6 @@ using System;
 using System.Text;
 
 using Belveren.WTO.Persistence;
-using Belveren.WTO.Util.CSV;
 using Belveren.WTO.DataAccess;
 using Belveren.WTO.Security;
 

@@ -5,9 +5,7 @@ using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
 using Belveren.Platform.Util;
 using Belveren.WTO.Util;
-using Belveren.WTO.Configuration;
 using Belveren.WTO.Security;
-using Belveren.WTO.Persistence.Db;
 using Action = Belveren.WTO.Security.Action;
 
 namespace Belveren.WTO.DataImport.Categories

@@ -10,7 +10,6 @@ using Belveren.Platform.Util;
 using Belveren.WTO.Util;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.Model;
-using Belveren.WTO.Configuration;
 #endregion
 
 

@@ -4,7 +4,6 @@ using ComponentArt.Web.UI;
 using log4net;
 using Belveren.Platform;
 using Belveren.WTO.UI.UserControls;
-using Belveren.WTO.UI.Presenter;
 using Belveren.WTO.Util;
 using Belveren.WTO.Globalization;
 using Belveren.WTO.UI;

@@ -15,7 +15,6 @@ using Belveren.WTO.Util;
 using eWorld.UI;
 using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
-using Belveren.WTO.Exceptions;
 using Constants = Belveren.WTO.Util.Constants;
 using Belveren.WTO.DataExport;
 using Belveren.Platform.Util;

@@ -5,7 +5,6 @@ using Belveren.Platform.Util;
 using Gentle.Framework;
 using Belveren.WTO.Persistence;
 using System.Web;
-using Belveren.WTO.Routing;
 using Belveren.WTO.Util;
 using Belveren.WTO.Globalization;
 using Belveren.WTO.Security;
@@ -105,7 +104,7 @@ namespace Belveren.WTO.Model
         /// </summary>
         public void ClearPermissionTypes()
         {
-            UserPermissionTypeAssociations.Remove(this.Identity);
+            UserPermissionTypeAssociations.RemoveAll();
         }
         /// <summary>
         /// Checks to see if the user contains the specified action

@@ -4,7 +4,6 @@ using Belveren.Platform.Util;
 using Gentle.Framework;
 using Belveren.WTO.Persistence;
 using System.Web;
-using Belveren.WTO.Routing;
 using Belveren.WTO.Util;
 using Belveren.WTO.Globalization;
 using Belveren.WTO.Security;

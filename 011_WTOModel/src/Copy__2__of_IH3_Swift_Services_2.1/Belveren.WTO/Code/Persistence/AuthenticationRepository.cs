@@ -1,6 +1,7 @@
 using System.Collections;
 using Belveren.WTO.Model;
 using Belveren.Platform.Model;
+using Belveren.Platform.Util;
 using Belveren.WTO.Util;
 
 namespace Belveren.WTO.Persistence

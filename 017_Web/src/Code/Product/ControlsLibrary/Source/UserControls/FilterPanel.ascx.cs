@@ -15,10 +15,8 @@ using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.Security;
 using Belveren.WTO.Util;
-using Belveren.WTO.WebBasedExceptions;
 using Belveren.Web.UI.WebControls;
 using Belveren.Platform.Web.Controls;
-using Belveren.WTO.Util.URL;
 
 
 namespace Belveren.WTO.UI.UserControls

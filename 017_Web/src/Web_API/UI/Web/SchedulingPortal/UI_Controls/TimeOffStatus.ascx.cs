@@ -9,7 +9,7 @@ using Belveren.WTO.Persistence;
 using Belveren.WTO.Model;
 using Belveren.WTO.Util;
 using System.Text;
-using Belveren.WTO.Util.Constants;
+using static Belveren.WTO.Util.Constants;
 
 
 namespace Belveren.WTO.UI.UserControls
