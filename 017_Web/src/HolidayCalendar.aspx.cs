@@ -20,7 +20,7 @@ namespace Belveren.WTO.UI
 	/// <summary>
 	/// Summary description for HolidayCalendar.
 	/// </summary>
-	public class HolidayCalendar : BasePage,IAuthenticate
+	public class HolidayCalendarPage : BasePage,IAuthenticate
 	{
 
 		public static string URL()

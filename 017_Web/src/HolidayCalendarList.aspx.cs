@@ -199,7 +199,7 @@ namespace Belveren.WTO.UI
 				if(editButtonStatus.Equals(false))
 					nameHyperlink.NavigateUrl =string.Empty;
 				else
-					nameHyperlink.NavigateUrl =HolidayCalendar.URL(holidayCalendarId);
+					nameHyperlink.NavigateUrl =HolidayCalendarPage.URL(holidayCalendarId);
 				
 				Label enabledLabel =(Label) e.Item.FindControl("EnabledLabel");
 				
@@ -254,12 +254,12 @@ namespace Belveren.WTO.UI
 
 		private void BtnAdd_Click(object sender, System.Web.UI.ImageClickEventArgs e)
 		{
-			Response.Redirect(HolidayCalendar.URL());
+			Response.Redirect(HolidayCalendarPage.URL());
 		}
 
 		private void EditHolidayCalendar(string id)
 		{
-			Response.Redirect(HolidayCalendar.URL(id));
+			Response.Redirect(HolidayCalendarPage.URL(id));
 		}
 
 	

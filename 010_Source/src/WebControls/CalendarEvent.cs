@@ -6,29 +6,6 @@ namespace Belveren.Web.UI.WebControls
 {
    #region Enumerated Types used for the Control
    /// <summary>
-   /// Indicates the availability status of the control for slot allotment.
-   /// </summary>
-   internal enum BarUsedStatus
-   {
-      /// <summary>
-      /// No presence of any bar in slot.
-      /// </summary>
-      NoBar,
-      /// <summary>
-      /// Presence of a complete bar in slot.
-      /// </summary>
-      CompleteBar,
-      /// <summary>
-      /// Presence of half a bar in the slot.
-      /// </summary>
-      FirstHalf,
-      /// <summary>
-      /// Presence of half of a bar in the slot.
-      /// </summary>
-      SecondHalf
-   }
-
-   /// <summary>
    /// Struct holding slot numbers to be allotted for different bar in the control. 
    /// </summary>
    internal struct SlotAllotmentDetials {

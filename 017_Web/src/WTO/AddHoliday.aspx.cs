@@ -310,7 +310,7 @@ namespace Belveren.WTO.UI
                 holCal.AddHoliday(dtls);
                 Session["holidaycalendar"] = holCal;
                         
-                Response.Redirect(HolidayCalendar.URL());
+                Response.Redirect(HolidayCalendarPage.URL());
             }
             else
             {
@@ -329,7 +329,7 @@ namespace Belveren.WTO.UI
                     }
                     if (IsNull(dtls))
                     {
-                        Response.Redirect(HolidayCalendar.URL());
+                        Response.Redirect(HolidayCalendarPage.URL());
                     }
                     if (this.DdlIcons.Items.Count > 0)
                     {
@@ -371,7 +371,7 @@ namespace Belveren.WTO.UI
 
                     Session["holidaycalendar"] = holCal;
                     
-                    Response.Redirect(HolidayCalendar.URL());
+                    Response.Redirect(HolidayCalendarPage.URL());
                 }
             }
         }
@@ -379,7 +379,7 @@ namespace Belveren.WTO.UI
 		private void BtnCancel_Click(object sender, System.Web.UI.ImageClickEventArgs e)
 		{
             this.ClearID();
-			Server.Transfer(HolidayCalendar.URL());
+			Server.Transfer(HolidayCalendarPage.URL());
 		}
         private void ClearID()
         {

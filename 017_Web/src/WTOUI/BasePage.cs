@@ -116,7 +116,7 @@ namespace Belveren.WTO.UI
 			//since the page is being called from UCAddHoliday,UCHolidayCalendar & UCHolidays.
 			string url = this.Page.Request.Url.ToString() ;
 			if((url.ToLower().IndexOf(AddHoliday.URL().ToLower()) < 0) && 
-				(url.ToLower().IndexOf(HolidayCalendar.URL().ToLower()) < 0) && 
+				(url.ToLower().IndexOf(HolidayCalendarPage.URL().ToLower()) < 0) && 
 				(url.ToLower().IndexOf(Holidays.URL().ToLower()) < 0)&&
                 (Session["holidaycalendar"] != null))
 			{

@@ -17,7 +17,7 @@ namespace Belveren.WTO.UI
 	/// <summary>
 	/// Summary description for UserPreferences.
 	/// </summary>
-	public class UserPreferences : BasePage
+	public class UserPreferencesPage : BasePage
 	{
 		#region Controls
 

@@ -182,7 +182,7 @@ namespace Belveren.WTO.UI {
                 if (this.editButtonStatus.Equals(false)) { //if user has no edit(modify) authority. 
                     nameHyperlink.NavigateUrl = "";
                 } else {
-                    nameHyperlink.NavigateUrl = ExceptionType.URL(exceptionType.Identity.ToString());
+                    nameHyperlink.NavigateUrl = ExceptionTypePage.URL(exceptionType.Identity.ToString());
                 }
 
                 Label desriptionHyperlink = (Label)e.Item.FindControl("desriptionHyperlink");
@@ -224,10 +224,10 @@ namespace Belveren.WTO.UI {
         /// <param name="sender">The initiating object.</param>
         /// <param name="e">Arguments from the event handler.</param>
         private void addButton_Click(object sender, ImageClickEventArgs e) {
-            this.Response.Redirect(ExceptionType.URL());
+            this.Response.Redirect(ExceptionTypePage.URL());
         }
         private void EditExceptionType(string id) {
-            this.Response.Redirect(ExceptionType.URL(id));
+            this.Response.Redirect(ExceptionTypePage.URL(id));
         }
 
         /// <summary>

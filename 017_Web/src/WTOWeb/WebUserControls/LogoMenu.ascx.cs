@@ -101,10 +101,10 @@ namespace Belveren.WTO.UI.UserControls
 			}
             if (timeOffRequestedFrom == Constants.TimeOffRequestedFrom.PendingApprovals ||
 				containingPage.Equals(AddGroup.URL())|| 
-				containingPage.Equals(HolidayCalendar.URL())|| 
+				containingPage.Equals(HolidayCalendarPage.URL())|| 
 				containingPage.Equals(UserPage.URL())|| 
-				containingPage.Equals(ExceptionType.URL())|| 
-				containingPage.Equals(EmployeeType.URL())|| 
+				containingPage.Equals(ExceptionTypePage.URL())|| 
+				containingPage.Equals(EmployeeTypePage.URL())|| 
 				containingPage.Equals(PermissionTypePage.URL())|| 
 				containingPage.Equals(EmailNotification.URL())) 
 			{

@@ -120,7 +120,6 @@ namespace Belveren.WTO.UI.UserControls
 		private System.Web.UI.HtmlControls.HtmlInputHidden testerInfo;
 		private string selectedTabId;
 
-		public delegate void TabSelectionChangedHandler(object sender, TabSelectionChangedEventArgs e);
 
 		/// <summary>
 		/// This event will be fired when the selected index is changed. The event

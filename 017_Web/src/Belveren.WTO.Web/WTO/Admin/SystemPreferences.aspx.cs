@@ -21,7 +21,7 @@ namespace Belveren.WTO.UI
 	/// <summary>
 	/// This is the page for editing the system preferences.
 	/// </summary>
-    public class SystemPreferences : BasePage, IAuthenticate
+    public class SystemPreferencesPage : BasePage, IAuthenticate
 	{
 		protected System.Web.UI.WebControls.CheckBox CbxAllowPassword;
 		protected eWorld.UI.MaskedTextBox txtGoAfter;

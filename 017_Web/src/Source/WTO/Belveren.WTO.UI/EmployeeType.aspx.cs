@@ -14,7 +14,7 @@ using Belveren.Platform.Util;
 
 namespace Belveren.WTO.UI
 {
-    public class EmployeeType : BasePage,IAuthenticate
+    public class EmployeeTypePage : BasePage,IAuthenticate
     {
         protected RequiredFieldValidator vldReqName;
         protected TextBox TbxName;

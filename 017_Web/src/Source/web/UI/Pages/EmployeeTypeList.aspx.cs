@@ -230,7 +230,7 @@ namespace Belveren.WTO.UI
                 }
                 else
                 {
-                    nameHyperlink.NavigateUrl = EmployeeType.URL(employeeType.Identity);
+                    nameHyperlink.NavigateUrl = EmployeeTypePage.URL(employeeType.Identity);
                 }
                 System.Web.UI.WebControls.Label lblEnabled = (System.Web.UI.WebControls.Label)e.Item.FindControl("LblEnabled");
 
@@ -292,12 +292,12 @@ namespace Belveren.WTO.UI
 
         private void addButton_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
-            Response.Redirect(EmployeeType.URL());
+            Response.Redirect(EmployeeTypePage.URL());
         }
 
         private void EditEmployeeType(string id)
         {
-            Response.Redirect(EmployeeType.URL(id));
+            Response.Redirect(EmployeeTypePage.URL(id));
         }
         #endregion
 

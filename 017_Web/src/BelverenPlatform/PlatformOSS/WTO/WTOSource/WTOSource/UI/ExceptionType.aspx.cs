@@ -17,7 +17,7 @@ namespace Belveren.WTO.UI
 	/// <summary>
 	/// Exception type add page.
 	/// </summary>
-	public class ExceptionType : BasePage, IAuthenticate
+	public class ExceptionTypePage : BasePage, IAuthenticate
 	{
         #region Private Variables
         protected System.Web.UI.WebControls.TextBox TbxName; 
