@@ -41,7 +41,7 @@ namespace Belveren.Platform.Model
             return id == null ? 0 : id.ToLowerInvariant().GetHashCode();
         }
 
-        public static explicit operator string(DomainIdentity identity)
+        public static implicit operator string(DomainIdentity identity)
         {
             return identity == null ? null : identity.id;
         }

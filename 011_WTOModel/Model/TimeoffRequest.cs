@@ -177,9 +177,9 @@ namespace Belveren.WTO.Model
 			get { return (TimeoffRequestLifecycle[])LifecycleCollection.ToArray(typeof(TimeoffRequestLifecycle)); }
 		}
 
-		public TimeoffRequestLifecycle[] TimeoffRequestLifecycleDetails
+		public ArrayList TimeoffRequestLifecycleDetails
 		{
-			get { return LifecycleDetails; }
+			get { return new ArrayList(LifecycleDetails); }
 		}
 
 		public TimeoffUnread[] UnreadDetails

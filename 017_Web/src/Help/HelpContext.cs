@@ -9,6 +9,7 @@ namespace Belveren.WTO.UI.Help
 	{
 		public enum Id
 		{
+			Undefined = 0,
 			About = 1,
 			AddCategory,
 			EmployeeType,

@@ -3367,7 +3367,7 @@ namespace Belveren.WTO.UI
                 dateFormat.Append(UserDateFormat);
                 dateFormat.Append(" hh:mm:ss tt");
                 DateTime statusDate = Convert.ToDateTime(e.Item.Cells[2].Text);
-                e.Item.Cells[2].Text = statusDate.ToString(dateFormat.ToString(), DatabaseFormat);
+                e.Item.Cells[2].Text = statusDate.ToString(dateFormat.ToString(), System.Globalization.DateTimeFormatInfo.InvariantInfo);
             }
         }
 

@@ -19,7 +19,6 @@ using Belveren.WTO.UI.Helper;
 using Belveren.WTO.UI.UserControls;
 using Belveren.WTO.UI.Help;
 using Page=System.Web.UI.Page;
-using CheckBox=Belveren.Web.UI.WebControls.CheckBox;
 using Repeater=System.Web.UI.WebControls.Repeater;
 using Belveren.WTO.Globalization;
 using Label=System.Web.UI.WebControls.Label;

@@ -7,6 +7,7 @@ using Belveren.WTO.Globalization;
 using Belveren.WTO.Model;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.Util;
+using Belveren.Platform.Util;
 using Belveren.WTO.UI.Helper;
 using Belveren.WTO.UI.UserControls;
 using Belveren.WTO.Security;

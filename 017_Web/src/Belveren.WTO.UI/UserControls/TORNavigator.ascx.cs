@@ -187,11 +187,11 @@ namespace Belveren.WTO.UI.UserControls
 			if(parentRefresh)
 			{
 				
-				completeUrl = UserControls.AddTimeOff.URL (timeOffId, parentRefresh.ToString(), mode);
+				completeUrl = AddTimeOff.URL (timeOffId, parentRefresh.ToString(), mode);
 			}
 			else
 			{
-				completeUrl = UserControls.AddTimeOff.URL (timeOffId, mode);
+				completeUrl = AddTimeOff.URL (timeOffId, mode);
 			}
 			if(requestedFrom.Length > 0)
 			{

@@ -186,7 +186,7 @@ namespace Belveren.WTO.UI
 					break;
 			}
 
-			Trace.WriteLine(e);
+			System.Diagnostics.Trace.WriteLine(e);
 		}
 
 		public void FirstNameSort_Click(Object sender, EventArgs e) 
@@ -234,7 +234,7 @@ namespace Belveren.WTO.UI
 		{
 			CurrentPage = e.Page; 
 			BindListingTable();
-			Trace.WriteLine(string.Format("Goto Page {0}", e.Page));
+			System.Diagnostics.Trace.WriteLine(string.Format("Goto Page {0}", e.Page));
 		}
 
 		private void userList_ItemDataBound(Object sender, System.Web.UI.WebControls.RepeaterItemEventArgs e)

@@ -16,6 +16,8 @@ using Belveren.WTO.UI.Helper;
 using Belveren.WTO.UI.Help;
 using Belveren.WTO.UI.UserControls;
 using Belveren.WTO.Persistence;
+using ActionId = Belveren.WTO.Util.Constants.ActionId;
+using ActionItemId = Belveren.WTO.Util.Constants.ActionItemId;
 
 namespace Belveren.WTO.UI
 {

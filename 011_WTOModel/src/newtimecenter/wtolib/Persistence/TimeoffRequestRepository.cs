@@ -245,14 +245,14 @@ namespace Belveren.WTO.Persistence
       return result;
     }
 
-    public static void UnSubmitTimeoffRequest(TimeoffRequest timeoffToBeSubmitted, string currentEmployeeId)
+    public static ValidationResult UnSubmitTimeoffRequest(TimeoffRequest timeoffToBeSubmitted, string currentEmployeeId)
     {
-      UnSubmitTimeoffRequest(timeoffToBeSubmitted, currentEmployeeId, System.DateTime.Now);
+      return UnSubmitTimeoffRequest(timeoffToBeSubmitted, currentEmployeeId, System.DateTime.Now);
     }
 
-    public static void UnSubmitTimeoffRequest(TimeoffRequest timeoffToBeSubmitted, string currentEmployeeId, DateTime timeOfUnSubmit)
+    public static ValidationResult UnSubmitTimeoffRequest(TimeoffRequest timeoffToBeSubmitted, string currentEmployeeId, DateTime timeOfUnSubmit)
     {
-      ProcessTimeOff(timeoffToBeSubmitted, Constants.TimeoffStatus.Unsubmitted, currentEmployeeId, string.Empty, timeOfUnSubmit);
+      return ProcessTimeOff(timeoffToBeSubmitted, Constants.TimeoffStatus.Unsubmitted, currentEmployeeId, string.Empty, timeOfUnSubmit);
     }
 
     /// <summary>

@@ -240,7 +240,7 @@ namespace Belveren.WTO.UI
 			ArrayList forbidden = GetForbiddenActions(Constants.ActionId.SYSTEM_PREFERENCE);			
 			if (forbidden.Contains(Constants.ActionItemId.SYSTEM_PREFERENCE_EDIT))
 			{
-				Response.Redirect(ErrorHandler.Forbidden.URL());
+				Response.Redirect(Forbidden.URL());
 			}
 		}
 		

@@ -1173,7 +1173,7 @@ namespace Belveren.WTO.UI
                 {
                     int daysOfWeek = Convert.ToInt32(str);
                     DayOfWeek day = (DayOfWeek)daysOfWeek;
-                    if (this.calendar.DayOfWeek(e.Day.Date) == day && e.Day.Date.Month.Equals(controlCalendar.VisibleDate.Month))
+                    if (e.Day.Date.DayOfWeek == day && e.Day.Date.Month.Equals(controlCalendar.VisibleDate.Month))
                     {
                         if (DateTime.Today.DayOfWeek.Equals(day) && e.Day.Date.Equals(DateTime.Today))
                         {
