@@ -7,3 +7,9 @@ WTO_DB=wto
 RESOURCING_DB=resourcing
 WTO_TEST_DB=wto_test
 RESOURCING_TEST_DB=resourcing_test
+# Web hosts: nginx on these loopback ports, passing pages to fastcgi-mono-server4 on the next ones.
+WEB_HOST=127.0.0.1
+WTO_PORT=8080
+WTO_FASTCGI_PORT=9080
+RESOURCING_PORT=8081
+RESOURCING_FASTCGI_PORT=9081

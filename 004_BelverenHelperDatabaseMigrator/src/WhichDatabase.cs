@@ -14,5 +14,10 @@ namespace Belveren.Helper.DatabaseMigration
 		/// The destination database
 		/// </summary>
 		Destination,
+
+		/// <summary>
+		/// A database of an older version that is brought up to date
+		/// </summary>
+		Outdated,
 	}
 }

@@ -265,3 +265,7 @@ CREATE TABLE user_preferences (
     date_format text,
     employee_id text
 );
+
+-- The product's row: its id, and the release of the schema, as the installer's version check reads it.
+INSERT INTO system_information (id, build_number, instance_id, logged_in)
+VALUES ('8d2f6a1e-3c4b-4e8a-9f61-2b7c5d0e4a93', 'Raptor', '', 0);

@@ -32,7 +32,7 @@ namespace Gentle.Framework
     /// <summary>
     /// The provider named by Gentle.config: the root element Gentle.Framework holds one DefaultProvider element
     /// with the attributes name and connectionString. The file is read from the application's folder (or its bin
-    /// folder) and read again when it changes.
+    /// folder, or the folder above the bin folder that holds this assembly) and read again when it changes.
     /// </summary>
     public sealed class Broker
     {
@@ -76,7 +76,8 @@ namespace Gentle.Framework
         private static string FindConfig()
         {
             string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            foreach (string path in new string[] { Path.Combine(baseDirectory, "Gentle.config"), Path.Combine(Path.Combine(baseDirectory, "bin"), "Gentle.config") })
+            string applicationDirectory = Path.GetDirectoryName(Path.GetDirectoryName(typeof(Broker).Assembly.Location));
+            foreach (string path in new string[] { Path.Combine(baseDirectory, "Gentle.config"), Path.Combine(baseDirectory, "bin", "Gentle.config"), Path.Combine(applicationDirectory, "Gentle.config") })
                 if (File.Exists(path))
                     return path;
             throw new GentleException("Gentle.config was not found in " + baseDirectory + ".");

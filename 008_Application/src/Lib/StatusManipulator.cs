@@ -14,6 +14,8 @@ namespace Belveren.Resourcing.Installation
 		public StatusManipulator(uint statusWindowHandle)
 		{
 			statusWindow = statusWindowHandle;
+			if (statusWindow == 0)
+				return;
 
 			// Initialize the progress meter
 			SendDlgItemMessage(statusWindow, STATUSDLGCTL_PROGRESS, PBM_SETRANGE32, 0, 100);
@@ -44,7 +46,7 @@ namespace Belveren.Resourcing.Installation
 		/// <remarks>Valid values [0 .. 100]</remarks>
 		public int PercentComplete
 		{
-			set { SendDlgItemMessage(statusWindow, STATUSDLGCTL_PROGRESS, PBM_SETPOS, (uint) value, 0); }
+			set { if (statusWindow != 0) SendDlgItemMessage(statusWindow, STATUSDLGCTL_PROGRESS, PBM_SETPOS, (uint) value, 0); }
 		}
 
 		/// <summary>

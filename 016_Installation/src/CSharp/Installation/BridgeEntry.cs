@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Xml;
 using System.Windows.Forms;
 using Belveren.Helper.DatabaseUtilities;
+using Belveren.Helper.DatabaseScript;
 using Belveren.Helper.WTODataGenerator;
 using Belveren.WTO.Persistence;
 using Belveren.WTO.Model;
@@ -12,6 +13,7 @@ using Belveren.WTO.Util;
 using Belveren.Platform.Persistence;
 using Belveren.Platform.ASPHost.Util;
 using Microsoft.Win32.Security;
+using Belveren.Resourcing.Installation;
 
 namespace Belveren.WTO.Installation
 {

@@ -314,6 +314,15 @@ namespace Belveren.Resourcing.Installation
         }
 
         /// <summary>
+        /// Returns the identifier (the metabase number) of the web site.
+        /// </summary>
+        /// <param name="webSite">The name of the web site.</param>
+        public static string GetWebSiteIdentifier(string webSite)
+        {
+            return FindWebSite(webSite).Name;
+        }
+
+        /// <summary>
         /// Returns the current status of the web site.
         /// </summary>
         /// <param name="webSite">The name of the web site.</param>

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Belveren.WTO.UI.Global" Language="C#" %>
