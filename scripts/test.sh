@@ -3,5 +3,7 @@
 set -e
 cd "$(dirname "$0")/.."
 scripts/setup.sh
+# Mono takes the culture from LANG; the product expects a specific one (it reads the region of it).
+export LANG=en_US.UTF-8
 dotnet build Belveren.sln --no-restore -nologo -clp:NoSummary -v quiet
 dotnet test tests/Belveren.Tests --no-build -nologo

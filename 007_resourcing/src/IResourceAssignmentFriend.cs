@@ -1,5 +1,4 @@
 using System;
-using Belveren.Resourcing.ResourcingConfiguration;
 
 namespace Belveren.Resourcing.Model
 {

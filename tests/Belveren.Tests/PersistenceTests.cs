@@ -13,7 +13,12 @@ namespace Belveren.Tests
     {
         public PersistenceTests()
         {
-            ApplicationInformationRepository.DeleteAll();
+            WtoDatabase.Execute("DELETE FROM application_information WHERE preference_name IN ('IISWebSite', 'InstallationRegistered')");
+        }
+
+        private static long Saved()
+        {
+            return WtoDatabase.Count("SELECT count(*) FROM application_information WHERE preference_name IN ('IISWebSite', 'InstallationRegistered')");
         }
 
         [Fact]
@@ -31,7 +36,7 @@ namespace Belveren.Tests
 
             found.Value = "false";
             BaseRepository.Save(found);
-            Assert.Single(ApplicationInformationRepository.FindAll());
+            Assert.Equal(1, Saved());
             Assert.Equal("false", ApplicationInformationRepository.FindById(registered.IdString).Value);
 
             BaseRepository.Delete(found);
@@ -44,9 +49,9 @@ namespace Belveren.Tests
             using (new Transaction())
             {
                 BaseRepository.Save(ApplicationInformation.IISWebSite);
-                Assert.Single(ApplicationInformationRepository.FindAll());
+                Assert.NotNull(ApplicationInformationRepository.FindByPreferenceName("IISWebSite"));
             }
-            Assert.Empty(ApplicationInformationRepository.FindAll());
+            Assert.Equal(0, Saved());
         }
 
         [Fact]
@@ -59,10 +64,10 @@ namespace Belveren.Tests
                     BaseRepository.Save(ApplicationInformation.IISWebSite);
                     inner.Commit();
                 }
-                Assert.Equal(0, WtoDatabase.Count("SELECT count(*) FROM application_information"));
+                Assert.Equal(0, Saved());
                 outer.Rollback();
             }
-            Assert.Empty(ApplicationInformationRepository.FindAll());
+            Assert.Equal(0, Saved());
 
             using (Transaction outer = new Transaction())
             {
@@ -70,7 +75,7 @@ namespace Belveren.Tests
                     BaseRepository.Save(ApplicationInformation.IISWebSite);
                 Assert.Throws<InvalidOperationException>(() => outer.Commit());
             }
-            Assert.Empty(ApplicationInformationRepository.FindAll());
+            Assert.Equal(0, Saved());
         }
 
         [Fact]

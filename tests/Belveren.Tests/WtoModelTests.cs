@@ -14,7 +14,7 @@ namespace Belveren.Tests
         [Fact]
         public void ATypeNeedsAName_AndNoOtherTypeMayHaveIt()
         {
-            WtoDatabase.Execute("DELETE FROM employee_type");
+            WtoDatabase.Execute("DELETE FROM employee_type WHERE name = 'Full time'");
             EmployeeType fullTime = new EmployeeType();
             fullTime.Name = "Full time";
             BaseRepository.Save(fullTime);
@@ -35,12 +35,12 @@ namespace Belveren.Tests
         [Fact]
         public void AUsersRolesAreSavedWithTheUser_AndCleared()
         {
-            WtoDatabase.Execute("DELETE FROM security_user_permission_type; DELETE FROM security_user; DELETE FROM security_permission_type");
+            WtoDatabase.Execute("DELETE FROM security_user WHERE user_name = 'jdoe'; DELETE FROM security_permission_type WHERE permission_type_name = 'Supervisor test'");
             Action approve = Action.GetAction(Constants.ActionId.TimeOffApproveReject, Constants.ActionItemId.Supervisor);
-            PermissionType supervisor = new PermissionType("Supervisor", "Approves time off", true);
+            PermissionType supervisor = new PermissionType("Supervisor test", "Approves time off", true);
             supervisor.AddActions(new Action[] { approve, approve });
             BaseRepository.Save(supervisor);
-            Assert.Single(PermissionTypeRepository.FindByName("Supervisor").Actions);
+            Assert.Single(PermissionTypeRepository.FindByName("Supervisor test").Actions);
 
             User user = new User("jdoe", "John", "Doe");
             user.AddPermissionType(supervisor);
@@ -49,12 +49,12 @@ namespace Belveren.Tests
             User found = UserRepository.FindByUserName("jdoe");
             Assert.True(found.ContainsAction(approve));
             Assert.True(found.Actions().IsInRole(approve));
-            Assert.True(PermissionTypeRepository.FindByName("Supervisor").CanDelete().IsNotValid);
+            Assert.True(PermissionTypeRepository.FindByName("Supervisor test").CanDelete().IsNotValid);
 
             found.ClearPermissionTypes();
             BaseRepository.Save(found);
             Assert.Empty(UserRepository.FindByUserName("jdoe").PermissionTypes());
-            Assert.True(PermissionTypeRepository.FindByName("Supervisor").CanDelete().IsValid);
+            Assert.True(PermissionTypeRepository.FindByName("Supervisor test").CanDelete().IsValid);
         }
     }
 }

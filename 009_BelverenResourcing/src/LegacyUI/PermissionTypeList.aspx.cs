@@ -2,8 +2,6 @@
 
 using System;
 using System.Web.SessionState;
-using Belveren.Resourcing.Persistence.Reporting;
-using Belveren.Resourcing.Reporting;
 using Belveren.Resourcing.UI.UserControls;
 using Belveren.Resourcing.Util;
 using Belveren.Resourcing.Model;

@@ -90,11 +90,11 @@ public class Menu : System.Web.UI.UserControl {
 	MenuItem[] GetCalendarItems() {
 		MenuBuilder builder = new MenuBuilder();
 		//only allow a resource to view his/her calendar if they have Bookable permission
-		if (userIsResource && CalendarView.CanVisitPage(CalendarView.Mode.MyCalendarView, customPrincipal.Actions))
+		if (userIsResource && Security.CalendarView.CanVisitPage(Security.CalendarView.Mode.MyCalendarView, customPrincipal.Actions))
 			builder.NewMenuItem("My Calendar", "CalendarView.aspx?id=loggedInUser", "icon_calendar.gif");
-		if (CalendarView.CanVisitPage(CalendarView.Mode.AllResourceCalendarView, customPrincipal.Actions))
+		if (Security.CalendarView.CanVisitPage(Security.CalendarView.Mode.AllResourceCalendarView, customPrincipal.Actions))
 			builder.NewMenuItem("Resource Calendar", "CalendarView.aspx", "icon_calendar.gif");
-		if (CalendarProjectView.CanVisitPage(customPrincipal.Actions))
+		if (Security.CalendarProjectView.CanVisitPage(customPrincipal.Actions))
 			builder.NewMenuItem("Project Calendar", "CalendarProjectView.aspx", "icon_calendar.gif");
 		return builder.GetMenuItems();
 	}
@@ -106,7 +106,7 @@ public class Menu : System.Web.UI.UserControl {
 			builder.NewMenuItem("List permission types", "PermissionTypeList.aspx", "icon_listpermissions.gif");
 		//UserPermissionType -- not in menu
 		builder.NewBreakItem();
-		if (SystemPreferencePage.CanVisitPage(customPrincipal.Actions))
+		if (Security.SystemPreferencePage.CanVisitPage(customPrincipal.Actions))
 			builder.NewMenuItem("System Preferences", "SystemPreference.aspx", "icon_globe.gif");
 		builder.NewBreakItem();
 		if (LicenseKey.CanSavePage(customPrincipal.Actions))
@@ -151,12 +151,12 @@ public class Menu : System.Web.UI.UserControl {
 		if (TimeOffList.CanVisitPage(customPrincipal.Actions))
 			builder.NewMenuItem("List time off types", "TimeOffList.aspx", "icon_listtimeoff.gif");
 		builder.NewBreakItem();
-		if (userIsResource && BookTimeOff.CanAddNewBooking(customPrincipal.Actions))
+		if (userIsResource && Security.BookTimeOff.CanAddNewBooking(customPrincipal.Actions))
 			builder.NewMenuItem("Book my time off", "BookTimeOff.aspx", "icon_timeoff.gif");
 		if (BookTimeOffAdmin.CanAddNewBooking(customPrincipal.Actions))
 			builder.NewMenuItem("Book user time off", "BookTimeOffAdmin.aspx", "icon_timeoff.gif");
 		builder.NewBreakItem();
-		if (userIsResource && TimeOffBookings.CanVisitPage(customPrincipal.Actions))
+		if (userIsResource && Security.TimeOffBookings.CanVisitPage(customPrincipal.Actions))
 			builder.NewMenuItem("View my time off", "TimeOffBookings.aspx", "icon_timeoff.gif");
 		if (BookTimeOffAdminList.CanVisitPage(customPrincipal.Actions))
 			builder.NewMenuItem("View user time off", "BookTimeOffAdminList.aspx", "icon_timeoff.gif");
@@ -169,7 +169,7 @@ public class Menu : System.Web.UI.UserControl {
 			builder.NewMenuItem("Conflict", Belveren.Resourcing.Report.ConflictReport.URL(), "icon_report.gif");
 		if (ProjectBreakdownReport.CanVisitPage(customPrincipal.Actions))
 			builder.NewMenuItem("Project Breakdown", "ProjectBreakdownReport.aspx", "icon_report.gif");
-		if (MyResourcesReport.CanVisitPage(customPrincipal.Actions))
+		if (Security.MyResourcesReport.CanVisitPage(customPrincipal.Actions))
 			builder.NewMenuItem("Resources", "MyResourcesReport.aspx", "icon_report.gif");
 		if (ResourceAllocationReport.CanVisitPage(customPrincipal.Actions))
 			builder.NewMenuItem("Resource Allocation", Belveren.Resourcing.UI.ResourceAllocationReportPage.URL(), "icon_report.gif");

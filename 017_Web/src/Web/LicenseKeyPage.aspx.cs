@@ -78,7 +78,7 @@ namespace Belveren.WTO.UI {
                 try {
                     using (StreamReader stream = new StreamReader(Request.MapPath(
                                                               Request.ApplicationPath) +
-                                                              "\\eula.txt")) {
+                                                              Path.DirectorySeparatorChar + "eula.txt")) {
                         textEula.Text = stream.ReadToEnd();
                     }
                     if (Session["LicenseSuccess"] != null) {
@@ -109,7 +109,7 @@ namespace Belveren.WTO.UI {
             if (vr.IsNotValid) {
                 MessageArea1.Text = vr.AllMessagesAsString("<br>");
             }
-            license.DateFormat = UserDateFormat;
+            if (User != null && User.Identity.IsAuthenticated) license.DateFormat = UserDateFormat;
 
             lblExpiry.Text = license.ExpiryDate;
 
@@ -120,7 +120,7 @@ namespace Belveren.WTO.UI {
 
         private string PhysicalLicenseLocation {
             get {
-                return Request.MapPath(Request.ApplicationPath) + "\\license\\";
+                return Request.MapPath(Request.ApplicationPath) + Path.DirectorySeparatorChar + "license" + Path.DirectorySeparatorChar;
             }
         }
 

@@ -20,7 +20,6 @@ using Belveren.Platform.Util.Comparers;
 using Belveren.Platform.Web.Controls;
 using Belveren.Resourcing.Model;
 using Belveren.Resourcing.Persistence;
-using Belveren.Resourcing.Persistence.SqlRowMappers;
 using Belveren.Resourcing.DTO;
 using Belveren.Resourcing.Security;
 using Belveren.Resourcing.Service;
@@ -29,6 +28,7 @@ using Belveren.Resourcing.UI.Helper;
 using Belveren.Resourcing.UI.UserControls;
 using Belveren.Resourcing.Util;
 using Belveren.Resourcing.UI.Security;
+using TimeOff = Belveren.Resourcing.Model.TimeOff;
 
 namespace Belveren.Resourcing.UI
 {

@@ -26,6 +26,7 @@ using Belveren.Resourcing.UI.UserControls;
 using Belveren.Resourcing.UI.Security;
 using Belveren.Resourcing.Util;
 using Belveren.Resourcing.Util.Comparers;
+using TimeOff = Belveren.Resourcing.Model.TimeOff;
 
 namespace Belveren.Resourcing.UI
 {

@@ -16,10 +16,12 @@ using Belveren.Resourcing.Model;
 using Belveren.Resourcing.Persistence;
 using Belveren.Resourcing.Util;
 using Belveren.Resourcing.UI.Security;
-using Belveren.Resourcing.UI.Module;
 using Belveren.Resourcing.UI.UserControls;
 using Belveren.Resourcing.UI.Helper;
 using Belveren.Resourcing.UI.Help;
+using PermissionType = Belveren.Resourcing.Model.PermissionType;
+using Skill = Belveren.Resourcing.Model.Skill;
+using SkillLevel = Belveren.Resourcing.Model.SkillLevel;
 
 namespace Belveren.Resourcing.UI
 {

@@ -10,6 +10,7 @@ namespace Belveren.Resourcing.UI
     using Belveren.Resourcing.UI.Help;
     using Belveren.Resourcing.UI.Security;
     using Belveren.Resourcing.Util;
+    using Belveren.Resourcing.UI.Helper;
     using Belveren.Resourcing.Model;
     using Belveren.Resourcing.Persistence;
     using Belveren.Platform.Util;

@@ -16,6 +16,7 @@ using Belveren.Resourcing.UI.GUIHelper.Calendar;
 using Belveren.Resourcing.UI.Helper;
 using Belveren.Resourcing.UI.UserControls;
 using Belveren.Resourcing.UI.Security;
+using User = Belveren.Resourcing.Model.User;
 
 namespace Belveren.Resourcing.UI
 {

@@ -21,7 +21,7 @@ namespace Belveren.WTO.UI {
         public Global()
         {
             InitializeComponent();
-            FileInfo fileInfo = new FileInfo(AppDomain.CurrentDomain.BaseDirectory + "\\Belveren.WTO.UI.log.Config");
+            FileInfo fileInfo = new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Belveren.WTO.UI.log.Config"));
             log4net.Config.DOMConfigurator.Configure(fileInfo);
         }
 
@@ -156,7 +156,7 @@ namespace Belveren.WTO.UI {
         }
         private string PhysicalLicenseLocation {
             get {
-                return Request.MapPath(Request.ApplicationPath) + @"\license\";
+                return Path.Combine(Request.MapPath(Request.ApplicationPath), "license");
             }
         }
         #endregion

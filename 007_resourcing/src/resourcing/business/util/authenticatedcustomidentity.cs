@@ -3,6 +3,7 @@ using System.Security.Principal;
 using Belveren.Resourcing.Model;
 using Belveren.Resourcing.Persistence;
 using Belveren.Resourcing.Security;
+using Action = Belveren.Resourcing.Security.Action;
 
 namespace Belveren.Resourcing.Util
 {

@@ -21,6 +21,8 @@ using Belveren.Resourcing.UI.UserControls;
 using Belveren.Resourcing.UI.GUIHelper;
 using Belveren.Resourcing.UI.Security;
 using Belveren.Resourcing.UI.Helper;
+using Skill = Belveren.Resourcing.Model.Skill;
+using SkillLevel = Belveren.Resourcing.Model.SkillLevel;
 
 namespace Belveren.Resourcing.UI
 {

@@ -12,7 +12,6 @@ using Belveren.Resourcing.Util;
 using Belveren.Resourcing.Model;
 using Belveren.Resourcing.Persistence;
 using Belveren.Resourcing.Service;
-using Belveren.Resourcing.Service.Validation;
 using Belveren.Resourcing.DTO;
 using Belveren.Platform.Util;
 using Belveren.Platform.Model;
@@ -22,6 +21,7 @@ using Belveren.Resourcing.UI.UserControls;
 using Belveren.Resourcing.UI.GUIHelper;
 using Belveren.Resourcing.UI.Security;
 using Belveren.Resourcing.UI.Helper;
+using TimeOff = Belveren.Resourcing.UI.Security.TimeOff;
 
 namespace Belveren.Resourcing.UI {
 	public class TimeOffPage : System.Web.UI.Page, IPage {

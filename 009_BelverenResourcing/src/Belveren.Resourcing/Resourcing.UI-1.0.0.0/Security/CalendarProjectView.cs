@@ -1,5 +1,6 @@
 using System;
 using Belveren.Resourcing.Security;
+using Action = Belveren.Resourcing.Security.Action;
 
 namespace Belveren.Resourcing.UI.Security {
 

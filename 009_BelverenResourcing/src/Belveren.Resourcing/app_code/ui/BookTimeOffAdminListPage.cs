@@ -228,7 +228,7 @@ namespace Belveren.Resourcing.UI
 				Literal hiddenResourceId = (Literal) e.Item.FindControl("hiddenResourceId");
 				this.EditTimeOffBooking(hiddenResourceId.Text, id);
 			}
-			Trace.WriteLine(e);
+			System.Diagnostics.Trace.WriteLine(e);
 		}
 
 		private void RemoveTimeOffBooking(string resourceId, string id)

@@ -14,6 +14,7 @@ using Belveren.Resourcing.UI.Helper;
 using Belveren.Resourcing.UI.UserControls;
 using Belveren.Resourcing.UI.Security;
 using Belveren.Resourcing.Util;
+using Project = Belveren.Resourcing.Model.Project;
 
 namespace Belveren.Resourcing.UI
 {

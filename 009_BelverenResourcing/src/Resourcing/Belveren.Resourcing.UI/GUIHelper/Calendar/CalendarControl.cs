@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Drawing;
 using System.Globalization;
-using Belveren.Resourcing.Presenters;
 using Belveren.Resourcing.Model;
 using Belveren.Resourcing.UI.UserControls;
 

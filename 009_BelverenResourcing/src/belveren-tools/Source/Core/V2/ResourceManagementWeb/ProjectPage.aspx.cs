@@ -9,7 +9,6 @@ using Belveren.Platform.Model;
 using Belveren.Resourcing.Persistence;
 
 using Belveren.Resourcing.UI.UserControls;
-using Belveren.Resourcing.UI.Util;
 using Belveren.Resourcing.Util;
 using Belveren.Resourcing.UI.Help;
 
@@ -18,7 +17,6 @@ using Belveren.Resourcing.UI.Helper;
 using System.Threading;
 using Belveren.Platform.Util;
 using Belveren.Platform.Persistence;
-using Belveren.Resourcing.UI.UserControls.Aspect;
 
 namespace Belveren.Resourcing.UI {
 	/// <summary>

@@ -1315,6 +1315,7 @@ namespace Belveren.WTO.UI.UserControls
 				if (((PanelState)(Session[statePrefix + pageTypeId])) == null)
 				{
 					PanelState filterState = new PanelState();
+					filterState.GroupSettings = new Hashtable();
 
 					filterState.ReportType = pageTypeId;
 					filterState.PanelExpandCollapseStatus = "O";

@@ -1,0 +1,10 @@
+<%@ Page Language="C#" Inherits="Belveren.WTO.UI.PageNotFound" %>
+<html>
+<head><asp:Literal id="LtPageTitle" runat="server" /></head>
+<body>
+<form runat="server">
+  <h2><asp:Label id="LblHeading" runat="server" /></h2>
+  <p>The page you asked for could not be found.</p>
+</form>
+</body>
+</html>

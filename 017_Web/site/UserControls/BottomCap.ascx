@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.BottomCap" %>
+<hr />

@@ -1,0 +1,7 @@
+<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.CustomTopCap" %>
+<table width="100%">
+  <tr>
+    <td><h1><asp:Label id="title" runat="server" /></h1></td>
+    <td align="right"><uc:MarkAsUnread id="MarkAsUnread1" runat="server" /></td>
+  </tr>
+</table>

@@ -1,0 +1,5 @@
+<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.PendingTimeOffRequestIcon" %>
+<div id="DivPendingIcon" runat="server">
+  <asp:Image id="BtnShow" runat="server" ImageUrl="../images/exclamation.gif" />
+  <asp:HyperLink id="PendingText" runat="server" />
+</div>

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using Belveren.Tests.PageHost;
+using Xunit;
+
+namespace Belveren.Tests
+{
+    // Login.aspx: the admin that the installation made signs in; a wrong password is refused with the page's message.
+    [Collection("WTO database")]
+    public class LoginPageTests
+    {
+        private readonly WtoDatabase database;
+
+        public LoginPageTests(WtoDatabase database)
+        {
+            this.database = database;
+        }
+
+        private static PageResponse SignIn(PageHost.PageHost host, string user, string password)
+        {
+            Dictionary<string, string> form = host.Run("Login.aspx", null).HiddenFields();
+            form["TbxUserName"] = user;
+            form["TbxPassword"] = password;
+            form["BtnLogin.x"] = "1";
+            form["BtnLogin.y"] = "1";
+            return host.Run("Login.aspx", form);
+        }
+
+        [Fact]
+        public void TheAdminSignsIn_AndIsSentToTheLicencePage()
+        {
+            PageResponse response = SignIn(database.NewPageHost(null), "admin", WtoDatabase.AdminPassword);
+            Assert.Null(response.Error);
+            Assert.Equal(302, response.Status);
+            Assert.Equal("/LicenseKey.aspx", response.Location);
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefused()
+        {
+            PageResponse response = SignIn(database.NewPageHost(null), "admin", "wrong");
+            Assert.Null(response.Error);
+            Assert.Equal(200, response.Status);
+            Assert.Contains(new Belveren.WTO.Globalization.GlobalizationHelper().GetValidationString("AuthFailedPassword"), response.Html);
+        }
+    }
+}
