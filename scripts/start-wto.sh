@@ -11,7 +11,7 @@ SITE=$PWD/017_Web/site
 CONNECTION="Host=$DB_HOST;Port=$DB_PORT;Username=$DB_USER;Password=$DB_PASSWORD;Database=$WTO_DB"
 tables=$(PGPASSWORD=$DB_PASSWORD psql -h $DB_HOST -U $DB_USER -d $WTO_DB -tAc "SELECT count(*) FROM information_schema.tables WHERE table_schema = 'public'")
 if [ "$tables" = 0 ]; then
-    LANG=en_US.UTF-8 mono tools/InstallerHost/bin/Debug/InstallerHost.exe $SITE 011_WTOModel/Schema/WTO.sql PostgreSQL "$CONNECTION" password
+    LANG=en_US.UTF-8 mono tools/InstallerHost/bin/Debug/InstallerHost.exe wto $SITE 011_WTOModel/Schema/WTO.sql PostgreSQL "$CONNECTION" password
 fi
 host_site wto $SITE $WTO_PORT $WTO_FASTCGI_PORT
 echo "Web Time Off: http://$WEB_HOST:$WTO_PORT/Login.aspx"

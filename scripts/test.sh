@@ -6,4 +6,4 @@ scripts/setup.sh
 # Mono takes the culture from LANG; the product expects a specific one (it reads the region of it).
 export LANG=en_US.UTF-8
 dotnet build Belveren.sln --no-restore -nologo -clp:NoSummary -v quiet
-dotnet test tests/Belveren.Tests --no-build -nologo
+dotnet test Belveren.sln --no-build -nologo

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="Belveren.WTO.UI.Calendar" %>
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.Calendar" %>
 <html>
 <head><asp:Literal id="LtPageTitle" runat="server" /></head>
 <body>

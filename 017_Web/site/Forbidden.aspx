@@ -8,7 +8,7 @@
   <table>
     <tr><td id="tdFormsAuth" runat="server"><ri:RiButton id="BtnBack" runat="server" ImageUrl="images/button_back_off.gif" AlternateText="Back" /></td></tr>
   </table>
-  <p><small><asp:Literal id="lblCopyrightAppName" runat="server" Text="Web Time Off" /> <asp:Literal id="lblCopyright" runat="server" Text="&copy; Belveren" /></small></p>
+  <p><small><asp:Literal id="lblCopyrightAppName" runat="server" Text="Web Time Off" /> &copy; <asp:Literal id="lblCopyright" runat="server" Text="Belveren" /></small></p>
 </form>
 </body>
 </html>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="Belveren.WTO.UI.GroupSetList" %>
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.GroupSetList" %>
 <html>
 <head><asp:Literal id="LtPageTitle" runat="server" /></head>
 <body>

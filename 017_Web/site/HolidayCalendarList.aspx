@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="Belveren.WTO.UI.HolidayCalendarList" %>
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.HolidayCalendarList" %>
 <html>
 <head><asp:Literal id="LtPageTitle" runat="server" /></head>
 <body>

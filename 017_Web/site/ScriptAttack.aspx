@@ -6,7 +6,7 @@
   <h2><asp:Literal id="lblScriptAttack" runat="server" /></h2>
   <p><asp:Literal id="lblErrorMessage" runat="server" /></p>
   <p><ri:RiButton id="backButton" runat="server" ImageUrl="images/button_back_off.gif" AlternateText="Back" /></p>
-  <p><small><asp:Literal id="lblCopyrightAppName" runat="server" Text="Web Time Off" /> <asp:Literal id="lblCopyright" runat="server" Text="&copy; Belveren" /></small></p>
+  <p><small><asp:Literal id="lblCopyrightAppName" runat="server" Text="Web Time Off" /> &copy; <asp:Literal id="lblCopyright" runat="server" Text="Belveren" /></small></p>
 </form>
 </body>
 </html>

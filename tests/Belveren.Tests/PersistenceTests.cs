@@ -11,14 +11,17 @@ namespace Belveren.Tests
     [Collection("WTO database")]
     public class PersistenceTests
     {
-        public PersistenceTests()
+        private readonly WtoDatabase database;
+
+        public PersistenceTests(WtoDatabase database)
         {
-            WtoDatabase.Execute("DELETE FROM application_information WHERE preference_name IN ('IISWebSite', 'InstallationRegistered')");
+            this.database = database;
+            database.Execute("DELETE FROM application_information WHERE preference_name IN ('IISWebSite', 'InstallationRegistered')");
         }
 
-        private static long Saved()
+        private long Saved()
         {
-            return WtoDatabase.Count("SELECT count(*) FROM application_information WHERE preference_name IN ('IISWebSite', 'InstallationRegistered')");
+            return database.Count("SELECT count(*) FROM application_information WHERE preference_name IN ('IISWebSite', 'InstallationRegistered')");
         }
 
         [Fact]

@@ -11,10 +11,17 @@ namespace Belveren.Tests
     [Collection("WTO database")]
     public class WtoModelTests
     {
+        private readonly WtoDatabase database;
+
+        public WtoModelTests(WtoDatabase database)
+        {
+            this.database = database;
+        }
+
         [Fact]
         public void ATypeNeedsAName_AndNoOtherTypeMayHaveIt()
         {
-            WtoDatabase.Execute("DELETE FROM employee_type WHERE name = 'Full time'");
+            database.Execute("DELETE FROM employee_type WHERE name = 'Full time'");
             EmployeeType fullTime = new EmployeeType();
             fullTime.Name = "Full time";
             BaseRepository.Save(fullTime);
@@ -35,7 +42,7 @@ namespace Belveren.Tests
         [Fact]
         public void AUsersRolesAreSavedWithTheUser_AndCleared()
         {
-            WtoDatabase.Execute("DELETE FROM security_user WHERE user_name = 'jdoe'; DELETE FROM security_permission_type WHERE permission_type_name = 'Supervisor test'");
+            database.Execute("DELETE FROM security_user WHERE user_name = 'jdoe'; DELETE FROM security_permission_type WHERE permission_type_name = 'Supervisor test'");
             Action approve = Action.GetAction(Constants.ActionId.TimeOffApproveReject, Constants.ActionItemId.Supervisor);
             PermissionType supervisor = new PermissionType("Supervisor test", "Approves time off", true);
             supervisor.AddActions(new Action[] { approve, approve });

@@ -1,4 +1,4 @@
-<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.DatePicker" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.UserControls.DatePicker" %>
 <asp:TextBox id="TbxDate" runat="server" Columns="10" />
 <ew:CalendarPopup id="CalendarPopup1" runat="server" />
 <input type="hidden" id="hdndateformat" runat="server" />

@@ -1,4 +1,4 @@
-<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.FilterPanel" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.UserControls.FilterPanel" %>
 <%@ Register TagPrefix="fp" TagName="DatePicker" Src="DatePicker.ascx" %>
 <input type="hidden" id="HdFocusControl" runat="server" />
 <input type="hidden" id="HdSettingsName" runat="server" />

@@ -1,1 +1,1 @@
-<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.ListPageIndex" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.UserControls.ListPageIndex" %>

@@ -1,4 +1,4 @@
-<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.PendingTimeOffRequestIcon" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.UserControls.PendingTimeOffRequestIcon" %>
 <div id="DivPendingIcon" runat="server">
   <asp:Image id="BtnShow" runat="server" ImageUrl="../images/exclamation.gif" />
   <asp:HyperLink id="PendingText" runat="server" />

@@ -1,2 +1,2 @@
-<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.SelectAllControl" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.UserControls.SelectAllControl" %>
 <input type="checkbox" id="chkSelectAll" runat="server" />

@@ -1,4 +1,4 @@
-<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.SortableColumnHeader" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.UserControls.SortableColumnHeader" %>
 <script runat="server">
 	// The code-behind keeps Text and ImageUrl in the view state; show them when the header renders.
 	protected override void OnPreRender(EventArgs e)

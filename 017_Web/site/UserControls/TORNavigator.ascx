@@ -1,4 +1,4 @@
-<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.TORNavigator" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.UserControls.TORNavigator" %>
 <div id="divNavigation" runat="server">
   <table>
     <tr>

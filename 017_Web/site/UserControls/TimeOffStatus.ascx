@@ -1,4 +1,4 @@
-<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.TimeOffStatusDisplay" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.UserControls.TimeOffStatusDisplay" %>
 <div id="DivWithOutTimeOff" runat="server">
   <asp:DataGrid id="dgReport" runat="server" AutoGenerateColumns="false">
     <Columns>

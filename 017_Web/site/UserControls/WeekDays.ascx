@@ -1,2 +1,2 @@
-<%@ Control Language="C#" Inherits="Belveren.WTO.UI.UserControls.WeekDays" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.UserControls.WeekDays" %>
 <asp:CheckBoxList id="CbxWeekDays" runat="server" RepeatDirection="Horizontal" />

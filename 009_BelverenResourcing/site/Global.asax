@@ -1,0 +1,1 @@
+<%@ Application Inherits="Belveren.Resourcing.UI.Global" Language="C#" %>
