@@ -24,8 +24,8 @@
   <input type="hidden" id="HdEndDayDuration" runat="server" />
   <input type="hidden" id="hdRefreshParent" runat="server" />
   <input type="hidden" id="HdnRefresh" runat="server" />
-  <input type="hidden" id="HdStartDayHoursStatus" runat="server" />
-  <input type="hidden" id="HdEndDayHoursStatus" runat="server" />
+  <input type="hidden" id="HdStartDayHoursStatus" runat="server" value="False" />
+  <input type="hidden" id="HdEndDayHoursStatus" runat="server" value="False" />
   <asp:TextBox id="hdnClose" runat="server" style="display:none" />
 
   <div id="DivEditTimeOffRequest" runat="server">
@@ -67,35 +67,35 @@
 
   <div id="DivViewTimeOffRequest" runat="server">
     <table>
-      <tr><td><asp:Label id="LblEmployeeNameView" runat="server" /></td><td><asp:Label id="LblEmployeeNameValue" runat="server" /></td></tr>
-      <tr><td><asp:Label id="LblTimeOffStartDateView" runat="server" /></td><td><asp:Label id="LblStartDateValue" runat="server" /> <asp:Label id="LblStartDayResolution" runat="server" /> <asp:Label id="LblStartDayDuration" runat="server" /></td></tr>
-      <tr><td><asp:Label id="LblTimeOffEndDateView" runat="server" /></td><td><asp:Label id="LblEndDateValue" runat="server" /> <asp:Label id="LblEndDayResolution" runat="server" /> <asp:Label id="LblEndDayDuration" runat="server" /></td></tr>
-      <tr><td><asp:Label id="LblDurationView" runat="server" /></td><td><asp:Label id="LblDurationValue" runat="server" /></td></tr>
-      <tr><td><asp:Label id="LblTimeOffTypeView" runat="server" /></td><td><asp:Label id="LblTimeOffTypeValue" runat="server" /></td></tr>
-      <tr><td><asp:Label id="LblCommentsView" runat="server" /></td><td><asp:Label id="LblCommentsValue" runat="server" /></td></tr>
+      <tr><td><asp:Label id="LblEmployeeNameView" runat="server" Text="Employee:" /></td><td><asp:Label id="LblEmployeeNameValue" runat="server" /></td></tr>
+      <tr><td><asp:Label id="LblTimeOffStartDateView" runat="server" Text="Start Date:" /></td><td><asp:Label id="LblStartDateValue" runat="server" /> <asp:Label id="LblStartDayResolution" runat="server" /> <asp:Label id="LblStartDayDuration" runat="server" /></td></tr>
+      <tr><td><asp:Label id="LblTimeOffEndDateView" runat="server" Text="End Date:" /></td><td><asp:Label id="LblEndDateValue" runat="server" /> <asp:Label id="LblEndDayResolution" runat="server" /> <asp:Label id="LblEndDayDuration" runat="server" /></td></tr>
+      <tr><td><asp:Label id="LblDurationView" runat="server" Text="Duration:" /></td><td><asp:Label id="LblDurationValue" runat="server" /></td></tr>
+      <tr><td><asp:Label id="LblTimeOffTypeView" runat="server" Text="Time Off Type:" /></td><td><asp:Label id="LblTimeOffTypeValue" runat="server" /></td></tr>
+      <tr><td><asp:Label id="LblCommentsView" runat="server" Text="Notes:" /></td><td><asp:Label id="LblCommentsValue" runat="server" /></td></tr>
     </table>
   </div>
 
-  <div id="DivApproverCommentsReadOnly" runat="server">
+  <div id="DivApproverCommentsReadOnly" runat="server" visible="false">
     <table>
-      <tr><td><asp:Label id="LblApprovedDate" runat="server" /></td><td><asp:Label id="LblApprovedDateValue" runat="server" /></td></tr>
-      <tr><td><asp:Label id="LblApproverName" runat="server" /></td><td><asp:Label id="LblApproverNameValue" runat="server" /></td></tr>
-      <tr><td><asp:Label id="LblApproverComment" runat="server" /></td><td><asp:Label id="LblApproverCommentsValue" runat="server" /></td></tr>
+      <tr><td><asp:Label id="LblApprovedDate" runat="server" Text="Action Date:" /></td><td><asp:Label id="LblApprovedDateValue" runat="server" /></td></tr>
+      <tr><td><asp:Label id="LblApproverName" runat="server" Text="Approver:" /></td><td><asp:Label id="LblApproverNameValue" runat="server" /></td></tr>
+      <tr><td><asp:Label id="LblApproverComment" runat="server" Text="Approver Comments:" /></td><td><asp:Label id="LblApproverCommentsValue" runat="server" /></td></tr>
     </table>
   </div>
 
   <div id="DivApprovalComments" runat="server">
-    <asp:Label id="LblApproverComments" runat="server" /><br />
+    <asp:Label id="LblApproverComments" runat="server" Text="Approver Comments:" /><br />
     <asp:TextBox id="TbxApproverComments" runat="server" TextMode="MultiLine" Rows="3" Columns="50" />
   </div>
 
-  <div id="DivUpdateStatus" runat="server"><asp:Label id="LblUpdateStatus" runat="server" /></div>
+  <div id="DivUpdateStatus" runat="server" visible="false"><asp:Label id="LblUpdateStatus" runat="server" /></div>
 
   <uc:TimeOffStatusDisplay id="timeOffStatusDisplay" runat="server" />
   <asp:DataGrid id="dgReport" runat="server" Visible="false" />
 
   <div id="DivEditButtons" runat="server">
-    <ri:RiButton id="BtnRefresh" runat="server" ImageUrl="images/button_refresh_off.gif" AlternateText="Refresh" />
+    <ri:RiButton id="BtnRefresh" runat="server" Visible="false" ImageUrl="images/button_refresh_off.gif" AlternateText="Refresh" />
     <ri:RiButton id="BtnShowBalance" runat="server" ImageUrl="images/button_showbalance_off.gif" AlternateText="Show balance" />
     <ri:RiButton id="BtnSave" runat="server" ImageUrl="images/button_save_off.gif" AlternateText="Save" />
     <asp:Image id="ImgSepSave" runat="server" ImageUrl="images/separator.gif" />
@@ -130,7 +130,7 @@
     <ri:RiButton id="BtnHisEditReject" runat="server" ImageUrl="images/button_reject_off.gif" AlternateText="Reject" />
     <asp:Image id="ImgHisSepReject" runat="server" ImageUrl="images/separator.gif" />
     <ri:RiButton id="BtnHisEdit" runat="server" ImageUrl="images/button_edit_off.gif" AlternateText="Edit" />
-    <ri:RiButton id="BtnHisEditSave" runat="server" ImageUrl="images/button_save_off.gif" AlternateText="Save" />
+    <ri:RiButton id="BtnHisEditSave" runat="server" Visible="false" ImageUrl="images/button_save_off.gif" AlternateText="Save" />
     <asp:Image id="ImgHisSepSaveOrEdit" runat="server" ImageUrl="images/separator.gif" />
     <ri:RiButton id="BtnPrint" runat="server" ImageUrl="images/button_print_off.gif" AlternateText="Print" CausesValidation="false" />
     <asp:Image id="ImgHisSepCancel" runat="server" ImageUrl="images/separator.gif" />

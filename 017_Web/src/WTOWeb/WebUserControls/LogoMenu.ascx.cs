@@ -282,7 +282,7 @@ namespace Belveren.WTO.UI.UserControls
 			if(IsFunctionAssigned(ActionId.AddEditListHolidayCalendars)) addSubMenuItem(mnuAdministration, "Holiday Calendars","HolidayCalendarList.aspx", "icon_calendar.gif");    
 			if(IsFunctionAssigned(ActionId.AddEditListEmailNotifications)) {addSubMenuItem(mnuAdministration, "E-mail Notifications", EmailNotificationList.URL(), "icon_mailtemplates.gif");addBreakItem(mnuAdministration);}
 			if(IsFunctionAssigned(ActionId.AddEditSystemPreferences)) addSubMenuItem(mnuAdministration, "System Preferences", "SystemPreferences.aspx", "icon_globe.gif");
-			if(IsFunctionAssigned(ActionId.AddEditSystemLicensingPreferences)) addSubMenuItem(mnuAdministration, "Licensing", "Licensekey.aspx", "icon_scroll.gif");
+			if(IsFunctionAssigned(ActionId.AddEditSystemLicensingPreferences)) addSubMenuItem(mnuAdministration, "Licensing", LicenseKeyPage.URL(), "icon_scroll.gif");
 			addSubMenuItem(mnuAdministration, "About","About.aspx", "icon_about.gif");
 		}		
 		

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Xml;
+using Belveren.Tools.InstallerHost;
+using Xunit;
+
+namespace Belveren.Tests
+{
+    // The installer's entries of Resourcing that the example installer host calls.
+    [Collection("Resourcing database")]
+    public class InstallerTests
+    {
+        private readonly ResourcingBridge bridge;
+
+        public InstallerTests(ResourcingDatabase database)
+        {
+            bridge = new ResourcingBridge(database.Site);
+        }
+
+        [Fact]
+        public void TheTrayHostIsGivenTheFirstFreePort()
+        {
+            TcpListener busy = new TcpListener(IPAddress.Loopback, 0);
+            busy.Start();
+            int taken = ((IPEndPoint)busy.LocalEndpoint).Port;
+            int port;
+            Assert.True(bridge.GetFirstAvailablePort(taken, out port));
+            busy.Stop();
+            Assert.True(port > taken);
+
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
+            Assert.True(bridge.Call("ConfigureTrayASPHost", file, "/srv/resourcing", port));
+            XmlDocument document = new XmlDocument();
+            document.Load(file);
+            Assert.Equal("/srv/resourcing", document.DocumentElement["ApplicationPath"].InnerText);
+            Assert.Equal(port.ToString(), document.DocumentElement["Port"].InnerText);
+        }
+    }
+}
