@@ -21,6 +21,9 @@ fi
 
 dotnet restore Belveren.sln --verbosity quiet
 
+# The ODBC text driver that the CSV import opens its files with (a stand-in; see stubs/OdbcTextDriver).
+stubs/OdbcTextDriver/install.sh
+
 # PostgreSQL on this machine's loopback address.
 cluster=$(pg_lsclusters -h | awk 'NR==1 {print $1" "$2}')
 if [ -z "$cluster" ]; then
