@@ -13,3 +13,6 @@ WTO_PORT=8080
 WTO_FASTCGI_PORT=9080
 RESOURCING_PORT=8081
 RESOURCING_FASTCGI_PORT=9081
+# The SMTP receiver that start-wto.sh runs for the notification mails, where the sample system preferences send them.
+MAIL_HOST=127.0.0.1
+MAIL_PORT=25

@@ -8,7 +8,7 @@ cd "$(dirname "$0")/.."
 SUDO=""
 [ "$(id -u)" = 0 ] || SUDO=sudo
 
-PACKAGES="mono-complete mono-fastcgi-server4 nginx-light postgresql"
+PACKAGES="mono-complete mono-fastcgi-server4 nginx-light postgresql python3-aiosmtpd"
 missing=""
 for p in $PACKAGES; do
     dpkg -s "$p" >/dev/null 2>&1 || missing="$missing $p"

@@ -14,4 +14,9 @@ if [ "$tables" = 0 ]; then
     LANG=en_US.UTF-8 mono tools/InstallerHost/bin/Debug/InstallerHost.exe wto $SITE 011_WTOModel/Schema/WTO.sql PostgreSQL "$CONNECTION" password
 fi
 host_site wto $SITE $WTO_PORT $WTO_FASTCGI_PORT
-echo "Web Time Off: http://$WEB_HOST:$WTO_PORT/Login.aspx"
+# Notification mails go to the mail server of the system preferences (the sample data's: localhost, port 25); a
+# small SMTP receiver there (Debian's aiosmtpd) writes each message that the site sends to mail.log.
+[ -f /tmp/belveren-wto/smtp.pid ] && kill $(cat /tmp/belveren-wto/smtp.pid) 2>/dev/null || true
+nohup /usr/bin/python3 -u -m aiosmtpd -n -l $MAIL_HOST:$MAIL_PORT > /tmp/belveren-wto/mail.log 2>&1 &
+echo $! > /tmp/belveren-wto/smtp.pid
+echo "Web Time Off: http://$WEB_HOST:$WTO_PORT/Login.aspx (mails sent: /tmp/belveren-wto/mail.log)"

@@ -137,7 +137,7 @@ namespace Belveren.WTO.Model
 
 		public string EmployeeCode
 		{
-			get { return EmployeeId; }
+			get { return Identity.ToString(); }
 		}
 		#endregion
 

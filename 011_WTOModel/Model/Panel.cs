@@ -64,7 +64,7 @@ namespace Belveren.WTO.Model
 		public string TimeOffType { get; set; }
 		public DateTime StartDate { get; set; }
 		public DateTime EndDate { get; set; }
-		public Hashtable GroupSettings { get; set; }
+		public Hashtable GroupSettings { get; set; } = new Hashtable();
 
 		public ArrayList SelectedUsers
 		{

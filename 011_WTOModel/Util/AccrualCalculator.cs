@@ -60,7 +60,7 @@ namespace Belveren.WTO.Util
 			{
 				case AccuralAndResetPeriodType.PeriodType.Weekly:
 					return (int)day.DayOfWeek == effectiveDay;
-				case AccuralAndResetPeriodType.PeriodType.SemiMonthly:
+				case AccuralAndResetPeriodType.PeriodType.Semimonthly:
 					return day.Day == Math.Min(effectiveDay, lastDay) || day.Day == Math.Min(effectiveDay + 15, lastDay);
 				case AccuralAndResetPeriodType.PeriodType.Monthly:
 					return day.Day == Math.Min(effectiveDay, lastDay);

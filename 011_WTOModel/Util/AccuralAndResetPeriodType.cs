@@ -14,15 +14,9 @@ namespace Belveren.WTO.Util
 		{
 			No = 0,
 			Weekly = 1,
-			SemiMonthly = 2,
+			Semimonthly = 2,
 			Monthly = 3,
-			Yearly = 4,
-			Semimonthly = SemiMonthly,
-			BiMonthly = SemiMonthly,
-			WEEKLY = Weekly,
-			SEMIMONTHLY = SemiMonthly,
-			MONTHLY = Monthly,
-			YEARLY = Yearly
+			Yearly = 4
 		}
 
 		private PeriodType periodTypeValue;
@@ -36,7 +30,7 @@ namespace Belveren.WTO.Util
 
 		public PeriodType[] AllPeriodType
 		{
-			get { return new PeriodType[] { PeriodType.Weekly, PeriodType.SemiMonthly, PeriodType.Monthly, PeriodType.Yearly }; }
+			get { return new PeriodType[] { PeriodType.Weekly, PeriodType.Semimonthly, PeriodType.Monthly, PeriodType.Yearly }; }
 		}
 
 		/// <summary>The days that the period of PeriodTypeValue may start on.</summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace Belveren.Tests
@@ -7,6 +8,21 @@ namespace Belveren.Tests
     {
         public ResourcingDatabase() : base("resourcing", "resourcing_test", "009_BelverenResourcing/site", "009_BelverenResourcing/Schema/Resourcing.sql", "sample")
         {
+        }
+
+        /// <summary>A page host on the site with the user signed in through Login.aspx, which fills the session.</summary>
+        public PageHost.PageHost SignedIn(string user, string password)
+        {
+            PageHost.PageHost host = NewPageHost(null);
+            host.PrincipalType = "Belveren.Resourcing.Util.CustomPrincipal, Belveren.Resourcing";
+            Dictionary<string, string> form = host.Run("Login.aspx", null).HiddenFields();
+            form["userName"] = user;
+            form["password"] = password;
+            form["RiButton1.x"] = "1";
+            form["RiButton1.y"] = "1";
+            host.Run("Login.aspx", form);
+            host.User = user;
+            return host;
         }
     }
 

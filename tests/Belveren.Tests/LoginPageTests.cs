@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Belveren.Tests.PageHost;
 using Xunit;
 
@@ -15,20 +14,10 @@ namespace Belveren.Tests
             this.database = database;
         }
 
-        private static PageResponse SignIn(PageHost.PageHost host, string user, string password)
-        {
-            Dictionary<string, string> form = host.Run("Login.aspx", null).HiddenFields();
-            form["TbxUserName"] = user;
-            form["TbxPassword"] = password;
-            form["BtnLogin.x"] = "1";
-            form["BtnLogin.y"] = "1";
-            return host.Run("Login.aspx", form);
-        }
-
         [Fact]
         public void TheAdminSignsIn_AndIsSentToTheLicencePage()
         {
-            PageResponse response = SignIn(database.NewPageHost(null), "admin", WtoDatabase.AdminPassword);
+            PageResponse response = WtoDatabase.SignIn(database.NewPageHost(null), "admin", WtoDatabase.AdminPassword);
             Assert.Null(response.Error);
             Assert.Equal(302, response.Status);
             Assert.Equal("/LicenseKey.aspx", response.Location);
@@ -37,7 +26,7 @@ namespace Belveren.Tests
         [Fact]
         public void AWrongPasswordIsRefused()
         {
-            PageResponse response = SignIn(database.NewPageHost(null), "admin", "wrong");
+            PageResponse response = WtoDatabase.SignIn(database.NewPageHost(null), "admin", "wrong");
             Assert.Null(response.Error);
             Assert.Equal(200, response.Status);
             Assert.Contains(new Belveren.WTO.Globalization.GlobalizationHelper().GetValidationString("AuthFailedPassword"), response.Html);

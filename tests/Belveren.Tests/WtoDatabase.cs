@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Belveren.Tests.PageHost;
 using Xunit;
 
 namespace Belveren.Tests
@@ -9,6 +11,27 @@ namespace Belveren.Tests
 
         public WtoDatabase() : base("wto", "wto_test", "017_Web/site", "011_WTOModel/Schema/WTO.sql", AdminPassword)
         {
+        }
+
+        /// <summary>Signs in through Login.aspx, which fills the session as for a user of the site.</summary>
+        public static PageResponse SignIn(PageHost.PageHost host, string user, string password)
+        {
+            Dictionary<string, string> form = host.Run("Login.aspx", null).HiddenFields();
+            form["TbxUserName"] = user;
+            form["TbxPassword"] = password;
+            form["BtnLogin.x"] = "1";
+            form["BtnLogin.y"] = "1";
+            PageResponse response = host.Run("Login.aspx", form);
+            host.User = user;
+            return response;
+        }
+
+        /// <summary>A page host on the site with the user signed in.</summary>
+        public PageHost.PageHost SignedIn(string user, string password)
+        {
+            PageHost.PageHost host = NewPageHost(null);
+            SignIn(host, user, password);
+            return host;
         }
     }
 

@@ -4,6 +4,9 @@
 	protected override void OnPreRender(EventArgs e)
 	{
 		base.OnPreRender(e);
+		// A list shows its default column sorted ascending before any header has been clicked.
+		if (ShowSortIndicator && SortDirection == null)
+			SortDirection = "ASC";
 		columnButton.Text = Text;
 		sortImage.ImageUrl = ImageUrl;
 	}

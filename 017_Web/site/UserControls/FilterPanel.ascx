@@ -37,7 +37,7 @@
         <asp:CheckBoxList id="CheckBoxList1" runat="server" Visible="false" />
       </td>
       <td id="BtnUsersColumn" runat="server" valign="top">
-        <ri:RiButton id="BtnUsers" runat="server" ImageUrl="images/button_rightarrows_off.gif" AlternateText="Select" CausesValidation="false" />
+        <ri:RiButton id="BtnUsers" runat="server" ImageUrl="~/images/button_rightarrows_off.gif" AlternateText="Select" CausesValidation="false" />
       </td>
       <td id="EmployeesColumn" runat="server" valign="top">
         <div id="DivEmployeeSection" runat="server">
@@ -91,11 +91,11 @@
     <tr id="BreakFilterRow" runat="server"><td colspan="5">&nbsp;</td></tr>
     <tr id="ButtonRow" runat="server">
       <td colspan="5">
-        <ri:RiButton id="BtnApply" runat="server" ImageUrl="images/button_apply_off.gif" AlternateText="Apply" />
+        <ri:RiButton id="BtnApply" runat="server" ImageUrl="~/images/button_apply_off.gif" AlternateText="Apply" />
         <asp:Label id="LblApplySpace" runat="server" Text="&nbsp;" />
-        <ri:RiButton id="BtnSubmit" runat="server" ImageUrl="images/button_generate_off.GIF" AlternateText="Generate" />
-        <ri:RiButton id="BtnPrint" runat="server" ImageUrl="images/button_print_off.GIF" AlternateText="Print" />
-        <ri:RiButton id="BtnCSV" runat="server" ImageUrl="images/button_CSV_off.GIF" AlternateText="CSV" />
+        <ri:RiButton id="BtnSubmit" runat="server" ImageUrl="~/images/button_generate_off.GIF" AlternateText="Generate" />
+        <ri:RiButton id="BtnPrint" runat="server" ImageUrl="~/images/button_print_off.GIF" AlternateText="Print" />
+        <ri:RiButton id="BtnCSV" runat="server" ImageUrl="~/images/button_CSV_off.GIF" AlternateText="CSV" />
       </td>
     </tr>
   </table>

@@ -5,7 +5,7 @@
       <asp:TemplateColumn>
         <ItemTemplate>
           <asp:Label id="LblTimeOffTypeName" runat="server" />
-          <asp:Image id="LblToolTip" runat="server" ImageUrl="images/info.gif" />
+          <asp:Image id="LblToolTip" runat="server" ImageUrl="~/images/info.gif" />
           <wto:ToolTip id="AccrualToolTip" runat="server" EnableViewState="false" />
         </ItemTemplate>
       </asp:TemplateColumn>

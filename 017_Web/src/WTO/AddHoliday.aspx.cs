@@ -137,7 +137,7 @@ namespace Belveren.WTO.UI
         {
             ArrayList alImages = new ArrayList();
 
-            DirectoryInfo di = new DirectoryInfo(Server.MapPath("images\\holidays"));
+            DirectoryInfo di = new DirectoryInfo(Server.MapPath("images/holidays"));
            
             foreach (FileSystemInfo file in di.GetFileSystemInfos())
             {

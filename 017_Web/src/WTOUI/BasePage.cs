@@ -72,7 +72,7 @@ namespace Belveren.WTO.UI
 
 			Session[FatalError.LAST_ERROR_KEY] = err;
 			BelverenLogger.Error(sender, err.Message, err);
-			Response.Redirect(FatalError.URL(Request.UrlReferrer.AbsolutePath));
+			Response.Redirect(Request.UrlReferrer != null ? FatalError.URL(Request.UrlReferrer.AbsolutePath) : FatalError.URL());
 		}
 
 		protected override void OnInit(EventArgs e)
@@ -142,7 +142,7 @@ namespace Belveren.WTO.UI
 			string userId=string.Empty;
 			if(Session["UserId"]==null)
 			{
-				userId = ((Object)User.Identity).ToString();
+				userId = GetIdFromUserName();
 			}
 			else
 			{

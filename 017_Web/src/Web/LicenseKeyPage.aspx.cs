@@ -109,7 +109,7 @@ namespace Belveren.WTO.UI {
             if (vr.IsNotValid) {
                 MessageArea1.Text = vr.AllMessagesAsString("<br>");
             }
-            if (User != null && User.Identity.IsAuthenticated) license.DateFormat = UserDateFormat;
+            license.DateFormat = UserDateFormat;
 
             lblExpiry.Text = license.ExpiryDate;
 

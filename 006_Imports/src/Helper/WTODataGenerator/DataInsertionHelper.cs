@@ -261,8 +261,8 @@ namespace Belveren.Helper.WTODataGenerator
 							exception.AccrueYearlyMonth = 0;
 							break;
 						case "semimonthly":
-							exception.DefaultAccrueType = (int)AccuralAndResetPeriodType.PeriodType.SemiMonthly;
-							exception.AccrueEffectiveDay = GetEffectiveDay(AccuralAndResetPeriodType.PeriodType.SemiMonthly, accrueOn);
+							exception.DefaultAccrueType = (int)AccuralAndResetPeriodType.PeriodType.Semimonthly;
+							exception.AccrueEffectiveDay = GetEffectiveDay(AccuralAndResetPeriodType.PeriodType.Semimonthly, accrueOn);
 							exception.AccrueNumDays = GetNumberOfDays(accrueDays);
 							exception.AccrueYearlyMonth = 0;
 							break;
@@ -292,8 +292,8 @@ namespace Belveren.Helper.WTODataGenerator
 							exception.ResetYearlyMonth = 0;
 							break;
 						case "semimonthly":
-							exception.DefaultResetType = (int)AccuralAndResetPeriodType.PeriodType.SemiMonthly;
-							exception.ResetEffectiveDay = GetEffectiveDay(AccuralAndResetPeriodType.PeriodType.SemiMonthly, resetOn);
+							exception.DefaultResetType = (int)AccuralAndResetPeriodType.PeriodType.Semimonthly;
+							exception.ResetEffectiveDay = GetEffectiveDay(AccuralAndResetPeriodType.PeriodType.Semimonthly, resetOn);
 							exception.ResetNumDays = GetNumberOfDays(resetDays);
 							exception.ResetYearlyMonth = 0;
 							break;
@@ -355,7 +355,7 @@ namespace Belveren.Helper.WTODataGenerator
 						}
 						effectiveDay = (int)Enum.Parse(typeof(DayOfWeek), accrueOn, true);
 						break;
-					case AccuralAndResetPeriodType.PeriodType.SemiMonthly:
+					case AccuralAndResetPeriodType.PeriodType.Semimonthly:
 						effectiveDay = 1;
 						effectiveDay = Convert.ToInt32(accrueOn.Split('&')[0]);
 						break;

@@ -85,7 +85,7 @@ namespace Belveren.Resourcing.UI
 			{
 				try 
 				{
-				   using (StreamReader sr = new StreamReader(Request.MapPath(Request.ApplicationPath) + @"\eula.txt"))
+				   using (StreamReader sr = new StreamReader(Path.Combine(Request.MapPath(Request.ApplicationPath), "eula.txt")))
 				   {
 						textEula.Text = sr.ReadToEnd();
 				   }
@@ -113,7 +113,7 @@ namespace Belveren.Resourcing.UI
         {
             get
             {
-                return Request.MapPath(Request.ApplicationPath) + @"\license\";
+                return Path.Combine(Request.MapPath(Request.ApplicationPath), "license") + Path.DirectorySeparatorChar;
             }
         }
 

@@ -17,7 +17,7 @@ namespace Belveren.WTO.UI.UserControls
 		{
 			User user;
 
-			user = UserRepository.FindByUserName(WTOUtility.GetUserNameWithoutDomain(Context.User.Identity.Name));
+			user = UserRepository.FindByUserName(WTOUtility.GetUserNameWithoutDomain(System.Threading.Thread.CurrentPrincipal.Identity.Name));
 			LblFullName.Text =  user.FirstName + " " + user.LastName;
 		}
 		#endregion

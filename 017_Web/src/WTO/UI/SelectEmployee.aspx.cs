@@ -26,7 +26,6 @@ namespace Belveren.WTO.UI
 		protected DropDownList DdlReportingType;
 		protected Label LblNameLike;
 		protected ListBox LbxEmployeeNames;
-		protected Belveren.Platform.Web.Controls.RiButton btnClose;
 		protected Belveren.Platform.Web.Controls.RiButton BtnSearch;
 		protected TextBox TbxNameLike;
 		protected Label LblResultEmployees;
@@ -141,15 +140,15 @@ namespace Belveren.WTO.UI
                         ViewState["AllEmployeesSelected"] = true;
 						break;
 
-					case (int)Constants.ReportingType.DirectAndInDirectReports:
+					case (int)Constants.ReportingType.DirectIndirect:
 						employeeCollection = FilterPanelRepository.ReturnDirectAndIndirectReportingEmployees(string.Empty, false, currentEmployeeId);
 						break;
 
-					case (int)Constants.ReportingType.DirectReports:
+					case (int)Constants.ReportingType.Direct:
 						employeeCollection = FilterPanelRepository.ReturnDirectReportingEmployees(string.Empty, false, currentEmployeeId);
 						break;
 
-					case (int)Constants.ReportingType.InDirectReports:						
+					case (int)Constants.ReportingType.Indirect:						
 						employeeCollection =  FilterPanelRepository.ReturnInDirectReportingEmployees(string.Empty, false, currentEmployeeId);
 						break;
 				}

@@ -20,7 +20,7 @@ namespace Belveren.WTO.UI {
             BtnBack.Attributes.Add("onclick","history.back(); return false;");
             if(!IsPostBack) {
                 BasePage basePage = new BasePage();
-                if (Session["IsLoggedIn"] != null) basePage.SetSessionCookie();
+                basePage.SetSessionCookie();
                 this.ChangePageTitle();
 
             }

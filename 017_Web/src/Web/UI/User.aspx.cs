@@ -1512,7 +1512,7 @@ namespace Belveren.WTO.UI
                                 isProblemFound = true;
                             }
                         }
-                        else if (employeeTimeOffType.DefaultAccrueType == (int)AccuralAndResetPeriodType.PeriodType.BiMonthly)
+                        else if (employeeTimeOffType.DefaultAccrueType == (int)AccuralAndResetPeriodType.PeriodType.Semimonthly)
                         {
                             if (employeeTimeOffType.AccrueEffectiveDay < 1 || employeeTimeOffType.AccrueEffectiveDay > 13)
                             {
@@ -1563,7 +1563,7 @@ namespace Belveren.WTO.UI
                                 isProblemFound = true;
                             }
                         }
-                        else if (employeeTimeOffType.DefaultResetType == (int)AccuralAndResetPeriodType.PeriodType.BiMonthly)
+                        else if (employeeTimeOffType.DefaultResetType == (int)AccuralAndResetPeriodType.PeriodType.Semimonthly)
                         {
                             if (employeeTimeOffType.ResetEffectiveDay < 1 || employeeTimeOffType.ResetEffectiveDay > 13)
                             {

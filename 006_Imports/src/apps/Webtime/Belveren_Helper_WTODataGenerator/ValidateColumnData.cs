@@ -723,7 +723,7 @@ namespace Belveren.Helper.WTODataGenerator {
             try {
                 string[] enumValues;
                 switch (periodType) {
-                    case Belveren.WTO.Util.AccuralAndResetPeriodType.PeriodType.WEEKLY:
+                    case Belveren.WTO.Util.AccuralAndResetPeriodType.PeriodType.Weekly:
                         enumValues = Enum.GetNames(typeof(DayOfWeek));
                         foreach (string enumValue in enumValues) {
                             if (accrueOn.Length == 3) {
@@ -749,7 +749,7 @@ namespace Belveren.Helper.WTODataGenerator {
                             result = accrueOn1.ToString();
                         }
                         break;
-                    case Belveren.WTO.Util.AccuralAndResetPeriodType.PeriodType.SEMIMONTHLY:
+                    case Belveren.WTO.Util.AccuralAndResetPeriodType.PeriodType.Semimonthly:
                         accrueOn1 = Convert.ToInt32((accrueOn.Split('&')[0]));
                         if (accrueOn1 > 13 || accrueOn1 < 1) {
                             result = ERROR_STRING;
@@ -762,7 +762,7 @@ namespace Belveren.Helper.WTODataGenerator {
                             result = accrueOn1.ToString();
                         }
                         break;
-                    case Belveren.WTO.Util.AccuralAndResetPeriodType.PeriodType.MONTHLY:
+                    case Belveren.WTO.Util.AccuralAndResetPeriodType.PeriodType.Monthly:
                         accrueOn1 = Convert.ToInt32(accrueOn);
                         if (accrueOn1 > 31 || accrueOn1 < 1) {
                             result = ERROR_STRING;
@@ -772,7 +772,7 @@ namespace Belveren.Helper.WTODataGenerator {
                         }
                         break;
 
-                    case Belveren.WTO.Util.AccuralAndResetPeriodType.PeriodType.YEARLY:
+                    case Belveren.WTO.Util.AccuralAndResetPeriodType.PeriodType.Yearly:
                         result = GetYearlyEffectiveDay(accrueOn.ToLower());
                         break;
                     default:

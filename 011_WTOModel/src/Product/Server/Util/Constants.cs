@@ -318,17 +318,17 @@ namespace Belveren.WTO.Util
 			Welcome = 4,
             WelcomeWindowsAuthentication = 5,
 			FutureHolidayTimeOff = 6,
-			ApproveTimesheet = 7,
-			ViewTimesheet = 8,
 			Submitted = TimeOffSubmitted,
 			SubmitTimeoff = TimeOffSubmitted,
 			SUBMIT = TimeOffSubmitted,
 			SubmissionByEmployee = TimeOffSubmitted,
+			ViewTimesheet = TimeOffSubmitted,
 			Approved = TimeOffApproved,
 			ApproveTimeoff = TimeOffApproved,
 			APPROVE = TimeOffApproved,
 			ApprovedTimeoffMail = TimeOffApproved,
 			ApprovalByEmployee = TimeOffApproved,
+			ApproveTimesheet = TimeOffApproved,
 			Rejected = TimeOffRejected,
 			RejectTimeoff = TimeOffRejected,
 			REJECT = TimeOffRejected,
@@ -544,11 +544,7 @@ namespace Belveren.WTO.Util
 			AllEmployees				=0,
 			DirectIndirect				=1,
 			Direct						=2,
-			Indirect					=3,
-			DirectAndInDirectReports	=DirectIndirect,
-			ReportingDirects			=DirectIndirect,
-			DirectReports				=Direct,
-			InDirectReports				=Indirect
+			Indirect					=3
 		}
 
         public enum TimeoffStatus

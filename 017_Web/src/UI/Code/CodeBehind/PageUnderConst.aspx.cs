@@ -20,7 +20,7 @@ namespace Belveren.WTO.UI
             if (!IsPostBack)
             {
                 BasePage basePage = new BasePage();
-                if (Session["IsLoggedIn"] != null) basePage.SetSessionCookie();
+                basePage.SetSessionCookie();
                 ChangePageTitle();
             }
         }

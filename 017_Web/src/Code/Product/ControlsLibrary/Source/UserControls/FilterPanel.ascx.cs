@@ -414,7 +414,7 @@ namespace Belveren.WTO.UI.UserControls
 				//If Reporting type is 'Reporting Directs & Indirects' set it to All employees
 				//as logged-in user doesn't all reporting indirects
 				PanelState state = FilterPanelState;
-				state.ReportingType = ((int)Constants.ReportingType.DirectReports).ToString();
+				state.ReportingType = ((int)Constants.ReportingType.Direct).ToString();
 				FilterPanelState = state;
 				
 				if (RbdnReportingType.Items.FindByValue(FilterPanelState.ReportingType) != null)
@@ -736,13 +736,13 @@ namespace Belveren.WTO.UI.UserControls
 						employees = FilterPanelRepository.ReturnAllEmployees(selectedGroupets, false, currentEmployeeId);
 						this.ViewState["AllEmployeesSelected"] = true;
 						break;
-					case ((int)Constants.ReportingType.ReportingDirects):
+					case ((int)Constants.ReportingType.DirectIndirect):
 						employees = FilterPanelRepository.ReturnDirectAndIndirectReportingEmployees(selectedGroupets, false, currentEmployeeId);
 						break;
-					case ((int)Constants.ReportingType.DirectReports):
+					case ((int)Constants.ReportingType.Direct):
 						employees = FilterPanelRepository.ReturnDirectReportingEmployees(selectedGroupets, false, currentEmployeeId);
 						break;
-					case ((int)Constants.ReportingType.InDirectReports):
+					case ((int)Constants.ReportingType.Indirect):
 						employees = FilterPanelRepository.ReturnInDirectReportingEmployees(selectedGroupets, false, currentEmployeeId);
 						break;
 				}
@@ -1315,7 +1315,6 @@ namespace Belveren.WTO.UI.UserControls
 				if (((PanelState)(Session[statePrefix + pageTypeId])) == null)
 				{
 					PanelState filterState = new PanelState();
-					filterState.GroupSettings = new Hashtable();
 
 					filterState.ReportType = pageTypeId;
 					filterState.PanelExpandCollapseStatus = "O";
@@ -1334,7 +1333,7 @@ namespace Belveren.WTO.UI.UserControls
 					}
 					else if (HasDirectReportingEmployee)
 					{
-						filterState.ReportingType = ((int)Constants.ReportingType.DirectReports).ToString();
+						filterState.ReportingType = ((int)Constants.ReportingType.Direct).ToString();
 					}
 					
 					filterState.TimeOffTrackingType = TimeOffTrackingType.ToString();

@@ -1,0 +1,45 @@
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.Resourcing.UI.ProjectBreakdownReportPage" %>
+<html>
+<head><title>Resource Management</title></head>
+<body>
+<form runat="server">
+  <p><asp:Label id="lblLoggedInUser" runat="server" /></p>
+  <h2><asp:Literal id="lblPageTitle" runat="server" /></h2>
+  <p><asp:Literal id="litReportDate" runat="server" /> - <asp:Literal id="litReportRunByUser" runat="server" /></p>
+  <rc:MessageArea id="Message1" runat="server" />
+  <uc:TopCap id="TopCap1" runat="server" />
+  <asp:Repeater id="rptProjects" runat="server">
+    <ItemTemplate>
+      <h4><asp:Literal id="litProjectName" runat="server" /> <asp:Literal id="projectStatusLiteral" runat="server" />:
+        <asp:Literal id="litProjectStartDate" runat="server" /> - <asp:Literal id="litProjectEndDate" runat="server" /></h4>
+      <table>
+        <asp:Repeater id="rptProjectTeam" runat="server">
+          <HeaderTemplate>
+            <tr>
+              <th><asp:Literal id="lblResource" runat="server" /></th>
+              <th><asp:Literal id="lblEmail" runat="server" /></th>
+              <th><asp:Literal id="lblDuration" runat="server" /></th>
+              <th><asp:Literal id="lblAllocation" runat="server" /></th>
+              <th><asp:Literal id="lblStatus" runat="server" /></th>
+            </tr>
+          </HeaderTemplate>
+          <ItemTemplate>
+            <tr>
+              <td><asp:Literal id="teamMemberName" runat="server" /></td>
+              <td><asp:HyperLink id="email" runat="server" /></td>
+              <td><asp:Literal id="assignmentStartDate" runat="server" /> - <asp:Literal id="assignmentEndDate" runat="server" /></td>
+              <td><asp:Literal id="allocationPercentage" runat="server" /></td>
+              <td><asp:Literal id="status" runat="server" /></td>
+            </tr>
+          </ItemTemplate>
+        </asp:Repeater>
+      </table>
+    </ItemTemplate>
+    <FooterTemplate>
+      <p><asp:Label id="footerLabel" runat="server" Visible="false" Text="<i>There are no projects.</i>" /></p>
+    </FooterTemplate>
+  </asp:Repeater>
+  <uc:FinePrint id="FinePrint" runat="server" />
+</form>
+</body>
+</html>
