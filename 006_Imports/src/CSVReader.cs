@@ -17,7 +17,7 @@ namespace Belveren.Helper.WTODataGenerator
         public static DataTable ConnectCSV(string file, out ValidationResult result)
 		{
 			//spilt folder name and file name
-			string[] path = file.Split('\\');
+			string[] path = file.Split(Path.DirectorySeparatorChar);
 			string folderName = String.Empty;
 			string fileName  = String.Empty;
 			if(path.Length  > 1) {
@@ -122,7 +122,7 @@ namespace Belveren.Helper.WTODataGenerator
 			{
 				if (fileName != null && fileName.Contains("]"))
 					throw new ArgumentException("Invalid file name.");
-				string path = "Driver={Microsoft Text Driver (*.txt; *.csv)};Dbq=" + AppDomain.CurrentDomain.BaseDirectory + "\\DataImport";
+				string path = "Driver={Microsoft Text Driver (*.txt; *.csv)};Dbq=" + AppDomain.CurrentDomain.BaseDirectory + Path.DirectorySeparatorChar + "DataImport";
 				OdbcConnection connection = new OdbcConnection(path);
 				connection.Open();
 				string tableName = "select * from [" + fileName + "]";

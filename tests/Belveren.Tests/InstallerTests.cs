@@ -87,6 +87,8 @@ namespace Belveren.Tests
             Assert.True(WTOSecurity.Authenticate("root", "n3wRootPass").IsAuthenticated);
             Assert.False(WTOSecurity.Authenticate("root", WtoDatabase.AdminPassword).IsAuthenticated);
             Assert.True(bridge.ChangeRootPassword(WtoDatabase.AdminPassword));
+            // The admin entry starts the database anew: the admin and the sample data that the other tests use are put back.
+            Assert.True(bridge.InsertAdminUser("admin") && bridge.InsertSampleData(), bridge.GetLastError());
         }
 
         [Fact]

@@ -63,6 +63,7 @@ namespace Belveren.Tools.InstallerHost
         private delegate bool PortEntry(sbyte* a, sbyte* b, int port);
         private delegate bool ReadEntry(sbyte* file, sbyte* provider, uint providerLength, sbyte* connection, uint connectionLength);
         private delegate bool ScriptEntry(sbyte* script, sbyte* provider, sbyte* connection, uint window, sbyte* message);
+        private delegate bool UpdateEntry(sbyte* provider, sbyte* connection, uint window, sbyte* message);
         private delegate void TextEntry(sbyte* buffer, uint length);
 
         private const int BufferLength = 4096;
@@ -83,6 +84,8 @@ namespace Belveren.Tools.InstallerHost
         public bool InsertAdminUser(string adminUser) { return Get<Entry1>("InsertAdminUser")(Ansi(adminUser)); }
         public bool ChangeRootPassword(string rootPassword) { return Get<Entry1>("ChangeRootPassword")(Ansi(rootPassword)); }
         public bool InsertSampleData() { return Get<Entry0>("InsertSampleData")(); }
+        public bool IsValidSourceDatabase(string provider, string connection) { return Get<Entry2>("IsValidSourceDatabase")(Ansi(provider), Ansi(connection)); }
+        public bool UpdateDatabase(string provider, string connection, string message) { return Get<UpdateEntry>("UpdateDatabase")(Ansi(provider), Ansi(connection), 0, Ansi(message)); }
         public bool InsertActivationKey(string email, string key) { return Get<Entry2>("InsertActivationKey")(Ansi(email), Ansi(key)); }
         public bool IsValidActivationKey(string email, string key) { return Get<Entry2>("IsValidActivationKey")(Ansi(email), Ansi(key)); }
 

@@ -17,6 +17,7 @@ namespace Belveren.WTO.DataAccess
         SQLClient,
         OLEDB,
         Unspecified,
+        PostgreSQL,
         // The names that the data export gives the same providers.
         NONE = Unspecified,
         MSSQLSERVER = SQLClient,
@@ -53,6 +54,10 @@ namespace Belveren.WTO.DataAccess
 				case DBProviders.OLEDB : 
 					dbConn = new OleDbConnection();
 					break;
+
+				case DBProviders.PostgreSQL : 
+					dbConn = new Npgsql.NpgsqlConnection();
+					break;
                     
 				default :	// By default treat the request as OLEDB
 					dbConn = new OleDbConnection();
@@ -86,6 +91,10 @@ namespace Belveren.WTO.DataAccess
 
 				case DBProviders.OLEDB : 
 					dbCommand = new OleDbCommand();
+					break;
+
+				case DBProviders.PostgreSQL : 
+					dbCommand = new Npgsql.NpgsqlCommand();
 					break;
                     
 				default :	// By default treat the request as OLEDB
@@ -145,6 +154,10 @@ namespace Belveren.WTO.DataAccess
 
 				case DBProviders.OLEDB : 
 					dbAdapter = new OleDbDataAdapter();
+					break;
+
+				case DBProviders.PostgreSQL : 
+					dbAdapter = new Npgsql.NpgsqlDataAdapter();
 					break;
                     
 				default :	// By default Treat the request as OLEDB

@@ -298,7 +298,7 @@ namespace Belveren.WTO.UI {
             progressBar.ShowProgressBar(this);
             DateTime dtNow = DateTime.Now;   
             fileName = fileName + dtNow.Year.ToString() + dtNow.Month.ToString() + dtNow.Day.ToString() + dtNow.Hour.ToString() + dtNow.Minute.ToString() + dtNow.Second.ToString() + dtNow.Millisecond.ToString() + CSV_EXTENSION;
-            string csvPath = Server.MapPath(DATA_EXPORT_FOLDER) + "\\" + fileName;
+            string csvPath = Server.MapPath(DATA_EXPORT_FOLDER) + Path.DirectorySeparatorChar + fileName;
             DataCollection exporter = (DataCollection)exportObject;
             UserAuthentication userAuthentication = new UserAuthentication();
             AuthenticationMode mode = userAuthentication.GetAuthenticationMode();
@@ -307,7 +307,7 @@ namespace Belveren.WTO.UI {
             }
             exporter.WebAccess = true;
             exporter.IncludeCostPerHour = true;
-            exporter.ExportFileName = DATA_EXPORT_FOLDER + "\\" + fileName;
+            exporter.ExportFileName = DATA_EXPORT_FOLDER + Path.DirectorySeparatorChar + fileName;
             exporter.UserId = GetIdFromUserName();
             exporter.CSVFileName = csvPath;
             exporter.SubscribeEvents = false;
@@ -362,7 +362,7 @@ namespace Belveren.WTO.UI {
         {
             if (!physicalfileName.EndsWith(".log"))
             {
-                string filepath = Server.MapPath(DATA_EXPORT_FOLDER) + "\\" + physicalfileName;
+                string filepath = Server.MapPath(DATA_EXPORT_FOLDER) + Path.DirectorySeparatorChar + physicalfileName;
                 string fileName = physicalfileName.Replace(CSV_EXTENSION, "");
                 SaveCSVFileForExport(filepath, fileName);
             }
@@ -537,10 +537,10 @@ namespace Belveren.WTO.UI {
                         DateTime dtNow = DateTime.Now;
                         string fileName = Path.GetFileNameWithoutExtension(file.FileName) + dtNow.Year.ToString() + dtNow.Month.ToString() + dtNow.Day.ToString() + dtNow.Hour.ToString() + dtNow.Minute.ToString() + dtNow.Second.ToString() + dtNow.Millisecond.ToString() + Path.GetExtension(file.FileName);
                         logFileName = physicalFileName + "/" + fileName + ".log";
-                        string filePath = Server.MapPath(physicalFileName) + "\\" + fileName;
+                        string filePath = Server.MapPath(physicalFileName) + Path.DirectorySeparatorChar + fileName;
                         file.SaveAs(filePath);
                         Belveren.Helper.WTODataGenerator.DataImport importer = new Belveren.Helper.WTODataGenerator.DataImport();
-                        log = importer.ProcessFile(physicalFileName + "\\" + fileName);
+                        log = importer.ProcessFile(physicalFileName + Path.DirectorySeparatorChar + fileName);
                         File.Delete(filePath);
                     }
                     catch

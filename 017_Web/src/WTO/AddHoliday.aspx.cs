@@ -24,7 +24,7 @@ namespace Belveren.WTO.UI
 {
 	public class AddHoliday : BasePage, IAuthenticate
 	{
-        private const string HOLIDAY_LOCATION = "Images/holidays/";
+        private const string HOLIDAY_LOCATION = "images/holidays/";
 		protected System.Web.UI.WebControls.Label LblPageTitle;
         protected Belveren.WTO.UI.UserControls.MessageArea MsgError;
 
@@ -156,7 +156,7 @@ namespace Belveren.WTO.UI
   
         public void AddPopulatePage()
         {
-			Imgicon.ImageUrl = "Images/holidays/BoxingDayGiftIcon.gif";
+			Imgicon.ImageUrl = "images/holidays/BoxingDayGiftIcon.gif";
             GlobalizationHelper globalHelper = GetGlobalizationHelper();
             string st = Convert.ToString(ViewState["Holiday_ID"]);
             Belveren.WTO.Model.HolidayCalendar  holCal = (Belveren.WTO.Model.HolidayCalendar)Session["holidaycalendar"];

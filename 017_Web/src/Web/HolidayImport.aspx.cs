@@ -206,7 +206,7 @@ namespace Belveren.WTO.UI {
                                         + today.Millisecond.ToString()
                                         + System.IO.Path.GetExtension(file.FileName);
                         logFileName = dirPath + "/" + newFileName;
-                        string localPath = Server.MapPath(dirPath) + "\\" + newFileName;
+                        string localPath = Server.MapPath(dirPath) + Path.DirectorySeparatorChar + newFileName;
                         file.SaveAs(localPath);
 
                         ImportBase importBase = new ImportBase();

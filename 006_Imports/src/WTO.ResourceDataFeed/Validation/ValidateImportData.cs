@@ -59,6 +59,8 @@ namespace Belveren.Helper.WTODataGenerator
                     validationResult.AddMessage("Expected \"" + ImportDataColumnName.TimeOffTypeDetailsColumnNames[0] + (timeOffTypeNumber + 1) + "\" or \"" + ImportDataColumnName.CategoriesColumnNames[0] + (categoryNumber + 1) + "\" instead of \"" + columnNames[columnIndex].ToString() + "\". ", ValidationResult.ErrorCode.FIELD_POSITION_INVALID);
                     break;
                 }
+                else
+                    columnIndex++;
             }
             return validationResult;
         }

@@ -18,8 +18,8 @@ namespace Belveren.WTO.DataImport
         /// </summary>
         public static DataTable ConnectCSV(string fileName, ImportType importType, out ValidationResult result)
         {
-            string fileDir = fileName.Substring(0, fileName.LastIndexOf("\\"));
-            string fileNameonly = fileName.Substring(fileName.LastIndexOf("\\") + 1);
+            string fileDir = fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar));
+            string fileNameonly = fileName.Substring(fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
             ValidateFile(fileDir, fileNameonly);
 

@@ -219,7 +219,7 @@ namespace Belveren.WTO.DataImport.HolidayCalendar
             return iconList;
         }
 
-        private static string IMAGES_FOLDER_LOCATION = "\\Images\\Holidays";
+        private static string IMAGES_FOLDER_LOCATION = Path.DirectorySeparatorChar + "images" + Path.DirectorySeparatorChar + "holidays";
     }
 
     public class ValidateHolidayImportData : ImportBase

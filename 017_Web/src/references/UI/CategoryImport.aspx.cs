@@ -179,7 +179,7 @@ namespace Belveren.WTO.UI
                                             Path.GetExtension(file.FileName);
 
                         this.logFileName = dataImportPath + "/" + fileName;
-                        string fileNamePath = Server.MapPath(dataImportPath) + "\\" + fileName;
+                        string fileNamePath = Server.MapPath(dataImportPath) + Path.DirectorySeparatorChar + fileName;
 
                         file.SaveAs(fileNamePath);
 

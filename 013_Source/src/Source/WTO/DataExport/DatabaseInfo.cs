@@ -66,6 +66,10 @@ namespace Belveren.WTO.DataExport
 			{
 				dbProvider = DataAccess.DBProviders.MSSQLSERVER;
 			}
+			else if(dbType.Equals("PostgreSQL"))
+			{
+				dbProvider = DataAccess.DBProviders.PostgreSQL;
+			}
 			return dbProvider;
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 
 using Belveren.WTO.Persistence;
 using Belveren.WTO.DataAccess;
@@ -48,7 +49,7 @@ namespace Belveren.WTO.DataExport
 		//Select Statement for getting permission group Mapping
 		private const String categoryGroupPermissionSQL =
 			"select group_id as GROUPID from\r\n" +
-			"\t\t\tpermission_type_group where view_permission <> 0 and \r\n" +
+			"\t\t\tpermission_type_group where view_permission <> '0' and \r\n" +
 			"\t\t\tpermission_type_id in (select permission_type_id from\r\n" +
 			"\t\t\tsecurity_user_permission_type where user_id = '{0}')";
 
@@ -212,6 +213,11 @@ namespace Belveren.WTO.DataExport
 			{
 				dbQuery.Replace("@",":");
 				dbQuery.Replace("+","||");
+			}
+			else if(dbInfo.ProviderName == "PostgreSQL")
+			{
+				// PostgreSQL lower-cases unquoted aliases; the export reads the columns by their names.
+				dbQuery = Regex.Replace(dbQuery, @"\bas\s+(\w+)", "as \"$1\"", RegexOptions.IgnoreCase);
 			}
 			return dbQuery;
 		}

@@ -65,7 +65,7 @@ namespace Belveren.WTO.DataImport
         /// <returns>The import log</returns>
         public DataLog ProcessFile(string fileName, Constants.ImportType importType)
         {
-            string dataImportFileName = "DataImport" + fileName.Substring(fileName.LastIndexOf("\\"));
+            string dataImportFileName = "DataImport" + fileName.Substring(fileName.LastIndexOf(Path.DirectorySeparatorChar));
             invalidCSVCreator.FileName = dataImportFileName.Replace(".csv", "Invalid.csv");
             isDataImport = isDataImport;
 

@@ -593,6 +593,8 @@ namespace Belveren.WTO.DataImport.Categories
                         (groupNumber+1) + "\"\" instead of \"" + columnNames[columnIndex].ToString() + "\". ", ValidationResult.ErrorCode.InvalidValue);
                         break;
                     }
+                    else
+                        columnIndex++;
                 }
             }
 
