@@ -226,7 +226,10 @@ namespace Belveren.Resourcing.Model
 
 		public override ValidationResult Validate()
 		{
-			return User.Validate();
+			ValidationResult result = User.Validate();
+			foreach (TimeOffBooking booking in TimeOffBookingList)
+				result.AddMessages(booking.Validate());
+			return result;
 		}
 	}
 

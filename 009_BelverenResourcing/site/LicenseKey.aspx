@@ -3,6 +3,7 @@
 <head><title>Resource Management</title></head>
 <body>
 <form runat="server" enctype="multipart/form-data">
+  <uc:Menu id="Menu1" runat="server" />
   <h2><asp:Label id="lblPageTitle" runat="server" /></h2>
   <p><asp:Label id="lblLoggedInUser" runat="server" /></p>
   <rc:MessageArea id="MessageArea1" runat="server" />

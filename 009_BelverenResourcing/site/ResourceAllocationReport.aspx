@@ -3,6 +3,7 @@
 <head><title>Resource Management</title></head>
 <body>
 <form runat="server">
+  <uc:Menu id="Menu1" runat="server" />
   <p><asp:Label id="lblLoggedInUser" runat="server" /></p>
   <h2><asp:Literal id="lblPageTitle" runat="server" /></h2>
   <p><asp:Literal id="litReportDate" runat="server" /> - <asp:Literal id="litReportRunByUser" runat="server" /></p>

@@ -16,6 +16,7 @@
 </head>
 <body>
 <form runat="server">
+  <uc:Menu id="Menu1" runat="server" />
   <p><asp:Label id="lblLoggedInUser" runat="server" /></p>
   <h2><asp:Literal id="lblPageTitle" runat="server" /></h2>
   <rc:MessageArea id="Message1" runat="server" />

@@ -3,6 +3,7 @@
 <head><title>Resource Management</title></head>
 <body>
 <form runat="server">
+  <uc:Menu id="Menu1" runat="server" />
   <h2><asp:Literal id="lblPageTitle" runat="server" /></h2>
   <p><asp:Label id="lblLoggedInUser" runat="server" /> | <asp:Literal id="lblHeaderMenu" runat="server" /></p>
   <rc:MessageArea id="Message1" runat="server" />
