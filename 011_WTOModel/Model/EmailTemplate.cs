@@ -1,5 +1,6 @@
 using Belveren.Platform.Model;
 using Belveren.Platform.Util;
+using Belveren.WTO.Globalization;
 using Belveren.WTO.Util;
 using Gentle.Framework;
 
@@ -56,11 +57,14 @@ namespace Belveren.WTO.Model
 
 		public string NotificationTypeString
 		{
-			get { return ((Constants.NotificationType)NotificationType).ToString(); }
+			// The first name declared for the value: later names are aliases of it.
+			get { return System.Array.Find(typeof(Constants.NotificationType).GetFields(), f => f.IsLiteral && (int)f.GetValue(null) == NotificationType).Name; }
 		}
 
 		public override ValidationResult Validate()
 		{
+			if (!EmailValidation.IsValidFormat(ReplyTo))
+				return new ValidationResult(new GlobalizationHelper().GetValidationString("UserEmailValid"), ValidationResult.ErrorCode.VALIDATION_INVALID_FORMAT);
 			return new ValidationResult();
 		}
 	}

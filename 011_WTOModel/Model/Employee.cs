@@ -150,7 +150,7 @@ namespace Belveren.WTO.Model
 			if (EmployeeRepository.FindByReportingTo(employeeId).Length > 0)
 			{
 				GlobalizationHelper globalizationHelper = new GlobalizationHelper();
-				return new ValidationResult(string.Format(globalizationHelper.GetValidationString("CanNotDelete"), EmployeeFullName), ValidationResult.ErrorCode.CANNOT_UPDATE_CHILD_DATA);
+				return new ValidationResult(string.Format(globalizationHelper.GetValidationString("CanNotDeleteInUse"), EmployeeFullName), ValidationResult.ErrorCode.CANNOT_UPDATE_CHILD_DATA);
 			}
 			return new ValidationResult();
 		}

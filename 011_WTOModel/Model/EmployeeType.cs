@@ -34,7 +34,7 @@ namespace Belveren.WTO.Model
 			if (EmployeeRepository.FindByEmployeeTypeID(id).Length > 0)
 			{
 				GlobalizationHelper globalizationHelper = new GlobalizationHelper();
-				return new ValidationResult(string.Format(globalizationHelper.GetValidationString("CanNotDelete"), Name), ValidationResult.ErrorCode.CANNOT_UPDATE_CHILD_DATA);
+				return new ValidationResult(string.Format(globalizationHelper.GetValidationString("CanNotDeleteInUse"), Name), ValidationResult.ErrorCode.CANNOT_UPDATE_CHILD_DATA);
 			}
 			return new ValidationResult();
 		}

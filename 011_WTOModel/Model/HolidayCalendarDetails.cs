@@ -36,7 +36,9 @@ namespace Belveren.WTO.Model
 
 		public ValidationResult DescriptionOfResonableSizeValidation()
 		{
-			if (Description != null && Description.Length > MaxDescriptionLength)
+			if (Description == null || Description.Trim().Length == 0)
+				return new ValidationResult(string.Format(new GlobalizationHelper().GetValidationString("holidayNameEmpty"), "Description"), ValidationResult.ErrorCode.Required);
+			if (Description.Length > MaxDescriptionLength)
 			{
 				GlobalizationHelper globalizationHelper = new GlobalizationHelper();
 				return new ValidationResult(globalizationHelper.GetValidationString("DescriptionMaxLength"), ValidationResult.ErrorCode.InputNotValid);
@@ -46,11 +48,7 @@ namespace Belveren.WTO.Model
 
 		public override ValidationResult Validate()
 		{
-			ValidationResult result = new ValidationResult();
-			if (Description == null || Description.Trim().Length == 0)
-				result.AddMessage(new GlobalizationHelper().GetValidationString("holidayNameEmpty"), ValidationResult.ErrorCode.Required);
-			result.AddMessages(DescriptionOfResonableSizeValidation());
-			return result;
+			return DescriptionOfResonableSizeValidation();
 		}
 	}
 }

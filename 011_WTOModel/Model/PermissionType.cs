@@ -90,7 +90,7 @@ namespace Belveren.WTO.Model
 		{
 			foreach (UserPermissionTypeAssociation association in UserPermissionTypeAssociationRepository.FindAll())
 				if (association.PermissionTypeId == IdString)
-					return new ValidationResult(string.Format(new GlobalizationHelper().GetValidationString("CanNotDelete"), Name), ValidationResult.ErrorCode.CANNOT_UPDATE_CHILD_DATA);
+					return new ValidationResult(string.Format(new GlobalizationHelper().GetValidationString("CanNotDeleteInUse"), Name), ValidationResult.ErrorCode.CANNOT_UPDATE_CHILD_DATA);
 			return new ValidationResult();
 		}
 

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.EmailNotification" %>
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.EmailNotification" ValidateRequest="false" %>
 <html>
 <head><asp:Literal id="LtPageTitle" runat="server" /></head>
 <body>

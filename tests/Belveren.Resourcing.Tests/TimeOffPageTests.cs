@@ -19,11 +19,6 @@ namespace Belveren.Tests
             host = database.SignedIn("admin", "password");
         }
 
-        private static string Date(int year, int month, int day)
-        {
-            return new DateTime(year, month, day).ToString("d", new System.Globalization.CultureInfo("en-US"));
-        }
-
         private static TimeOff Vacation
         {
             get { return TimeOffRepository.FindAll().Single(t => t.Name == "Vacation"); }
@@ -77,17 +72,17 @@ namespace Belveren.Tests
             BaseRepository.Save(project);
 
             PageResponse response = host.Post("BookTimeOff.aspx", "availableTimeOffs=" + Vacation.IdString,
-                "startDate$calendar=" + Date(2031, 3, 10), "endDate$calendar=" + Date(2031, 3, 12), "submitButton");
+                "startDate$calendar=" + ProjectPageTests.Date(2031, 3, 10), "endDate$calendar=" + ProjectPageTests.Date(2031, 3, 12), "submitButton");
             Assert.Null(response.Error);
             Assert.Equal("/TimeOffBookings.aspx", response.Location);
-            Assert.Matches("Vacation</td>\\s*<td>" + Date(2031, 3, 10) + "</td>\\s*<td>" + Date(2031, 3, 12), host.Run("TimeOffBookings.aspx", null).Html);
+            Assert.Matches("Vacation</td>\\s*<td>" + ProjectPageTests.Date(2031, 3, 10) + "</td>\\s*<td>" + ProjectPageTests.Date(2031, 3, 12), host.Run("TimeOffBookings.aspx", null).Html);
 
             string report = host.Run("ConflictReport.aspx", null).Html;
-            Assert.Matches("<td>" + project.Name + "</td>\\s*<td>" + Date(2031, 3, 3), report);
-            Assert.Matches("<td>Vacation</td>\\s*<td>" + Date(2031, 3, 10), report);
+            Assert.Matches("<td>" + project.Name + "</td>\\s*<td>" + ProjectPageTests.Date(2031, 3, 3), report);
+            Assert.Matches("<td>Vacation</td>\\s*<td>" + ProjectPageTests.Date(2031, 3, 10), report);
 
             response = host.Post("BookTimeOff.aspx", "availableTimeOffs=" + Vacation.IdString,
-                "startDate$calendar=" + Date(2031, 4, 10), "endDate$calendar=" + Date(2031, 4, 2), "submitButton");
+                "startDate$calendar=" + ProjectPageTests.Date(2031, 4, 10), "endDate$calendar=" + ProjectPageTests.Date(2031, 4, 2), "submitButton");
             Assert.Null(response.Error);
             Assert.Contains(EndingBeforeItStarts, response.Html);
         }
@@ -100,7 +95,7 @@ namespace Belveren.Tests
             ResourceRepository.Save(admin);
 
             PageResponse list = host.Run("TimeOffBookings.aspx", null);
-            PageResponse response = host.Post("TimeOffBookings.aspx", list, SkillPageTests.RowButton(list, Date(2032, 5, 3), "deleteButton"));
+            PageResponse response = host.Post("TimeOffBookings.aspx", list, SkillPageTests.RowButton(list, ProjectPageTests.Date(2032, 5, 3), "deleteButton"));
             Assert.Equal("/TimeOffBookings.aspx", response.Location);
             Assert.Null(ResourceRepository.FindByUserName("admin").GetTimeOffBooking(booking.Identity));
         }
@@ -110,24 +105,24 @@ namespace Belveren.Tests
         {
             Resource sally = ResourceRepository.FindByUserName("sally");
             PageResponse response = host.Post("BookTimeOffAdmin.aspx", "availableResources=" + sally.IdString, "availableTimeOffs=" + Vacation.IdString,
-                "startDate$calendar=" + Date(2031, 1, 13), "endDate$calendar=" + Date(2031, 1, 14), "submitButton");
+                "startDate$calendar=" + ProjectPageTests.Date(2031, 1, 13), "endDate$calendar=" + ProjectPageTests.Date(2031, 1, 14), "submitButton");
             Assert.Null(response.Error);
             Assert.Equal("/BookTimeOffAdminList.aspx", response.Location);
             PageResponse list = host.Run("BookTimeOffAdminList.aspx", null);
-            Assert.Matches("Sally Green\\s*</td>\\s*<td>Vacation</td>\\s*<td>" + Date(2031, 1, 13), list.Html);
+            Assert.Matches("Sally Green\\s*</td>\\s*<td>Vacation</td>\\s*<td>" + ProjectPageTests.Date(2031, 1, 13), list.Html);
 
-            response = host.Post("BookTimeOffAdminList.aspx", list, SkillPageTests.RowButton(list, Date(2031, 1, 13), "editButton"));
+            response = host.Post("BookTimeOffAdminList.aspx", list, SkillPageTests.RowButton(list, ProjectPageTests.Date(2031, 1, 13), "editButton"));
             Assert.StartsWith("/BookTimeOffAdmin.aspx?resourceId=" + sally.IdString, response.Location);
             string edit = response.Location.Substring(1);
-            response = host.Post(edit, "endDate$calendar=" + Date(2031, 1, 10), "submitButton");
+            response = host.Post(edit, "endDate$calendar=" + ProjectPageTests.Date(2031, 1, 10), "submitButton");
             Assert.Contains(EndingBeforeItStarts, response.Html);
-            response = host.Post(edit, "endDate$calendar=" + Date(2031, 1, 17), "submitButton");
+            response = host.Post(edit, "endDate$calendar=" + ProjectPageTests.Date(2031, 1, 17), "submitButton");
             Assert.Equal("/BookTimeOffAdminList.aspx", response.Location);
             TimeOffBooking booking = ResourceRepository.FindByUserName("sally").GetTimeOffBookings().Single(b => b.StartTime == new DateTime(2031, 1, 13));
             Assert.Equal(new DateTime(2031, 1, 17), booking.EndTime);
 
             list = host.Run("BookTimeOffAdminList.aspx", null);
-            response = host.Post("BookTimeOffAdminList.aspx", list, SkillPageTests.RowButton(list, Date(2031, 1, 13), "deleteButton"));
+            response = host.Post("BookTimeOffAdminList.aspx", list, SkillPageTests.RowButton(list, ProjectPageTests.Date(2031, 1, 13), "deleteButton"));
             Assert.Equal("/BookTimeOffAdminList.aspx", response.Location);
             Assert.Null(ResourceRepository.FindByUserName("sally").GetTimeOffBooking(booking.Identity));
         }
