@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Data;
 using Belveren.Platform.Model;
 using Belveren.Platform.Util;
 using Belveren.WTO.Persistence;
@@ -85,6 +86,25 @@ namespace Belveren.WTO.Model
 		public double HoursPerDay
 		{
 			get { return Employee == null ? Constants.DEFAULT_WORKING_HOURS : Employee.HoursPerDay; }
+		}
+
+		/// <summary>The employee's balance of this time-off type as of the request's end date, as the pending approvals show it.</summary>
+		public string DaysRemaining
+		{
+			get
+			{
+				string employeeIds = "'" + EnteredForId + "'", typeIds = "'" + TimeoffTypeId + "'";
+				DataTable details = EmployeeAccrueResetRepository.ReturnEmployeeTimeOffDetails(employeeIds, typeIds, DateTime.MinValue, EndDate, Constants.AccrualRequestedFrom.BalanceSummaryCalledFromFilterCriteria);
+				if (details == null || details.Rows.Count == 0)
+					return "--";
+				bool assigned;
+				DateTime resetDate;
+				int allowed;
+				AccrueResetDays[] accruals = EmployeeAccrueResetRepository.ReturnAccrualArray(details, "EmployeeId = " + employeeIds + " and ExceptionTypeId = " + typeIds,
+					"EmployeeId ASC, ExceptionTypeId ASC, AllowedAsOf ASC", EndDate, EnteredForId, TimeoffTypeId, out assigned, out resetDate, out allowed);
+				ReportTimeoffBalance balance = EmployeeAccrueResetRepository.GetReportValues(EnteredForId, TimeoffTypeId, accruals, resetDate, EndDate, Constants.AccrualRequestedFrom.BalanceSummaryCalledFromUI, false, false);
+				return balance == null ? "--" : MyTimeOffStatusRepository.ReturnDaysRemaining(balance);
+			}
 		}
 
 		public override ValidationResult Validate()

@@ -30,6 +30,7 @@ namespace Belveren.WTO.Security
 		private static readonly Action[] allActions;
 		private static readonly Hashtable actionsByName = new Hashtable();
 		private static readonly Hashtable actionsByKey = new Hashtable();
+		private static readonly Hashtable includedActions = new Hashtable();
 
 		/// <summary>
 		/// Lists every action, grouped by ActionType and then by ActionId
@@ -238,6 +239,29 @@ namespace Belveren.WTO.Security
 				actionsByKey.Add(action.Key, action);
 				actionsByName.Add(action.Name, action);
 			}
+
+			// The menu actions that the permission types of the sample data hold include the actions that the pages
+			// of those menus check ("Id" all items of that function, "Id.Item" one item).
+			Include("NavigateViewCalendar.NotSpecified", "Calendar", "ViewCalendar");
+			Include("NavigateViewCalendar.EnterTORRequest", "RequestTimeOff");
+			Include("NavigateEnterTimeOff.NotSpecified", "AddEditMyTimeOffRequest", "RequestTOTAssignedByOthers", "TimeOffAgainstSubordinates");
+			Include("NavigateViewMyTimeOffRequests.NotSpecified", "RiWTOTimeOffModify");
+			Include("NavigateMyAccruals.NotSpecified", "ViewMyTimeOffBalance");
+			Include("NavigatePersonalPreferences.NotSpecified", "UserProfile", "AddEditUserPreferences", "AddEditChangePassword", "ChangePassword");
+			Include("NavigateReports.NotSpecified", "Report", "TimeOffReports", "BaseID", "MANAGE_USERS_AND_GROUP",
+				"ViewEmployeeDetailsReport", "ViewTimeOffBalanceAsOfReport", "ViewTimeOffDetailsReport", "ViewTimeOffBalanceReport");
+			Include("NavigateViewTimeOffRequests.ViewOrEditDirectAndIndirect", "ListApproveDenyTimeOffRequest", "AddPending", "ApproveTimeOff",
+				"RiWTOTimeOffApprove", "TimeOffApproveReject.Supervisor", "ApproveAssignedTimeOffEntriesByOthers.NotSpecified");
+		}
+
+		private static void Include(string name, params string[] included)
+		{
+			ArrayList list = new ArrayList();
+			foreach (string item in included)
+			{
+				list.AddRange(item.IndexOf('.') < 0 ? GetActionsById((Constants.ActionId)Enum.Parse(typeof(Constants.ActionId), item)) : new Action[] { MapActionString(item) });
+			}
+			includedActions.Add(name, list.ToArray(typeof(Action)));
 		}
 
 		private static void Define(ArrayList list, Constants.ActionType actionType, Constants.ActionId actionId,
@@ -287,6 +311,14 @@ namespace Belveren.WTO.Security
 		public string Name
 		{
 			get { return name; }
+		}
+
+		/// <summary>
+		/// The actions that holding this action includes.
+		/// </summary>
+		public Action[] IncludedActions
+		{
+			get { return (Action[])includedActions[name] ?? new Action[0]; }
 		}
 
 		public string Description

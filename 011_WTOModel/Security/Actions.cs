@@ -8,7 +8,8 @@ namespace Belveren.WTO.Security
 {
 	/// <summary>
 	/// A set of actions, e.g. all the actions of a user or all the actions of a page.
-	/// Null entries (names that MapActionString does not know) and duplicates are left out.
+	/// Null entries (names that MapActionString does not know) and duplicates are left out; an action brings the
+	/// actions it includes.
 	/// </summary>
 	public class Actions : IEnumerable
 	{
@@ -40,6 +41,10 @@ namespace Belveren.WTO.Security
 			if (action != null && !actions.Contains(action))
 			{
 				actions.Add(action);
+				foreach (Action included in action.IncludedActions)
+				{
+					Add(included);
+				}
 			}
 		}
 

@@ -23,7 +23,7 @@
     <asp:DataGrid id="dgReport" runat="server" AutoGenerateColumns="false">
       <Columns>
         <asp:BoundColumn DataField="UserName" />
-        <asp:BoundColumn DataField="EmployeeCode" />
+        <asp:BoundColumn DataField="EmployeeId" />
         <asp:BoundColumn DataField="LoginName" />
         <asp:BoundColumn DataField="EmailID" />
         <asp:BoundColumn DataField="ReportingToUserName" />

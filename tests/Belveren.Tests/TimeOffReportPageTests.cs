@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Belveren.Tests.PageHost;
+using Xunit;
+
+namespace Belveren.Tests
+{
+    // TimeOffStatusReport.aspx, TimeOffBalanceReport.aspx, TimeOffBalanceReportAsOf.aspx, EmployeeDetailsReport.aspx: a sample employee generates the reports of his own data.
+    [Collection("WTO database")]
+    public class TimeOffReportPageTests
+    {
+        private readonly PageHost.PageHost tom;
+
+        public TimeOffReportPageTests(WtoDatabase database)
+        {
+            tom = database.SignedIn("tom", "password");
+        }
+
+        /// <summary>Fills the filter panel's date pickers and clicks Generate; returns the report's text.</summary>
+        private string Generate(string page, string[] pickers, DateTime[] dates)
+        {
+            Dictionary<string, string> form = tom.Run(page, null).HiddenFields();
+            for (int i = 0; i < pickers.Length; i++)
+                TimeOffRequestPageTests.WithDate(form, "FilterPanel1$" + pickers[i], dates[i]);
+            form["FilterPanel1$BtnSubmit.x"] = form["FilterPanel1$BtnSubmit.y"] = "1";
+            PageResponse response = tom.Run(page, form);
+            Assert.True(response.Error == null, response.Error);
+            return Regex.Replace(Regex.Replace(response.Html, "<[^>]*>", " "), "\\s+", " ");
+        }
+
+        [Fact]
+        public void TheStatusReport_ShowsTheRequest_WithTheDaysRemaining()
+        {
+            DateTime start = TimeOffRequestPageTests.Start.AddDays(7);
+            TimeOffRequestPageTests.Submit(tom, start, start, "Status report");
+            string report = Generate("TimeOffStatusReport.aspx", new[] { "CalStartDate", "CalEndDate" }, new[] { start, start });
+            Assert.Matches("Vacation " + TimeOffRequestPageTests.Day(start) + " " + TimeOffRequestPageTests.Day(start) + " 1 SUBMITTED -?\\d+ ", report);
+        }
+
+        [Fact]
+        public void TheBalanceReports_ShowTheVacationBalance()
+        {
+            DateTime end = TimeOffRequestPageTests.Start;
+            Assert.Matches(" Vacation -?\\d+ -?\\d+ ", Generate("TimeOffBalanceReport.aspx", new[] { "CalSummaryStartDate", "CalSummaryEndDate" }, new[] { end.AddMonths(-1), end }));
+            Assert.Matches(" Vacation -?\\$\\d+ -?\\d+ -?\\d+ ", Generate("TimeOffBalanceReportAsOf.aspx", new[] { "CalBalDate" }, new[] { end }));
+        }
+
+        [Fact]
+        public void TheEmployeeDetailsReport_ShowsTheEmployee()
+        {
+            PageResponse response = tom.Run("EmployeeDetailsReport.aspx", null);
+            Assert.True(response.Error == null, response.Error);
+            Assert.Contains("<td>Hill, Tom</td><td>201</td><td>tom</td><td>tom@yourcompany.com</td><td>Jones, Rob</td>", response.Html);
+        }
+    }
+}
