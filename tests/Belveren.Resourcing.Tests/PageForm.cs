@@ -3,8 +3,6 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Resources;
-using System.Text.RegularExpressions;
-using System.Net;
 using Belveren.Tests.PageHost;
 
 namespace Belveren.Tests
@@ -18,7 +16,7 @@ namespace Belveren.Tests
         /// </summary>
         public static PageResponse Post(this PageHost.PageHost host, string page, PageResponse shown, params string[] changes)
         {
-            Dictionary<string, string> form = Fields(shown.Html);
+            Dictionary<string, string> form = shown.Form();
             foreach (string change in changes)
             {
                 int equals = change.IndexOf('=');
@@ -43,34 +41,6 @@ namespace Belveren.Tests
         {
             Assembly pages = Assembly.LoadFrom(Path.Combine(database.Site, "bin", "Belveren.Resourcing.UI.dll"));
             return new ResourceManager("Belveren.Resourcing.UI.Resources.Belveren.Resourcing.UI", pages).GetString(key, new CultureInfo("en-US"));
-        }
-
-        private static Dictionary<string, string> Fields(string html)
-        {
-            Dictionary<string, string> fields = new Dictionary<string, string>();
-            foreach (Match input in Regex.Matches(html, "<input[^>]*>"))
-            {
-                string type = Attribute(input.Value, "type") ?? "text", name = Attribute(input.Value, "name");
-                bool box = type == "checkbox" || type == "radio";
-                if (name != null && type != "image" && type != "file" && (!box || input.Value.Contains("checked=")))
-                    fields[name] = Attribute(input.Value, "value") ?? (box ? "on" : "");
-            }
-            foreach (Match select in Regex.Matches(html, "<select([^>]*)>(.*?)</select>", RegexOptions.Singleline))
-            {
-                MatchCollection options = Regex.Matches(select.Groups[2].Value, "<option[^>]*>");
-                foreach (Match option in options)
-                    if (option.Value.Contains("selected=") || option == options[0])
-                        fields[Attribute(select.Groups[1].Value, "name")] = Attribute(option.Value, "value");
-            }
-            foreach (Match area in Regex.Matches(html, "<textarea([^>]*)>(.*?)</textarea>", RegexOptions.Singleline))
-                fields[Attribute(area.Groups[1].Value, "name")] = WebUtility.HtmlDecode(area.Groups[2].Value.TrimStart('\r', '\n'));
-            return fields;
-        }
-
-        private static string Attribute(string tag, string name)
-        {
-            Match value = Regex.Match(tag, " " + name + "=\"([^\"]*)\"");
-            return value.Success ? WebUtility.HtmlDecode(value.Groups[1].Value) : null;
         }
     }
 }

@@ -128,23 +128,7 @@ namespace Belveren.Tests
     {
         internal static Dictionary<string, string> Of(PageResponse page, params string[] fields)
         {
-            Dictionary<string, string> form = page.HiddenFields();
-            foreach (Match input in Regex.Matches(page.Html, "<input[^>]*>"))
-            {
-                string name = Attribute(input.Value, "name"), type = Attribute(input.Value, "type"), value = Attribute(input.Value, "value");
-                if (name != null && (type == "text" || type == "password"))
-                    form[name] = value ?? "";
-                else if (name != null && (type == "checkbox" || type == "radio") && input.Value.Contains("checked"))
-                    form[name] = value ?? "on";
-            }
-            foreach (Match select in Regex.Matches(page.Html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
-            {
-                Match option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
-                if (option.Success)
-                    form[select.Groups[1].Value] = WebUtility.HtmlDecode(option.Groups[1].Value);
-            }
-            foreach (Match area in Regex.Matches(page.Html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
-                form[area.Groups[1].Value] = WebUtility.HtmlDecode(area.Groups[2].Value).TrimStart('\r', '\n');
+            Dictionary<string, string> form = page.Form();
             for (int i = 0; i + 1 < fields.Length; i += 2)
                 form[fields[i]] = fields[i + 1];
             return form;
@@ -171,12 +155,6 @@ namespace Belveren.Tests
         internal static string RowButton(string html, string text, string button)
         {
             return Regex.Match(html, Regex.Escape(text) + ".*?name=\"([^\"]*\\$" + button + ")\"", RegexOptions.Singleline).Groups[1].Value;
-        }
-
-        private static string Attribute(string tag, string name)
-        {
-            Match match = Regex.Match(tag, " " + name + "=\"([^\"]*)\"");
-            return match.Success ? WebUtility.HtmlDecode(match.Groups[1].Value) : null;
         }
     }
 }
