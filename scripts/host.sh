@@ -36,7 +36,7 @@ CONF
     nginx -c $run/nginx.conf
     # Wait until the first page answers (ASP.NET compiles it on the first request).
     for i in $(seq 1 60); do
-        curl -s -o /dev/null "http://$WEB_HOST:$port/Login.aspx" && break
+        curl -sf -o /dev/null "http://$WEB_HOST:$port/Login.aspx" && break
         sleep 1
     done
 }

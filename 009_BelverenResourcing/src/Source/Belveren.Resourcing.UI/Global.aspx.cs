@@ -108,7 +108,7 @@ namespace Belveren.Resourcing.UI
             
             //Get the User name 
             FormsIdentity authenticatedUserId = new FormsIdentity(authTicket);
-			AuthenticatedCustomIdentity identity = new AuthenticatedCustomIdentity(authenticatedUserId.Name);
+			AuthenticatedCustomIdentity identity = new AuthenticatedCustomIdentity(((System.Security.Principal.IIdentity)authenticatedUserId).Name); // Mono's FormsIdentity is no ClaimsIdentity
 			if (!identity.IsAuthenticated)
 			{
 				throw new Exception(identity.AuthenticationMessage);
