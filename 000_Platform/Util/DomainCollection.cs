@@ -13,6 +13,18 @@ namespace Belveren.Platform.Util
         private readonly ArrayList added = new ArrayList();
         private readonly ArrayList removed = new ArrayList();
 
+        public DomainCollection()
+        {
+        }
+
+        /// <summary>A collection of the objects that its owner loaded (none for null).</summary>
+        public DomainCollection(IEnumerable loaded)
+        {
+            if (loaded != null)
+                foreach (DomainObject item in loaded)
+                    Add(item);
+        }
+
         public DomainObject[] AddedObjects
         {
             get { return (DomainObject[])added.ToArray(typeof(DomainObject)); }
@@ -28,6 +40,15 @@ namespace Belveren.Platform.Util
             items.Add(item);
             added.Add(item);
             removed.Remove(item);
+        }
+
+        /// <summary>The item with this identity, or null.</summary>
+        public DomainObject Find(DomainIdentity identity)
+        {
+            foreach (DomainObject item in items)
+                if (item.Identity.Equals(identity))
+                    return item;
+            return null;
         }
 
         /// <summary>Removes the item with this identity.</summary>

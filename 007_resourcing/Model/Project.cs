@@ -45,12 +45,7 @@ namespace Belveren.Resourcing.Model
 			get
 			{
 				if (assignments == null)
-				{
-					assignments = new DomainCollection();
-					if (!IsNew)
-						foreach (ResourceAssignment assignment in ProjectRepository.FindAssignmentsOfProject(IdString))
-							assignments.Add(assignment);
-				}
+					assignments = new DomainCollection(IsNew ? null : ProjectRepository.FindAssignmentsOfProject(IdString));
 				return assignments;
 			}
 		}
@@ -67,10 +62,7 @@ namespace Belveren.Resourcing.Model
 
 		public ResourceAssignment GetAssignment(DomainIdentity assignmentId)
 		{
-			foreach (ResourceAssignment assignment in Assignments)
-				if (assignment.Identity.Equals(assignmentId))
-					return assignment;
-			return null;
+			return (ResourceAssignment)Assignments.Find(assignmentId);
 		}
 
 		public void AssignResource(Resource resource, DateTime start, DateTime end, int percentAllocated)
@@ -109,12 +101,7 @@ namespace Belveren.Resourcing.Model
 			get
 			{
 				if (placeholders == null)
-				{
-					placeholders = new DomainCollection();
-					if (!IsNew)
-						foreach (ResourcePlaceholder placeholder in ProjectRepository.FindPlaceholders(IdString))
-							placeholders.Add(placeholder);
-				}
+					placeholders = new DomainCollection(IsNew ? null : ProjectRepository.FindPlaceholders(IdString));
 				return placeholders;
 			}
 		}
@@ -131,10 +118,7 @@ namespace Belveren.Resourcing.Model
 
 		public ResourcePlaceholder GetPlaceholder(DomainIdentity placeholderId)
 		{
-			foreach (ResourcePlaceholder placeholder in Placeholders)
-				if (placeholder.Identity.Equals(placeholderId))
-					return placeholder;
-			return null;
+			return (ResourcePlaceholder)Placeholders.Find(placeholderId);
 		}
 
 		public void AssignPlaceholder(ResourcePlaceholder placeholder)

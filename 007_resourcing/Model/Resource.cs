@@ -82,12 +82,7 @@ namespace Belveren.Resourcing.Model
 			get
 			{
 				if (capabilities == null)
-				{
-					capabilities = new DomainCollection();
-					if (!IsNew)
-						foreach (ResourceCapability link in ResourceRepository.FindCapabilityLinks(IdString))
-							capabilities.Add(link);
-				}
+					capabilities = new DomainCollection(IsNew ? null : ResourceRepository.FindCapabilityLinks(IdString));
 				return capabilities;
 			}
 		}
@@ -129,12 +124,7 @@ namespace Belveren.Resourcing.Model
 			get
 			{
 				if (timeOffBookings == null)
-				{
-					timeOffBookings = new DomainCollection();
-					if (!IsNew)
-						foreach (TimeOffBooking booking in TimeOffRepository.FindBookings(IdString))
-							timeOffBookings.Add(booking);
-				}
+					timeOffBookings = new DomainCollection(IsNew ? null : TimeOffRepository.FindBookings(IdString));
 				return timeOffBookings;
 			}
 		}
@@ -146,10 +136,7 @@ namespace Belveren.Resourcing.Model
 
 		public TimeOffBooking GetTimeOffBooking(DomainIdentity bookingId)
 		{
-			foreach (TimeOffBooking booking in TimeOffBookingList)
-				if (booking.Identity.Equals(bookingId))
-					return booking;
-			return null;
+			return (TimeOffBooking)TimeOffBookingList.Find(bookingId);
 		}
 
 		public TimeOffBooking BookTimeOff(TimeOff timeOff, DateTime start, DateTime end)

@@ -34,12 +34,7 @@ namespace Belveren.Resourcing.Model
 			get
 			{
 				if (capabilities == null)
-				{
-					capabilities = new DomainCollection();
-					if (!IsNew)
-						foreach (Capability capability in CapabilityRepository.FindBySkill(IdString))
-							capabilities.Add(capability);
-				}
+					capabilities = new DomainCollection(IsNew ? null : CapabilityRepository.FindBySkill(IdString));
 				return capabilities;
 			}
 		}

@@ -52,12 +52,7 @@ namespace Belveren.Resourcing.Model
 			get
 			{
 				if (permissionTypes == null)
-				{
-					permissionTypes = new DomainCollection();
-					if (!IsNew)
-						foreach (UserPermissionTypeAssociation association in UserRepository.FindPermissionTypeAssociations(IdString))
-							permissionTypes.Add(association);
-				}
+					permissionTypes = new DomainCollection(IsNew ? null : UserRepository.FindPermissionTypeAssociations(IdString));
 				return permissionTypes;
 			}
 		}

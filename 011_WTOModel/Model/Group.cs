@@ -53,12 +53,7 @@ namespace Belveren.WTO.Model
 			get
 			{
 				if (employees == null)
-				{
-					employees = new DomainCollection();
-					if (!IsNew)
-						foreach (EmployeeGroupAssociation association in EmployeeGroupAssociationRepository.FindByGroupId(IdString))
-							employees.Add(association);
-				}
+					employees = new DomainCollection(IsNew ? null : EmployeeGroupAssociationRepository.FindByGroupId(IdString));
 				return employees;
 			}
 		}
@@ -74,12 +69,7 @@ namespace Belveren.WTO.Model
 			get
 			{
 				if (viewingGroups == null)
-				{
-					viewingGroups = new DomainCollection();
-					if (!IsNew)
-						foreach (GroupShareInfoWithGroup share in GroupShareInfoWithGroupRepository.FindBySharingGroupId(IdString))
-							viewingGroups.Add(share);
-				}
+					viewingGroups = new DomainCollection(IsNew ? null : GroupShareInfoWithGroupRepository.FindBySharingGroupId(IdString));
 				return viewingGroups;
 			}
 		}
