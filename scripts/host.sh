@@ -40,3 +40,14 @@ CONF
         sleep 1
     done
 }
+
+# Installs a product through the example installer host, as the native installer does, when its database has no
+# tables yet. Usage (sourced): install_if_empty wto|resourcing web-root database schema-file installer-choice
+install_if_empty() {
+    local connection="Host=$DB_HOST;Port=$DB_PORT;Username=$DB_USER;Password=$DB_PASSWORD;Database=$3"
+    local tables
+    tables=$(PGPASSWORD=$DB_PASSWORD psql -h $DB_HOST -U $DB_USER -d $3 -tAc "SELECT count(*) FROM information_schema.tables WHERE table_schema = 'public'")
+    if [ "$tables" = 0 ]; then
+        LANG=en_US.UTF-8 mono tools/InstallerHost/bin/Debug/InstallerHost.exe $1 $2 $4 PostgreSQL "$connection" $5
+    fi
+}

@@ -8,11 +8,7 @@ dotnet build Belveren.sln --no-restore -nologo -clp:NoSummary -v quiet
 . scripts/settings.sh
 . scripts/host.sh
 SITE=$PWD/017_Web/site
-CONNECTION="Host=$DB_HOST;Port=$DB_PORT;Username=$DB_USER;Password=$DB_PASSWORD;Database=$WTO_DB"
-tables=$(PGPASSWORD=$DB_PASSWORD psql -h $DB_HOST -U $DB_USER -d $WTO_DB -tAc "SELECT count(*) FROM information_schema.tables WHERE table_schema = 'public'")
-if [ "$tables" = 0 ]; then
-    LANG=en_US.UTF-8 mono tools/InstallerHost/bin/Debug/InstallerHost.exe wto $SITE 011_WTOModel/Schema/WTO.sql PostgreSQL "$CONNECTION" password
-fi
+install_if_empty wto $SITE $WTO_DB 011_WTOModel/Schema/WTO.sql password
 host_site wto $SITE $WTO_PORT $WTO_FASTCGI_PORT
 # Notification mails go to the mail server of the system preferences (the sample data's: localhost, port 25); a
 # small SMTP receiver there (Debian's aiosmtpd) writes each message that the site sends to mail.log.
