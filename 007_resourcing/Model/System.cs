@@ -59,6 +59,9 @@ namespace Belveren.Resourcing.Model
 		{
 			if (string.IsNullOrEmpty(Value))
 				return new ValidationResult("A value is required.", ValidationResult.ErrorCode.Required);
+			int rows;
+			if (Name == "ListingRows" && (!int.TryParse(Value, out rows) || rows < 1))
+				return new ValidationResult("The rows per list must be a whole number of at least 1.", ValidationResult.ErrorCode.InvalidArgument);
 			return new ValidationResult();
 		}
 	}

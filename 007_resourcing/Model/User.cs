@@ -213,5 +213,13 @@ namespace Belveren.Resourcing.Model
 		public Authentication(string userId, string password) : base(userId, password)
 		{
 		}
+
+		/// <summary>Under Windows authentication the product keeps no password, so none is required.</summary>
+		public override ValidationResult Validate()
+		{
+			if (string.IsNullOrEmpty(Password) && !SystemPreference.AuthenticationMethod.Value.Equals("BuiltIn"))
+				return new ValidationResult();
+			return base.Validate();
+		}
 	}
 }

@@ -97,7 +97,7 @@ namespace Belveren.Tests
         }
 
         [Fact]
-        public void ThePreferencesAreSaved_ButNotAnEmptyNumberOfRows()
+        public void ThePreferencesAreSaved_ButNotAnEmptyNorANonNumberOfRows()
         {
             PageResponse response = host.Post("SystemPreference.aspx", "txtListingRows=12", "granularity=radioYearMonth", "dropListNumSelections=3", "showWeekends=radioShowWeekendsYes", "btnSave");
             Assert.Null(response.Error);
@@ -109,6 +109,8 @@ namespace Belveren.Tests
 
             response = host.Post("SystemPreference.aspx", "txtListingRows=", "btnSave");
             Assert.Contains(new SystemPreference().Validate().AllMessagesAsString("<br/>"), response.Html);
+            response = host.Post("SystemPreference.aspx", "txtListingRows=abc", "btnSave");
+            Assert.Contains("The rows per list must be a whole number of at least 1.", response.Html);
             Assert.Equal("10", SystemPreference.ListingRows.Value);
         }
 

@@ -3,6 +3,8 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Xml;
+using Belveren.Resourcing.Model;
+using Belveren.Resourcing.Persistence;
 using Belveren.Tools.InstallerHost;
 using Xunit;
 
@@ -12,11 +14,33 @@ namespace Belveren.Tests
     [Collection("Resourcing database")]
     public class InstallerTests
     {
+        private readonly ResourcingDatabase database;
         private readonly ResourcingBridge bridge;
 
         public InstallerTests(ResourcingDatabase database)
         {
+            this.database = database;
             bridge = new ResourcingBridge(database.Site);
+        }
+
+        [Fact]
+        public void TheCurrentUserIsMadeAdmin_UnderWindowsAuthentication_ButNotWithoutPasswordUnderBuiltIn()
+        {
+            string webConfig = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
+            File.Copy(Path.Combine(database.Site, "web.config"), webConfig);
+            try
+            {
+                Assert.False(bridge.Call("InsertCurrentUserAsAdmin"));
+                Assert.Contains("Please enter a password.", bridge.GetLastError());
+                Assert.True(bridge.Call("ConfigureAuthentication", webConfig, false));
+                Assert.True(bridge.Call("InsertCurrentUserAsAdmin"), bridge.GetLastError());
+                Resource user = ResourceRepository.FindByUserName(Environment.UserDomainName + "\\" + Environment.UserName);
+                Assert.Equal(PermissionTypeRepository.FindAll().Length, user.PermissionTypes().Length);
+            }
+            finally
+            {
+                bridge.Call("ConfigureAuthentication", webConfig, true);
+            }
         }
 
         [Fact]
