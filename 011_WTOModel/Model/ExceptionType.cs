@@ -31,7 +31,10 @@ namespace Belveren.WTO.Model
 
 		public override ValidationResult Validate()
 		{
-			return NameValidation.Validate(Name, this, ExceptionTypeRepository.FindByName(Name));
+			ValidationResult result = NameValidation.Validate(Name, this, ExceptionTypeRepository.FindByName(Name));
+			result.AddMessages(AccruedDaysValidation());
+			result.AddMessages(ResetDaysValidation());
+			return result;
 		}
 	}
 }

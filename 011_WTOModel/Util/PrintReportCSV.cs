@@ -22,13 +22,9 @@ namespace Belveren.WTO.Util
 
 		private static void AppendRow(StringBuilder csv, int count, Func<int, string> value)
 		{
+			// The pages quote the values that need it (BasePage.ReturnCSVFormatedString).
 			for (int i = 0; i < count; i++)
-			{
-				string text = value(i) ?? string.Empty;
-				if (text.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0)
-					text = "\"" + text.Replace("\"", "\"\"") + "\"";
-				csv.Append(i == 0 ? "" : Constants.REPORT_SEPERATOR).Append(text);
-			}
+				csv.Append(i == 0 ? "" : Constants.REPORT_SEPERATOR).Append(value(i));
 			csv.Append("\r\n");
 		}
 	}

@@ -36,19 +36,33 @@ namespace Belveren.WTO.UI
 	public static class CategoryHelper
 	{
 		/// <summary>
-		/// The categories whose groups the user may view (with disabled ones when showDisabled), each group marked
-		/// with what the list page lets the user do to it.
+		/// The categories that the user may see (with disabled ones when showDisabled), with their descriptions and the
+		/// groups the user may view, each group marked with what the list page lets the user do to it.
 		/// </summary>
 		public static Belveren.WTO.Model.PanelGroupSetGroup[] GetAvailableGroupSetsAndGroups(string userId, bool showDisabled, bool edit, bool delete, bool view)
 		{
-			Belveren.WTO.Model.PanelGroupSetGroup[] groupSets = Belveren.WTO.Persistence.FilterPanelRepository.GetAvailableGroupSetsAndGroups(userId, showDisabled);
-			foreach (Belveren.WTO.Model.PanelGroupSetGroup groupSet in groupSets)
-				foreach (Belveren.WTO.Model.PanelGroup group in groupSet.AvailableGroups)
+			System.Collections.Hashtable groups = new System.Collections.Hashtable();
+			foreach (Belveren.WTO.Model.PanelGroupSetGroup panelGroupSet in Belveren.WTO.Persistence.FilterPanelRepository.GetAvailableGroupSetsAndGroups(userId, showDisabled))
+				groups[panelGroupSet.GroupSetId] = panelGroupSet.AvailableGroups;
+			System.Collections.ArrayList groupSets = new System.Collections.ArrayList();
+			foreach (Belveren.WTO.Model.GroupSet groupSet in Belveren.WTO.Persistence.GroupSetRepository.FindAllByPermission(userId))
+			{
+				if (!showDisabled && !groupSet.Enabled)
+					continue;
+				Belveren.WTO.Model.PanelGroupSetGroup item = new Belveren.WTO.Model.PanelGroupSetGroup();
+				item.GroupSetId = groupSet.Identity.ToString();
+				item.GroupSetName = groupSet.Name;
+				item.GroupSetDescription = groupSet.Description;
+				item.GroupSetEnabled = groupSet.Enabled;
+				item.AvailableGroups = (Belveren.WTO.Model.PanelGroup[])groups[item.GroupSetId] ?? new Belveren.WTO.Model.PanelGroup[0];
+				foreach (Belveren.WTO.Model.PanelGroup group in item.AvailableGroups)
 				{
 					group.ViewPermission = view;
 					group.EditPermission = edit || delete;
 				}
-			return groupSets;
+				groupSets.Add(item);
+			}
+			return (Belveren.WTO.Model.PanelGroupSetGroup[])groupSets.ToArray(typeof(Belveren.WTO.Model.PanelGroupSetGroup));
 		}
 	}
 }

@@ -23,7 +23,8 @@ namespace Belveren.Tests
             PageHost.PageHost admin = database.SignedIn("admin", WtoDatabase.AdminPassword);
             PageResponse category = admin.Run("AddCategory.aspx", null);
             Assert.Contains(AdminUserPageTests.Message("NameEmpty"), BrowserForm.Click(admin, "AddCategory.aspx", category, "BtnSave", "TbxName", "").Html);
-            string details = BrowserForm.Click(admin, "AddCategory.aspx", category, "BtnSave", "TbxName", name).Location.TrimStart('/');
+            string details = BrowserForm.Click(admin, "AddCategory.aspx", category, "BtnSave", "TbxName", name, "TbxDescription", name + " staff").Location.TrimStart('/');
+            Assert.Matches("(?s)>" + name + "<.*>" + name + " staff<", admin.Run("GroupSetList.aspx", null).Html);
             string addGroup = BrowserForm.Click(admin, details, admin.Run(details, null), "BtnAddGroup").Location.TrimStart('/');
 
             PageResponse group = admin.Run(addGroup, null);

@@ -23,9 +23,13 @@ namespace Belveren.Tests
             PageHost.PageHost admin = database.SignedIn("admin", WtoDatabase.AdminPassword);
             PageResponse refused = BrowserForm.Click(admin, "EmployeeType.aspx", admin.Run("EmployeeType.aspx", null), "BtnSave", "TbxName", "");
             Assert.Contains(AdminUserPageTests.Message("NameEmpty"), refused.Html);
-            BrowserForm.Click(admin, "EmployeeType.aspx", refused, "BtnSave", "TbxName", name, "CbxEnabled", "on");
+            BrowserForm.Click(admin, "EmployeeType.aspx", refused, "BtnSave", "TbxName", name, "CbxEnabled", "on", "TbxDescription", "Part-time staff");
             PageResponse list = admin.Run("EmployeeTypeList.aspx", null);
             Assert.Contains(">" + name + "<", list.Html);
+            // saved again as the page shows it, the description stays as it is
+            string edit = "EmployeeType.aspx?id=" + EmployeeTypeRepository.FindByName(name).Identity;
+            BrowserForm.Click(admin, edit, admin.Run(edit, null), "BtnSave");
+            Assert.Equal("Part-time staff", EmployeeTypeRepository.FindByName(name).Description);
 
             PageResponse inUse = BrowserForm.Click(admin, "EmployeeTypeList.aspx", list, BrowserForm.RowButton(list.Html, ">Full-time Salaried<", "deleteButton"));
             Assert.Contains(string.Format(AdminUserPageTests.Message("CanNotDeleteInUse"), "Full-time Salaried"), inUse.Html);
@@ -43,6 +47,9 @@ namespace Belveren.Tests
             page = BrowserForm.Post(admin, "ExceptionType.aspx", page, "__EVENTTARGET", "DdlAccrue", "__EVENTARGUMENT", "", "DdlAccrue", "Weekly");
             page = BrowserForm.Post(admin, "ExceptionType.aspx", page, "__EVENTTARGET", "DdlReset", "__EVENTARGUMENT", "", "DdlReset", "Yearly");
             Assert.Contains("name=\"DdlResetFrequency\"", page.Html);
+            PageResponse notANumber = BrowserForm.Click(admin, "ExceptionType.aspx", page, "BtnSave", "TbxName", name, "TbxAccrueDuration", "abc");
+            Assert.Contains(string.Format(AdminUserPageTests.Message("AccrualDaysRange"), "'Accrue day(s)'"), notANumber.Html);
+            Assert.Null(ExceptionTypeRepository.FindByName(name));
             PageResponse saved = BrowserForm.Click(admin, "ExceptionType.aspx", page, "BtnSave", "TbxName", name, "DdlAccrueDay", "Monday",
                 "TbxAccrueDuration", "2", "DdlResetFrequency", "March", "DdlResetDay", "5th", "TbxResetDuration", "3");
             Assert.Equal("/ExceptionTypeList.aspx", saved.Location);

@@ -43,18 +43,34 @@ namespace Belveren.Tests
             Assert.Equal(2, csv.Length);
         }
 
-        [Fact]
-        public void ACategoryIsExportedWithTheGroupsTheUserMayView()
+        /// <summary>Exports the category from the category list's Export button, as the admin; returns the lines of the CSV file.</summary>
+        private string[] ExportCategory(string name)
         {
-            string id = Guid.NewGuid().ToString("N").Substring(0, 8);
-            ImportPageTests.Import(database, "CategoryImport.aspx", "EntryNo,Category,Description,CategoryEnabled,Group1,GroupDescription1,GroupEnabled1,Employees1,ShareTimeOffInfoIn1,ShareTimeOffInfoAcross1,ShareTimeOffToGroups1\n1,Exp " + id + ",Exported,Y,Crew " + id + ",Crew,Y,admin,N,N,\n");
             PageHost.PageHost host = database.SignedIn("admin", WtoDatabase.AdminPassword);
             Dictionary<string, string> list = host.Run("GroupSetList.aspx", null).HiddenFields();
             list["BtnExport.x"] = "1";
             list["BtnExport.y"] = "1";
             Assert.Equal("/DataExport.aspx", host.Run("GroupSetList.aspx", list).Location);
-            string[] csv = Export(host, GroupSetRepository.FindByName("Exp " + id).Identity.ToString());
-            Assert.Equal("1,Exp " + id + ",Exported,yes,Crew " + id + ",Crew,yes,admin,no,no,", csv[1]);
+            return Export(host, GroupSetRepository.FindByName(name).Identity.ToString());
+        }
+
+        [Fact]
+        public void ACategoryIsExportedWithTheGroupsTheUserMayView()
+        {
+            string id = Guid.NewGuid().ToString("N").Substring(0, 8);
+            ImportPageTests.Import(database, "CategoryImport.aspx", ImportPageTests.CategoryHeader + "\n1,Exp " + id + ",Exported,Y,Crew " + id + ",Crew,Y,admin,N,N,\n");
+            Assert.Equal("1,Exp " + id + ",Exported,yes,Crew " + id + ",Crew,yes,admin,no,no,", ExportCategory("Exp " + id)[1]);
+        }
+
+        [Fact]
+        public void ACategoryThatSharedWithAReplacedGroup_IsExportedWithItsGroup()
+        {
+            string id = Guid.NewGuid().ToString("N").Substring(0, 8), seen = "\n1,Seen " + id + ",Seen,Y,Crew " + id + ",Crew,Y,admin,N,N,\n";
+            ImportPageTests.Import(database, "CategoryImport.aspx", ImportPageTests.CategoryHeader + seen);
+            ImportPageTests.Import(database, "CategoryImport.aspx", ImportPageTests.CategoryHeader + "\n1,Sharing " + id + ",Sharing,Y,Team " + id + ",Team,Y,admin,N,Y,Seen " + id + ">Crew " + id + "\n");
+            // updating the category replaces its group, and the share with the old group goes with it
+            ImportPageTests.Import(database, "CategoryImport.aspx", ImportPageTests.CategoryHeader + seen);
+            Assert.Equal("1,Sharing " + id + ",Sharing,yes,Team " + id + ",Team,yes,admin,no,yes,", ExportCategory("Sharing " + id)[1]);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Belveren.Tests
     public class ImportPageTests
     {
         private const string EmployeeHeader = "EntryNo,FirstName,LastName,UserName,Password,E-mail,Supervisor,EmployeeType,DateHired,PermissionType,HoursPerDay,EmployeeId,Enabled,HolidayCalendar,DaysOff,CostPerHour";
-        private const string CategoryHeader = "EntryNo,Category,Description,CategoryEnabled,Group1,GroupDescription1,GroupEnabled1,Employees1,ShareTimeOffInfoIn1,ShareTimeOffInfoAcross1,ShareTimeOffToGroups1";
+        internal const string CategoryHeader = "EntryNo,Category,Description,CategoryEnabled,Group1,GroupDescription1,GroupEnabled1,Employees1,ShareTimeOffInfoIn1,ShareTimeOffInfoAcross1,ShareTimeOffToGroups1";
         private readonly WtoDatabase database;
         private readonly string id = Guid.NewGuid().ToString("N").Substring(0, 8);
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Belveren.Tests.PageHost;
+using Belveren.WTO.Util;
 using Xunit;
 
 namespace Belveren.Tests
@@ -17,13 +18,15 @@ namespace Belveren.Tests
             tom = database.SignedIn("tom", "password");
         }
 
-        /// <summary>Fills the filter panel's date pickers and clicks Generate; returns the report's text.</summary>
-        private string Generate(string page, string[] pickers, DateTime[] dates)
+        /// <summary>Fills the filter panel's date pickers (and approval status) and clicks Generate or another button; returns the report's text.</summary>
+        private string Generate(string page, string[] pickers, DateTime[] dates, Constants.TimeOffStatusDisplay? status = null, string button = "BtnSubmit")
         {
             Dictionary<string, string> form = tom.Run(page, null).HiddenFields();
             for (int i = 0; i < pickers.Length; i++)
                 TimeOffRequestPageTests.WithDate(form, "FilterPanel1$" + pickers[i], dates[i]);
-            form["FilterPanel1$BtnSubmit.x"] = form["FilterPanel1$BtnSubmit.y"] = "1";
+            if (status != null)
+                form["FilterPanel1$DdlApprovalStatus"] = ((int)status).ToString();
+            form["FilterPanel1$" + button + ".x"] = form["FilterPanel1$" + button + ".y"] = "1";
             PageResponse response = tom.Run(page, form);
             Assert.True(response.Error == null, response.Error);
             return Regex.Replace(Regex.Replace(response.Html, "<[^>]*>", " "), "\\s+", " ");
@@ -34,8 +37,11 @@ namespace Belveren.Tests
         {
             DateTime start = TimeOffRequestPageTests.Start.AddDays(7);
             TimeOffRequestPageTests.Submit(tom, start, start, "Status report");
-            string report = Generate("TimeOffStatusReport.aspx", new[] { "CalStartDate", "CalEndDate" }, new[] { start, start });
+            string report = Generate("TimeOffStatusReport.aspx", new[] { "CalStartDate", "CalEndDate" }, new[] { start, start }, Constants.TimeOffStatusDisplay.Pending);
             Assert.Matches("Vacation " + TimeOffRequestPageTests.Day(start) + " " + TimeOffRequestPageTests.Day(start) + " 1 SUBMITTED -?\\d+ ", report);
+            string csv = Generate("TimeOffStatusReport.aspx", new[] { "CalStartDate", "CalEndDate" }, new[] { start, start }, Constants.TimeOffStatusDisplay.Pending, "BtnCSV");
+            Assert.Contains("\"Hill, Tom\",", csv);
+            Assert.DoesNotContain("\"\"\"", csv);
         }
 
         [Fact]

@@ -73,14 +73,18 @@ namespace Belveren.Tests
             }
         }
 
-        /// <summary>Applies the filter panel of the page for the request's employee and start date.</summary>
-        private PageResponse Filter(PageHost.PageHost host, string page)
+        /// <summary>Applies the filter panel of the page for the request's employee and start date, and the approval status when one is given.</summary>
+        private PageResponse Filter(PageHost.PageHost host, string page, Constants.TimeOffStatusDisplay? status = null)
         {
             PageResponse list = host.Run(page, null);
             Dictionary<string, string> form = WithDate(WithDate(list.HiddenFields(), "filterPanel1$CalStartDate", Start), "filterPanel1$CalEndDate", Start);
             form[Regex.Match(list.Html, "name=\"([^\"]*ChkEmployees[^\"]*)\"[^>]*value=\"" + Request("entered_for_id") + "\"").Groups[1].Value] = Request("entered_for_id");
+            if (status != null)
+                form["filterPanel1$DdlApprovalStatus"] = ((int)status).ToString();
             form["filterPanel1$BtnApply.x"] = form["filterPanel1$BtnApply.y"] = "1";
-            return host.Run(page, form);
+            PageResponse response = host.Run(page, form);
+            Assert.True(response.Error == null, response.Error);
+            return response;
         }
 
         /// <summary>Selects the request in the listed page, clicks the button and confirms.</summary>
@@ -142,7 +146,7 @@ namespace Belveren.Tests
                     Assert.Contains("To: frank@yourcompany.com", mail.Messages[1]);
                     Assert.Contains("Subject: " + EmailTemplateRepository.FindByName(Constants.NotificationType.Rejected).Subject, mail.Messages[1]);
 
-                    Assert.Matches("Id=" + Request("id") + "((?!</tr>).)*Rejected", Regex.Replace(Filter(admin, "ListTimeOff.aspx").Html, "\\s+", " "));
+                    Assert.Matches("Id=" + Request("id") + "((?!</tr>).)*Rejected", Regex.Replace(Filter(admin, "ListTimeOff.aspx", Constants.TimeOffStatusDisplay.Rejected).Html, "\\s+", " "));
                 }
             }
             finally

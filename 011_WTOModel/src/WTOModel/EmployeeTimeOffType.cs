@@ -188,36 +188,6 @@ namespace Belveren.WTO.Model
                     return new ValidationResult();
             }
 
-        public ValidationResult AccruedDaysValidation()
-            {
-                GlobalizationHelper gh = GetGlobalizationHelper();
-                if ( ( AccrueNumDays > 99999999999.0 ) || ( AccrueNumDays < -99999999999.0 ) )
-                {
-                    return new ValidationResult( string.Format( gh.GetValidationString( "AccrualDaysRange" ), "'Accrue day(s)'" ), ValidationResult.ErrorCode.InvalidArgument );
-                }
-                else
-                    return new ValidationResult();
-
-            }
-
-        public ValidationResult ResetDaysValidation()
-            {
-                GlobalizationHelper gh = GetGlobalizationHelper();
-                if ( ( ResetNumDays > 99999999999.0 ) || ( ResetNumDays < -99999999999.0 ) )
-                {
-                    return new ValidationResult( string.Format( gh.GetValidationString( "AccrualDaysRange" ), "'Reset day(s)'"), ValidationResult.ErrorCode.InvalidArgument );
-                }
-                else
-                    return new ValidationResult();
-            }
-
-        private GlobalizationHelper GetGlobalizationHelper()
-            {
-                if ( HttpContext.Current == null )
-                    return new GlobalizationHelper();
-                else
-                    return new GlobalizationHelper( HttpContext.Current.Request.UserLanguages );
-            }
 		#endregion
 	}
 }

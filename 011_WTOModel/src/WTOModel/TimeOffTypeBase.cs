@@ -1,5 +1,7 @@
+using System.Web;
 using Belveren.Platform.Model;
 using Belveren.Platform.Util;
+using Belveren.WTO.Globalization;
 using Belveren.WTO.Util;
 using Gentle.Framework;
 
@@ -96,6 +98,37 @@ namespace Belveren.WTO.Model
 			ValidationResult result = new ValidationResult();
 			return result;
 		}
+
+        public ValidationResult AccruedDaysValidation()
+            {
+                GlobalizationHelper gh = GetGlobalizationHelper();
+                if ( ( AccrueNumDays > 99999999999.0 ) || ( AccrueNumDays < -99999999999.0 ) )
+                {
+                    return new ValidationResult( string.Format( gh.GetValidationString( "AccrualDaysRange" ), "'Accrue day(s)'" ), ValidationResult.ErrorCode.InvalidArgument );
+                }
+                else
+                    return new ValidationResult();
+
+            }
+
+        public ValidationResult ResetDaysValidation()
+            {
+                GlobalizationHelper gh = GetGlobalizationHelper();
+                if ( ( ResetNumDays > 99999999999.0 ) || ( ResetNumDays < -99999999999.0 ) )
+                {
+                    return new ValidationResult( string.Format( gh.GetValidationString( "AccrualDaysRange" ), "'Reset day(s)'"), ValidationResult.ErrorCode.InvalidArgument );
+                }
+                else
+                    return new ValidationResult();
+            }
+
+        protected GlobalizationHelper GetGlobalizationHelper()
+            {
+                if ( HttpContext.Current == null )
+                    return new GlobalizationHelper();
+                else
+                    return new GlobalizationHelper( HttpContext.Current.Request.UserLanguages );
+            }
 		#endregion
 
 

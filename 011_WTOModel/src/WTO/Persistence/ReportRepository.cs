@@ -261,7 +261,7 @@ namespace Belveren.WTO.Persistence
       
             if (approvalStatus.Length != 0 && timeOffStatus.Length == 0)
             {
-                queryString.Append(" and  (status in (");
+                queryString.Append(" and  (CAST(status AS varchar(10)) in (");
                 queryString.Append(AddCsvParameters(cmd, "approvalStatus", approvalStatus));
                 queryString.Append("))");
             }
@@ -273,7 +273,7 @@ namespace Belveren.WTO.Persistence
             }
             else if (approvalStatus.Length != 0 && timeOffStatus.Length != 0)
             {
-                queryString.Append(" and  (status IN (");
+                queryString.Append(" and  (CAST(status AS varchar(10)) IN (");
                 queryString.Append(AddCsvParameters(cmd, "approvalStatus", approvalStatus));
                 queryString.Append(")) ");
                 queryString.Append("  and ( timeoff_type_id IN (");

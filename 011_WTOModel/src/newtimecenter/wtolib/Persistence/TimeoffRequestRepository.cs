@@ -390,7 +390,7 @@ namespace Belveren.WTO.Persistence
           statusList.Append("@status" + i);
           AddParameter(cmd, "@status" + i, statusValues[i].Trim());
         }
-        sql.Append(" AND status IN (" + statusList.ToString() + ")");
+        sql.Append(" AND CAST(status AS varchar(10)) IN (" + statusList.ToString() + ")");
       }
 
       if (!timeoffType.Equals("-1"))

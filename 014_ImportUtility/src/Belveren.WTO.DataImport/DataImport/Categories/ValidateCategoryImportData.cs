@@ -445,6 +445,7 @@ namespace Belveren.WTO.DataImport.Categories
                         BaseRepository.Delete(empAssoc);
                     }
                 }
+                GroupShareInfoWithGroupRepository.DeleteAssociations(grp.Identity.ToString());
                 BaseRepository.Delete(grp);
             }
             if (updatedGroupSet != null)

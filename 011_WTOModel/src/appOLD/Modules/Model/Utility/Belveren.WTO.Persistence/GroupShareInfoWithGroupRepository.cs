@@ -17,6 +17,8 @@ namespace Belveren.WTO.Persistence
 			GroupShareInfoWithGroup[] ass=FindBySharingGroupId(groupId);
 			foreach(GroupShareInfoWithGroup a in ass)
 				BaseRepository.Delete(a);
+			foreach(GroupShareInfoWithGroup a in FindByViewingGroupId(groupId))
+				BaseRepository.Delete(a);
 		}
 		public static GroupShareInfoWithGroup[] FindBySharingGroupId(string groupId)
 		{
