@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.AddHoliday" %>
 <html>
-<head><title>Holiday</title></head>
+<head><title>Holiday</title><script type="text/javascript" src="scripts/WTO.js"></script></head>
 <body>
 <form runat="server">
   <uc:TopCap id="Topcap2" runat="server" />

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.AddTimeOff" %>
 <html>
-<head><asp:Literal id="LtPageTitle" runat="server" /></head>
+<head><asp:Literal id="LtPageTitle" runat="server" /><script type="text/javascript" src="scripts/WTO.js"></script></head>
 <body>
 <form runat="server">
   <uc:LogoMenu id="Menu1" runat="server" />
@@ -65,6 +65,7 @@
     </table>
   </div>
 
+  <div id="DivPrint">
   <div id="DivViewTimeOffRequest" runat="server">
     <table>
       <tr><td><asp:Label id="LblEmployeeNameView" runat="server" Text="Employee:" /></td><td><asp:Label id="LblEmployeeNameValue" runat="server" /></td></tr>
@@ -82,6 +83,7 @@
       <tr><td><asp:Label id="LblApproverName" runat="server" Text="Approver:" /></td><td><asp:Label id="LblApproverNameValue" runat="server" /></td></tr>
       <tr><td><asp:Label id="LblApproverComment" runat="server" Text="Approver Comments:" /></td><td><asp:Label id="LblApproverCommentsValue" runat="server" /></td></tr>
     </table>
+  </div>
   </div>
 
   <div id="DivApprovalComments" runat="server">

@@ -2,9 +2,7 @@
 <html>
 <head>
 <asp:Literal id="LtPageTitle" runat="server" />
-<script type="text/javascript">
-  function ShowAlert(button, message) { return confirm(message); }
-</script>
+<script type="text/javascript" src="scripts/WTO.js"></script>
 </head>
 <body>
 <form runat="server" enctype="multipart/form-data">

@@ -2,6 +2,7 @@
 <html>
 <head>
 <asp:Literal id="LtPageTitle" runat="server" />
+<script type="text/javascript" src="scripts/WTO.js"></script>
 <script type="text/javascript">
   function SelectDeselectcheckBox(mode, listId) {
     var list = document.getElementById(listId);

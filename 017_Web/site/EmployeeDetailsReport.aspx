@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.EmployeeDetailsReport" %>
 <html>
-<head><asp:Literal id="LtPageTitle" runat="server" /></head>
+<head><asp:Literal id="LtPageTitle" runat="server" /><script type="text/javascript" src="scripts/WTO.js"></script></head>
 <body>
 <form runat="server">
   <h2><asp:Label id="LblEmpDetailsHeader" runat="server" /></h2>
@@ -14,6 +14,7 @@
     <ri:RiButton id="BtnNoGroupPrint" runat="server" ImageUrl="images/button_print_off.GIF" AlternateText="Print" />
   </span>
   <span id="spnTopCap" runat="server"><uc:TopCap id="TopCap1" runat="server" /></span>
+  <div id="DivPrint">
   <asp:Panel id="Panel1" runat="server" Visible="false">
     <h3><asp:Label id="LblReportHeader" runat="server" /></h3>
     <table>
@@ -38,6 +39,7 @@
     <asp:Label id="LblNoData" runat="server" />
     <asp:Label id="LblDisabledDisplay" runat="server" />
   </asp:Panel>
+  </div>
   <span id="spnBottomCap" runat="server"></span>
 </form>
 </body>

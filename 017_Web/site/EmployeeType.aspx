@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.EmployeeTypePage" %>
 <html>
-<head><title>Employee Type</title></head>
+<head><title>Employee Type</title><script type="text/javascript" src="scripts/WTO.js"></script></head>
 <body>
 <form runat="server">
   <uc:TopCap id="TopCap1" runat="server" />

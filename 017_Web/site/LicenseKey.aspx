@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="Belveren.WTO.UI.LicenseKeyPage" %>
 <html>
-<head><asp:Literal id="LtPageTitle" runat="server" /></head>
+<head><asp:Literal id="LtPageTitle" runat="server" /><script type="text/javascript" src="scripts/WTO.js"></script></head>
 <body>
 <form runat="server" enctype="multipart/form-data">
   <h2><asp:Label id="lblPageTitle" runat="server" /></h2>

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="Belveren.WTO.UI.Login" %>
 <html>
-<head><asp:Literal id="LtPageTitle" runat="server" /></head>
+<head><asp:Literal id="LtPageTitle" runat="server" /><script type="text/javascript" src="scripts/WTO.js"></script></head>
 <body>
 <form runat="server">
   <h2><asp:Literal id="LblApplicationName" runat="server" /></h2>

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.SystemPreferencesPage" %>
 <html>
-<head><asp:Literal id="LtPageTitle" runat="server" /></head>
+<head><asp:Literal id="LtPageTitle" runat="server" /><script type="text/javascript" src="scripts/WTO.js"></script></head>
 <body>
 <form runat="server">
   <asp:TextBox id="txtCurrentTab" runat="server" style="display:none" />

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.TimeOffBalanceReport" %>
 <html>
-<head><asp:Literal id="LtPageTitle" runat="server" /></head>
+<head><asp:Literal id="LtPageTitle" runat="server" /><script type="text/javascript" src="scripts/WTO.js"></script></head>
 <body>
 <form runat="server">
   <h2><asp:Label id="LblTimeOffStatusHeader" runat="server" /></h2>
@@ -11,6 +11,7 @@
     <uc:FilterPanel id="FilterPanel1" runat="server" />
   </span>
   <span id="spnTopCap" runat="server"></span>
+  <div id="DivPrint">
   <asp:Panel id="Panel1" runat="server" Visible="false">
     <h3><asp:Label id="LblReportHeader" runat="server" /></h3>
     <table>
@@ -78,6 +79,7 @@
     <asp:Label id="LblNoData" runat="server" />
     <asp:Label id="LblDisabledDisplay" runat="server" />
   </asp:Panel>
+  </div>
   <span id="spnBottomCap" runat="server"></span>
 </form>
 </body>

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="false" Inherits="Belveren.WTO.UI.ViewAddCategoryDetails" %>
 <html>
-<head><title>Category</title></head>
+<head><title>Category</title><script type="text/javascript" src="scripts/WTO.js"></script></head>
 <body>
 <form runat="server">
   <h2><asp:Label id="LblPageHeading" runat="server" /></h2>

@@ -61,9 +61,15 @@ namespace eWorld.UI
             }
         }
 
-        // Kept only: there is no popup calendar here to draw, place or call.
+        /// <summary>The client script function called with this control's id when its date is changed.</summary>
+        public string JavascriptOnChangeFunction
+        {
+            get { return Get("JavascriptOnChangeFunction", string.Empty); }
+            set { ViewState["JavascriptOnChangeFunction"] = value; }
+        }
+
+        // Kept only: there is no popup calendar here to draw or place.
         public DayNameFormat DayNameFormat { get; set; }
-        public string JavascriptOnChangeFunction { get; set; }
         public int DisplayOffsetX { get; set; }
         public int DisplayOffsetY { get; set; }
 
@@ -117,8 +123,11 @@ namespace eWorld.UI
             writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
             base.AddAttributesToRender(writer);
             writer.AddAttribute(HtmlTextWriterAttribute.Value, SelectedDate.ToString(DatePattern, FormatCulture));
+            string onChange = JavascriptOnChangeFunction.Length == 0 ? "" : JavascriptOnChangeFunction + "('" + ClientID + "');";
             if (AutoPostBack && Page != null)
-                writer.AddAttribute(HtmlTextWriterAttribute.Onchange, Page.ClientScript.GetPostBackEventReference(this, string.Empty));
+                onChange += Page.ClientScript.GetPostBackEventReference(this, string.Empty);
+            if (onChange.Length > 0)
+                writer.AddAttribute(HtmlTextWriterAttribute.Onchange, onChange);
         }
 
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
