@@ -1,5 +1,3 @@
-using System.Web;
-
 namespace Belveren.WTO.UI
 {
 	/// <summary>An empty page, shown in a frame before anything is chosen.</summary>
@@ -8,27 +6,6 @@ namespace Belveren.WTO.UI
 		public static string URL()
 		{
 			return "BlankPage.aspx";
-		}
-	}
-
-	/// <summary>
-	/// The window in which the user page sets an employee's time-off type (its allowed days, accrual and reset);
-	/// the ids name the user page's fields that show the result.
-	/// </summary>
-	public class AssignEmployeeTimeOffType : BasePage
-	{
-		public static string URL()
-		{
-			return "AssignEmployeeTimeOffType.aspx";
-		}
-
-		public static string URL(string employeeId, string timeOffTypeId, string timeOffName, string employeeName,
-			string effectiveDateId, string initialBalanceId, string accrualId, string resetId, string startDateId)
-		{
-			return URL() + "?employeeId=" + HttpUtility.UrlEncode(employeeId) + "&timeOffTypeId=" + HttpUtility.UrlEncode(timeOffTypeId)
-				+ "&timeOffName=" + HttpUtility.UrlEncode(timeOffName) + "&employeeName=" + HttpUtility.UrlEncode(employeeName)
-				+ "&effectiveDateId=" + effectiveDateId + "&initialBalanceId=" + initialBalanceId + "&accrualId=" + accrualId
-				+ "&resetId=" + resetId + "&startDateId=" + startDateId;
 		}
 	}
 

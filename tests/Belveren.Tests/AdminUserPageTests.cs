@@ -63,6 +63,29 @@ namespace Belveren.Tests
         }
 
         [Fact]
+        public void AnEmployeesTimeOffTypeIsSetInItsWindow_ShownInItsRow_AndSaved_ButNotWithABalanceThatIsNoNumber()
+        {
+            PageHost.PageHost admin = database.SignedIn("admin", WtoDatabase.AdminPassword);
+            string user = "User.aspx?id=" + UserRepository.FindByUserName("sally").Identity;
+            PageResponse userPage = admin.Run(user, null);
+            // the Edit button of the Vacation row opens the window with the employee's hours per day (openTOTWindow)
+            string window = Regex.Match(WebUtility.HtmlDecode(userPage.Html), "openTOTWindow\\('([^']*timeOffName=Vacation[^']*)'").Groups[1].Value + "&hoursPerDay=8";
+            PageResponse refused = BrowserForm.Click(admin, window, admin.Run(window, null), "BtnSave", "TbxAllowedDays", "abc");
+            Assert.Contains(string.Format(Message("AccrualDaysRange"), "'Initial Balance'"), refused.Html);
+            string today = TimeOffRequestPageTests.Day(DateTime.Today);
+            PageResponse saved = BrowserForm.Click(admin, window, refused, "BtnSave", "AsOfDate$TbxDate", today, "AsOfDate$CalendarPopup1", today,
+                "TbxAllowedDays", "12", "DdlAccrue", "3", "DdlAccrueDay", "1st", "TbxAccrueDuration", "1", "DdlReset", "0");
+            Assert.Contains("window.opener.document.forms[0].submit()", saved.Html);
+
+            // the window posts the user page back, which shows the values in the row, and saves them with the employee
+            PageResponse shown = BrowserForm.Post(admin, user, userPage);
+            Assert.Matches("(?s)>Vacation<.*?>" + Regex.Escape(today) + "<.*?>12 day\\(s\\)<.*?>Monthly on 1st, 1 day\\(s\\)<.*?>No Reset<", shown.Html);
+            Assert.Equal("/UserList.aspx", BrowserForm.Click(admin, user, shown, "submitButton").Location);
+            double[] balance = TimeOffRequestPageTests.VacationBalance(database.SignedIn("sally", "password"), DateTime.Today);
+            Assert.Equal(12, balance[0] + balance[1]);
+        }
+
+        [Fact]
         public void AnEmployeeWithoutFirstName_OrWithUnequalPasswords_IsRefused()
         {
             PageHost.PageHost admin = database.SignedIn("admin", WtoDatabase.AdminPassword);

@@ -104,8 +104,8 @@ namespace Belveren.Tests
         {
             Dictionary<string, string> form = WithDate(host.Run("MyTimeOffBalance.aspx", null).HiddenFields(), "CalSelectedDate", asOf);
             form["__EVENTTARGET"] = "CalSelectedDate$TbxDate";
-            Match row = Regex.Match(host.Run("MyTimeOffBalance.aspx", form).Html, ">Vacation<.*?<td[^>]*>([-.0-9]+)</td><td[^>]*>([-.0-9]+)</td>", RegexOptions.Singleline);
-            return new double[] { double.Parse(row.Groups[1].Value), double.Parse(row.Groups[2].Value) };
+            Match row = Regex.Match(host.Run("MyTimeOffBalance.aspx", form).Html, ">Vacation<((?!</tr>).)*?<td[^>]*>([-.0-9]+)</td><td[^>]*>([-.0-9]+)</td>", RegexOptions.Singleline);
+            return new double[] { double.Parse(row.Groups[2].Value), double.Parse(row.Groups[3].Value) };
         }
 
         [Fact]

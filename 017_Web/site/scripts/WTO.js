@@ -18,9 +18,13 @@ function openTORWindow(url, width, height, resizable, scrollbars, year, month, d
   return openWindow(url + '?year=' + year + '&month=' + month + '&day=' + day, width, height, resizable, scrollbars);
 }
 
-// An employee's time off type (User.aspx).
-function openTOTWindow(url) {
-  return openWindow(url, 800, 525, 'yes', 'yes');
+// An employee's time off type (User.aspx): the window gets the employee's name and hours per day as the page holds
+// them now.
+function openTOTWindow(url, firstNameId, lastNameId, hoursPerDayId, defaultHoursPerDayId) {
+  var name = document.getElementById(firstNameId).value + ' ' + document.getElementById(lastNameId).value;
+  var hours = document.getElementById(hoursPerDayId).value || document.getElementById(defaultHoursPerDayId).value;
+  return openWindow(url.replace(/employeeName=[^&]*/, 'employeeName=' + encodeURIComponent(name))
+    + '&hoursPerDay=' + encodeURIComponent(hours), 800, 525, 'yes', 'yes');
 }
 
 // Closes this window; the page that opened it is loaded again when refresh is 'true'.

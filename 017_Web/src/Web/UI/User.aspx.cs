@@ -1891,7 +1891,7 @@ namespace Belveren.WTO.UI
                     //array index at which the demanded element is / 2 months etc
                     ArrayList temparry = new ArrayList();
                     temparry = (ArrayList)yearlyCollection[((int)item.DefaultAccrueType) - 1];
-                    timesperweektext = arrayAccrueType[item.DefaultAccrueType - 1].ToString();
+                    timesperweektext = arrayAccrueType[item.DefaultAccrueType].ToString();
                     timesperweektext = timesperweektext + " " + globalizationHelper.GetUIString("LblAccrueOn");
 
                     if (item.DefaultAccrueType == (int)AccuralAndResetPeriodType.PeriodType.Yearly)
@@ -1925,7 +1925,7 @@ namespace Belveren.WTO.UI
                     ArrayList temparry2 = new ArrayList();
                     temparry2 = (ArrayList)yearlyCollection[((int)item.DefaultResetType) - 1];
 
-                    timesperyeartext = arrayAccrueType[((int)item.DefaultResetType) - 1].ToString();
+                    timesperyeartext = arrayAccrueType[(int)item.DefaultResetType].ToString();
 
                     timesperyeartext = timesperyeartext + " " + globalizationHelper.GetUIString("LblAccrueOn");
 
@@ -2193,7 +2193,7 @@ namespace Belveren.WTO.UI
                         arrayOfWeeks = new ArrayList();
                         arrayOfWeeks = (ArrayList)yearlyCollection[((int)item.DefaultAccrueType) - 1];
 
-                        accrualText = arrayAccrueType[item.DefaultAccrueType - 1].ToString();
+                        accrualText = arrayAccrueType[item.DefaultAccrueType].ToString();
                         accrualText = accrualText + " " + globalizationHelper.GetUIString("LblAccrueOn");
 
                         if (item.DefaultAccrueType == (int)AccuralAndResetPeriodType.PeriodType.Yearly)
@@ -2224,7 +2224,7 @@ namespace Belveren.WTO.UI
                         arrayOfYears = new ArrayList();
                         arrayOfYears = (ArrayList)yearlyCollection[((int)item.DefaultResetType) - 1];
 
-                        timesperyeartext = arrayAccrueType[((int)item.DefaultResetType) - 1].ToString();
+                        timesperyeartext = arrayAccrueType[(int)item.DefaultResetType].ToString();
 
                         timesperyeartext = timesperyeartext + " " + globalizationHelper.GetUIString("LblAccrueOn");
 
