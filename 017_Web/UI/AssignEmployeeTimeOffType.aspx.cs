@@ -121,13 +121,17 @@ namespace Belveren.WTO.UI
 				DdlReset.Items.Add(new ListItem(period.ToString(), ((int)period).ToString()));
 			}
 
-			// The record that the row shows: the one of the latest effective date.
-			EmployeeTimeOffType shown = new EmployeeTimeOffType();
-			shown.IsAllowedDaysBlank = (int)Constants.TimeOffTypeValuesInIsAllowedBlank.NoDays;
-			shown.AllowedAsOf = Constants.APP_MIN_DATE;
+			// The record that the row shows: the one of the latest effective date (a blank one when the type has none).
+			EmployeeTimeOffType shown = null;
 			foreach (EmployeeTimeOffType record in Records)
-				if (record.ExceptionTypeId == TimeOffTypeId && (shown.ExceptionTypeId != TimeOffTypeId || record.AllowedAsOf > shown.AllowedAsOf))
+				if (record.ExceptionTypeId == TimeOffTypeId && (shown == null || record.AllowedAsOf > shown.AllowedAsOf))
 					shown = record;
+			if (shown == null)
+			{
+				shown = new EmployeeTimeOffType();
+				shown.IsAllowedDaysBlank = (int)Constants.TimeOffTypeValuesInIsAllowedBlank.NoDays;
+				shown.AllowedAsOf = Constants.APP_MIN_DATE;
+			}
 			AsOfDate.DateFormat = UserDateFormat;
 			AsOfDate.SelectedDate = shown.AllowedAsOf.Date > Constants.APP_MIN_DATE.Date ? shown.AllowedAsOf : DateTime.Today;
 			if (shown.IsAllowedDaysBlank == (int)Constants.TimeOffTypeValuesInIsAllowedBlank.SetDays)
