@@ -140,7 +140,9 @@
   </div>
 
   <div id="DivTimeOffHistory" runat="server">
+    <img id="ImgBtnShowTimesheetHistory" src="images/minus_icon.gif" alt="Show/Hide History" />
     <asp:Label id="LblTimeoffApprovalHistory" runat="server" />
+    <div id="RepeaterDivisor">
     <table>
       <tr>
         <td><asp:Label id="LblHistoryEmployeeName" runat="server" /></td>
@@ -160,6 +162,7 @@
       </Columns>
     </asp:DataGrid>
     <asp:Label id="LblNoDetails" runat="server" />
+    </div>
   </div>
 
   <asp:Image id="Image1" runat="server" ImageUrl="images/spacer.gif" />

@@ -3,16 +3,6 @@
 <head>
 <asp:Literal id="LtPageTitle" runat="server" />
 <script type="text/javascript" src="scripts/WTO.js"></script>
-<script type="text/javascript">
-  function SelectDeselectcheckBox(mode, listId) {
-    var list = document.getElementById(listId);
-    if (list == null) return false;
-    var boxes = list.getElementsByTagName('input');
-    for (var i = 0; i < boxes.length; i++)
-      if (boxes[i].type == 'checkbox') boxes[i].checked = (mode == 'S');
-    return false;
-  }
-</script>
 </head>
 <body>
 <form runat="server">

@@ -18,9 +18,9 @@
       <ItemTemplate>
         <tr>
           <td>
-            <img id="imgBtnExpand" runat="server" src="images/plus.gif" alt="" />
+            <img id="imgBtnExpand" runat="server" src="images/plus_icon.gif" alt="Show/Hide Groups" />
             <asp:HyperLink id="nameHyperlink" runat="server" />
-            <div id="divGroups" runat="server"><asp:Literal id="LtlGroups" runat="server" /></div>
+            <div id="divGroups" runat="server" style="display:none"><asp:Literal id="LtlGroups" runat="server" /></div>
           </td>
           <td><asp:Label id="desriptionHyperlink" runat="server" /></td>
           <td><asp:Label id="enabledHyperlink" runat="server" /></td>

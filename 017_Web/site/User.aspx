@@ -78,11 +78,13 @@
   <asp:Label id="LblNoTimeOffs" runat="server" />
 
   <h3>E-mail Notifications</h3>
+  <div id="rptEmailNotifications">
   <asp:Repeater id="rptEmailNotifications" runat="server" OnItemDataBound="rptEmailNotifications_ItemDataBound">
     <ItemTemplate>
       <div><asp:CheckBox id="chkbxEmailNotifications" runat="server" /><input type="hidden" id="hdnemilaNotificationId" runat="server" /></div>
     </ItemTemplate>
   </asp:Repeater>
+  </div>
   <asp:Label id="lblNoEmailNotifications" runat="server" />
 
   <p>

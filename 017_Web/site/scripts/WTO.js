@@ -1,9 +1,10 @@
 // The client script functions that the pages and user controls of Web Time Off call (onclick and onchange
 // attributes, javascript: links, startup scripts).
 
-// Windows: a time off request (AddTimeOff.aspx) and the windows opened from a page.
-function openWindow(url, width, height, resizable, scrollbars) {
-  window.open(url, 'TimeOffRequest', 'width=' + width + ',height=' + height + ',resizable=' + resizable
+// Windows: a time off request (AddTimeOff.aspx) and the windows opened from a page; a window opened from the request
+// window has a name of its own.
+function openWindow(url, width, height, resizable, scrollbars, name) {
+  window.open(url, name || 'TimeOffRequest', 'width=' + width + ',height=' + height + ',resizable=' + resizable
     + ',scrollbars=' + scrollbars).focus();
   return false;
 }
@@ -27,6 +28,16 @@ function openTOTWindow(url, firstNameId, lastNameId, hoursPerDayId, defaultHours
     + '&hoursPerDay=' + encodeURIComponent(hours), 800, 525, 'yes', 'yes');
 }
 
+// The menu's Calendar > Holidays.
+function OpenWindow() {
+  return openWindow('Holidays.aspx', 600, 500, 'yes', 'yes', 'Holidays');
+}
+
+// The menu's logo: the product's site.
+function OpenWebTimeOffWindow() {
+  window.open('http://www.vendor.example');
+}
+
 // Closes this window; the page that opened it is loaded again when refresh is 'true'.
 function RefreshAndClose(refresh) {
   if (refresh == 'true' && window.opener && !window.opener.closed)
@@ -43,10 +54,44 @@ function CloseAndRefreshParent() {
   RefreshAndClose('true');
 }
 
+// Closes this window without a choice (SelectEmployee.aspx) or without saving (Holidays.aspx).
+function CloseWindow() {
+  window.close();
+}
+
+function CloseCurrentWindow() {
+  window.close();
+  return false;
+}
+
+// AddTimeOff.aspx: the employee list's "More..." opens SelectEmployee.aspx, whose choice reloads this page.
+function OpenSelectEmployee() {
+  return openWindow('SelectEmployee.aspx', 500, 400, 'yes', 'yes', 'SelectEmployee');
+}
+
+// AddTimeOff.aspx: the page that opened this window is to be loaded again when the window closes.
+function SetParentFlagToRefresh() {
+  document.getElementById('hdRefreshParent').value = 'true';
+}
+
+// As a window so marked goes, its opener checks a moment later whether it was closed (and not only showing another
+// page), and is then loaded again.
+window.addEventListener('pagehide', function () {
+  var flag = document.getElementById('hdRefreshParent'), opener = window.opener;
+  if (!flag || flag.value != 'true' || !opener || opener.closed) return;
+  opener.ClosingWindow = window;
+  opener.setTimeout('if (ClosingWindow.closed) location.href = location.href;', 500);
+});
+
+// AddTimeOff.aspx's Unsubmit: the button is disabled against a second click once the form is posted with it.
+function DisableAndSubmit(id) {
+  setTimeout(function () { document.getElementById(id).disabled = true; }, 0);
+}
+
 // The page's Print button: PrintPage.aspx shows what the page holds in its DivPrint.
 function OpenPrintWindow() {
   var content = document.getElementById('DivPrint').innerHTML;
-  var printWindow = window.open('PrintPage.aspx', 'PrintPage', 'width=800,height=600,resizable=yes,scrollbars=yes');
+  var printWindow = window.open('PrintPage.aspx', '_blank', 'width=800,height=600,resizable=yes,scrollbars=yes');
   printWindow.addEventListener('load', function () {
     printWindow.document.getElementById('DivPrint').innerHTML = content;
     printWindow.print();
@@ -103,6 +148,16 @@ function CollapseExpandPanel(image, divId, stateId, cookieName) {
   document.cookie = cookieName + '=' + state;
 }
 
+// Filter panel and DataExport.aspx: the Select all and Deselect all links of a check box list.
+function SelectDeselectcheckBox(mode, listId) {
+  var list = document.getElementById(listId);
+  if (list == null) return false;
+  var boxes = CheckBoxesIn(list);
+  for (var i = 0; i < boxes.length; i++)
+    boxes[i].checked = (mode == 'S');
+  return false;
+}
+
 // The select-all box of a list (SelectAllControl, mode 'S'): every box of the list named boxName follows it.
 function SelectDeselectAll(mode, boxName, selectAllId) {
   var checked = document.getElementById(selectAllId).checked, boxes = document.getElementsByTagName('input');
@@ -137,6 +192,60 @@ function ShowHidePermissionTypeObject(image) {
   for (var i = 0; i < actions.length; i++)
     actions[i].style.display = show ? 'block' : 'none';
   image.src = show ? 'images/minus_icon.gif' : 'images/plus_icon.gif';
+}
+
+// PermissionType.aspx: the "Select/Deselect All Actions" image of an action type checks all its actions, or clears
+// them when all are checked; its tooltip tells which it will do.
+function CheckAll(image) {
+  var boxes = ActionBoxesOf(image), check = !AllChecked(boxes);
+  for (var i = 0; i < boxes.length; i++)
+    boxes[i].checked = check;
+  SetCheckAllTitle(image);
+}
+
+function PopulateValueForCheckAll() {
+  var images = document.getElementsByTagName('img');
+  for (var i = 0; i < images.length; i++)
+    if (images[i].id == 'ChkCheckAllActions') SetCheckAllTitle(images[i]);
+}
+
+function SetCheckAllTitle(image) {
+  image.title = AllChecked(ActionBoxesOf(image)) ? 'Deselect All Actions' : 'Select All Actions';
+}
+
+function ActionBoxesOf(image) {
+  return CheckBoxesIn(image.parentNode).filter(function (box) { return !box.disabled; });
+}
+
+function AllChecked(boxes) {
+  return boxes.every(function (box) { return box.checked; });
+}
+
+// A part of the page that its plus/minus image shows or hides: a category's groups (GroupSetList.aspx), a request's
+// approval history (AddTimeOff.aspx).
+function ShowHideDetails(divId, imageId) {
+  var div = document.getElementById(divId), show = div.style.display == 'none';
+  div.style.display = show ? 'block' : 'none';
+  document.getElementById(imageId).src = show ? 'images/minus_icon.gif' : 'images/plus_icon.gif';
+}
+
+function ShowHideHistory(divId, imageId) {
+  ShowHideDetails(divId, imageId);
+}
+
+// User.aspx: the e-mail address is required, and so marked, while a notification is checked.
+function InitializeUserPage() {
+  DisplayEmailManadatoryField('lblEmailMandatory', 'rptEmailNotifications');
+}
+
+function DisplayEmailManadatoryField(labelId, notificationsId) {
+  var any = CheckBoxesIn(document.getElementById(notificationsId)).some(function (box) { return box.checked; });
+  document.getElementById(labelId).style.visibility = any ? 'visible' : 'hidden';
+}
+
+// AddGroup.aspx: the focus goes to the control that the page names.
+function SetFocusToPageControl(name) {
+  document.getElementById(name).focus();
 }
 
 function Enclosing(element, tagName) {
@@ -217,13 +326,13 @@ function setDate(boxId, selectedId, formatId, calendarId, allowEmptyId, function
     window[changeFunction]();
 }
 
-// The calendar's change: its array (DatePicker's Page_Load) names the text box, the date format field, the change
-// function field and the error label.
+// The calendar's change: its array (DatePicker's Page_Load) names the text box and the date format field. The text box
+// takes the date as a typed one (the selected date and the change function follow); a date that can't be read gives
+// the calendar the last date back.
 function setDateinTextBox(calendarId) {
   var ids = window[calendarId + 'Array'], date = ParseDate(document.getElementById(calendarId).value, 'M/d/yyyy');
-  if (!date) return;
-  document.getElementById(ids[0]).value = FormatDate(date, document.getElementById(ids[1]).value);
-  document.getElementById(ids[3]).innerHTML = '';
-  var changeFunction = document.getElementById(ids[2]).value;
-  if (changeFunction != '') window[changeFunction]();
+  var box = document.getElementById(ids[0]);
+  if (!date) return box.onblur();
+  box.value = FormatDate(date, document.getElementById(ids[1]).value);
+  box.onchange();
 }

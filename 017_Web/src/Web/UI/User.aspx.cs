@@ -1111,7 +1111,7 @@ namespace Belveren.WTO.UI
                         isEmailNotificationChecked = true;
                     }
                 }
-                chkbxEmailNotifications.Attributes.Add("onclick", "DisplayEmailManadatoryField('LblEmailMandatory', 'rptEmailNotifications');");
+                chkbxEmailNotifications.Attributes.Add("onclick", "DisplayEmailManadatoryField('lblEmailMandatory', 'rptEmailNotifications');");
                 
             }
         }
