@@ -141,9 +141,7 @@ function SetSaveState(id, value) {
 }
 
 function CollapseExpandPanel(image, divId, stateId, cookieName) {
-  var div = document.getElementById(divId), open = div.style.display == 'none', state = open ? 'O' : 'C';
-  div.style.display = open ? 'block' : 'none';
-  image.src = open ? 'images/minus_icon.gif' : 'images/plus_icon.gif';
+  var state = ShowOrHide(document.getElementById(divId), image) ? 'O' : 'C';
   document.getElementById(stateId).value = state;
   document.cookie = cookieName + '=' + state;
 }
@@ -224,9 +222,7 @@ function AllChecked(boxes) {
 // A part of the page that its plus/minus image shows or hides: a category's groups (GroupSetList.aspx), a request's
 // approval history (AddTimeOff.aspx).
 function ShowHideDetails(divId, imageId) {
-  var div = document.getElementById(divId), show = div.style.display == 'none';
-  div.style.display = show ? 'block' : 'none';
-  document.getElementById(imageId).src = show ? 'images/minus_icon.gif' : 'images/plus_icon.gif';
+  ShowOrHide(document.getElementById(divId), document.getElementById(imageId));
 }
 
 function ShowHideHistory(divId, imageId) {
@@ -246,6 +242,14 @@ function DisplayEmailManadatoryField(labelId, notificationsId) {
 // AddGroup.aspx: the focus goes to the control that the page names.
 function SetFocusToPageControl(name) {
   document.getElementById(name).focus();
+}
+
+// Shows the div when hidden, else hides it, and switches its plus/minus image; true when it is now shown.
+function ShowOrHide(div, image) {
+  var show = div.style.display == 'none';
+  div.style.display = show ? 'block' : 'none';
+  image.src = show ? 'images/minus_icon.gif' : 'images/plus_icon.gif';
+  return show;
 }
 
 function Enclosing(element, tagName) {
