@@ -275,6 +275,7 @@ namespace Belveren.Helper.DatabaseMigration
 				case "bigint identity":
 					return DbType.Int64;
 				case "binary":
+				case "timestamp":
 				case "image":
 				case "varbinary":
 					return DbType.Binary;
@@ -289,7 +290,6 @@ namespace Belveren.Helper.DatabaseMigration
 					return DbType.String;
 				case "datetime":
 				case "smalldatetime":
-				case "timestamp":
 					return DbType.DateTime;
 				case "decimal":
 				case "decimal() identity":
