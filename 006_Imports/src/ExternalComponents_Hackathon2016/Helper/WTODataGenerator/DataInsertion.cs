@@ -1645,7 +1645,7 @@ namespace Belveren.Helper.WTODataGenerator
         {
             // Update the group set_group_association table for existing GroupSet
             GroupSet[] groupSets = GroupSetRepository.FindAll();
-            User adminUser = UserRepository.FindByUserName( "admin" );
+            User adminUser = UserRepository.FindByUserName( adminUserName );
             User rootUser = UserRepository.FindByUserName( "root" );
 
             if ( ( groupSets != null ) && ( groupSets.Length > 0 ) )
