@@ -663,7 +663,11 @@ namespace Belveren.Helper.WTODataGenerator
 			ArrayList permissionTypes = new ArrayList();
 			foreach (string permissionvalue in permissionStrings)
 			{
-				permissionTypes.Add (PermissionTypeRepository.FindByName (permissionvalue));
+				PermissionType foundPermission = PermissionTypeRepository.FindByName (permissionvalue);
+				if (foundPermission != null)
+				{
+					permissionTypes.Add (foundPermission);
+				}
 			}
 			User user = UserRepository.FindByUserName(name);
 			Authentication authentication = null;
