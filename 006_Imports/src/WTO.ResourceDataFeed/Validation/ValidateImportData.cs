@@ -72,6 +72,7 @@ namespace Belveren.Helper.WTODataGenerator
             ArrayList columnList = new ArrayList();
             string columnName;
             int validIndex;
+            int startIndex = columnIndex;
             foreach (string column in ImportDataColumnName.GetTimeOffTypeDetailsColumnNames())
             {
                 if ((columnIndex <= columnNames.Length - 1) && (columnNames[columnIndex].ToLower().ToString() != (column.ToLower() + timeOffTypeNumber.ToString())))
@@ -81,7 +82,7 @@ namespace Belveren.Helper.WTODataGenerator
                     {
                         columnName = "blank column";
                     }
-                    validIndex = GetTimeOffTypeIndexValue(columnIndex, timeOffTypeNumber);
+                    validIndex = columnIndex - startIndex;
                     timeOffTypeValidation.AddMessage("Expected \"" + ImportDataColumnName.TimeOffTypeDetailsColumnNames[validIndex] + timeOffTypeNumber + "\" instead of \"" + columnName + "\". ", ValidationResult.ErrorCode.FIELD_POSITION_INVALID);
                 }
                 columnIndex = columnIndex + 1;
