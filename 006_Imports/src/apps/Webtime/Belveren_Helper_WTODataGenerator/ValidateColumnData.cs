@@ -71,6 +71,7 @@ namespace Belveren.Helper.WTODataGenerator {
 
         private static ValidationResult ValidateDataRow(DataRow row, bool isDataImportInsert) {
             ValidationResult result = new ValidationResult();
+            importedEmployeeId = string.Empty;
             if (isDataImportInsert != true) {
                 Employee employeeExisits = EmployeeRepository.FindByUserName(row["UserName"].ToString());
                 if (employeeExisits != null) {
@@ -559,7 +560,12 @@ namespace Belveren.Helper.WTODataGenerator {
                     string hoursPerDay = string.Empty;
                     double hoursPerDayDbl = 0;
                     hoursPerDay = row["HoursPerDay"].ToString();
-                    hoursPerDayDbl = System.Convert.ToDouble(hoursPerDay);
+                    try {
+                        hoursPerDayDbl = System.Convert.ToDouble(hoursPerDay);
+                    }
+                    catch {
+                        return new ValidationResult(); // ValidateHoursPerDay reports the invalid HoursPerDay
+                    }
 
                     item = new EmployeeTimeOffType();
 
