@@ -31,6 +31,8 @@ namespace Belveren.Resourcing.Service
 		public TimeOffDTO GetTimeOffDTO(string id)
 		{
 			TimeOff timeOff = TimeOffRepository.FindById(id);
+			if (timeOff == null)
+				return null;
 			TimeOffDTO dto = new TimeOffDTO();
 			dto.Id = timeOff.Identity.ToString();
 			dto.Name = timeOff.Name;

@@ -110,8 +110,10 @@ namespace Belveren.Resourcing.UI {
 					TimeOffService svr = new TimeOffService();
 					TimeOffDTO ent = svr.GetTimeOffDTO(timeOffIdString);
 
-					timeOffId.Text = ent.Id;
-					timeOffName.Text = ent.Name;                    					   
+					if( ent != null ) {
+						timeOffId.Text = ent.Id;
+						timeOffName.Text = ent.Name;                    					   
+					}
 				}
 				DataBind();
 			}
