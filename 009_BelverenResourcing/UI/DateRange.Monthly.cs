@@ -10,7 +10,7 @@ namespace Belveren.Resourcing.UI.GUIHelper.Calendar
 		{
 			startDate = new DateTime(start.Year, (start.Month - 1) / 3 * 3 + 1, 1);
 			int months = numBlocks * 3;
-			endDate = startDate.AddMonths(months).AddDays(-1);
+			endDate = startDate.AddMonths(months).AddTicks(-1);
 
 			ArrayList columnHeaderList = new ArrayList();
 			ArrayList yearHeaderList = new ArrayList();

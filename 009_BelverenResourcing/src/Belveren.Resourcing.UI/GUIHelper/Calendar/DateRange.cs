@@ -281,7 +281,7 @@ namespace Belveren.Resourcing.UI.GUIHelper.Calendar
 		private void initializeDaily( DateTime start, int numBlocks )
 		{
 			startDate = previousMonday(start);
-			endDate = startDate.AddDays((numBlocks * 7) - ((showWeekends == true) ? 1 : 3));
+			endDate = startDate.AddDays((numBlocks * 7) - ((showWeekends == true) ? 1 : 3)).Date.AddDays(1.0).AddTicks(-1);
 			
 			initializeDailyColumnHeader( numBlocks );
 			initializeDailyTimeSpanHeader();
@@ -329,7 +329,7 @@ namespace Belveren.Resourcing.UI.GUIHelper.Calendar
 				}
 
 				string header;
-				if(dt == endDate || createNewCell)
+				if(dt.Date == endDate.Date || createNewCell)
 				{
 					header = dt.ToString("y").Replace(",", "");
 					headerList.Add(new TimeSpanHeader(header, columnSpan, true, true));
