@@ -18,13 +18,20 @@ namespace Belveren.Resourcing.UI.Helper
 			string userLanguage;
 			if(globalizedPage.Request.UserLanguages != null && globalizedPage.Request.UserLanguages.Length > 0)
 			{
-				userLanguage = globalizedPage.Request.UserLanguages[0];
+				userLanguage = globalizedPage.Request.UserLanguages[0].Split(';')[0].Trim();
 			}
 			else
 			{
 				userLanguage = "en-us";
 			}
-			ci = CultureInfo.CreateSpecificCulture(userLanguage);
+			try
+			{
+				ci = CultureInfo.CreateSpecificCulture(userLanguage);
+			}
+			catch(System.ArgumentException)
+			{
+				ci = CultureInfo.CreateSpecificCulture("en-us");
+			}
 		}
 
 		public string GetString(string id)
