@@ -137,6 +137,7 @@ namespace Belveren.Resourcing.UI
 				this.StartDateSort,
 				this.timeOffBookingsList,
 				this.ViewState);
+			Thread.CurrentThread.CurrentCulture = new GlobalizationHelper(this).Culture;
 			if(!IsPostBack)
 			{
 				this.SetPageText();
