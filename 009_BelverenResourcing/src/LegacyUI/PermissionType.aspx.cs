@@ -211,7 +211,7 @@ namespace Belveren.Resourcing.UI
 
             if (MessageToDisplay() != null)
             {
-                Message1.Text = MessageToDisplay();
+                Message1.Text = Server.HtmlEncode(MessageToDisplay());
                 Message1.Content = UserControls.MessageArea.MessageType.Information;
             }
 
@@ -221,7 +221,10 @@ namespace Belveren.Resourcing.UI
                 if (id != null)
                 {
                     PermissionType permissionType = PermissionTypeRepository.FindById(id);
-                    PopulatePage(permissionType);
+                    if (permissionType != null)
+                    {
+                        PopulatePage(permissionType);
+                    }
                 }
 
                 //MatchCheckBoxOnUnSet used for unseting the dependent checkboxes based on Parent Checkbox un-setting.

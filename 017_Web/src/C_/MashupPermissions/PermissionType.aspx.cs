@@ -416,6 +416,10 @@ namespace Belveren.WTO.UI
             {
                 permissionType = PermissionTypeRepository.FindById(id);
             }
+            else if (this.GetForbiddenActions(Constants.ActionId.AdminPermTypes).Contains(Constants.ActionItemId.Add))
+            {
+                Response.Redirect(Forbidden.URL());
+            }
             permissionType.Name = txtName.Text;
             permissionType.Description = txtDescription.Text;
             permissionType.Enabled = CbxEnabled.Checked;
