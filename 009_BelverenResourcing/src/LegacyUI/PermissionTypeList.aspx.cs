@@ -193,7 +193,7 @@ namespace Belveren.Resourcing.UI
                 {
                     nameLink.NavigateUrl = PermissionTypePage.URL((string)permissionType.Identity);
                 }
-                nameLink.Text = permissionType.Name;
+                nameLink.Text = System.Web.HttpUtility.HtmlEncode(permissionType.Name);
                 string ids = permissionType.Identity.ToString();
                 editButton.DataItem = ids;
                 deleteButton.DataItem = ids;
