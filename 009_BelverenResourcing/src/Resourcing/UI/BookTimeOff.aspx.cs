@@ -122,7 +122,7 @@ namespace Belveren.Resourcing.UI
 			//message to display
 			if (MsgToDisplay() != null)
 			{
-				Message1.Text = MsgToDisplay();
+				Message1.Text = HttpUtility.HtmlEncode(MsgToDisplay());
 				Message1.Content = MessageArea.MessageType.Information;
 			}
 
@@ -153,9 +153,12 @@ namespace Belveren.Resourcing.UI
 					string resourceId = getLoggedInResourceId();
 					Resource resource = ResourceRepository.FindById(resourceId);
 					TimeOffBooking timeOffBooking = resource.GetTimeOffBooking(new DomainIdentity(fetchTimeOffId));
-					availableTimeOffs.SelectedValue = timeOffBooking.TimeOff.Identity.ToString();
-					startDate.calendar.SelectedDate = timeOffBooking.StartTime;
-					endDate.calendar.SelectedDate = timeOffBooking.EndTime;
+					if (timeOffBooking != null)
+					{
+						availableTimeOffs.SelectedValue = timeOffBooking.TimeOff.Identity.ToString();
+						startDate.calendar.SelectedDate = timeOffBooking.StartTime;
+						endDate.calendar.SelectedDate = timeOffBooking.EndTime;
+					}
 				}
 				
 				//bind data to controls
