@@ -91,7 +91,7 @@ namespace Belveren.Resourcing.UI
 			//message to display
 			if (MsgToDisplay() != null)
 			{
-				Message1.Text = MsgToDisplay();
+				Message1.Text = HttpUtility.HtmlEncode(MsgToDisplay());
 				Message1.Content = MessageArea.MessageType.Information;
 			}
 
