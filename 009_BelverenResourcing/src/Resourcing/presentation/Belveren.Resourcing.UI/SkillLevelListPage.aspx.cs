@@ -175,7 +175,7 @@ namespace Belveren.Resourcing.UI
                     nameLink.NavigateUrl = SkillLevelPage.Url(skillLevel.Identity.ToString());
                 }
                 
-                nameLink.Text = skillLevel.Name;
+                nameLink.Text = HttpUtility.HtmlEncode(skillLevel.Name);
                     
 				//Set the skill level Id as the buttons' DataItem.
                 deleteButton.DataItem = skillLevel.Identity.ToString();
