@@ -134,7 +134,7 @@ namespace Belveren.Resourcing.UI
 
       if (MsgToDisplay() != null)
       {
-        Message1.Text = MsgToDisplay();
+        Message1.Text = HttpUtility.HtmlEncode(MsgToDisplay());
         Message1.Content = MessageArea.MessageType.Information;
       }      
       string id = Request.Params["id"];
@@ -172,7 +172,7 @@ namespace Belveren.Resourcing.UI
           this.cancelButton.DataItem = uri.AbsoluteUri;
 
         Resource res = ResourceRepository.FindById(id);        
-        if(!InAddMode() && res.UserName == user.Identity.Name)/* if the current user is on its own details*/
+        if(!InAddMode() && res != null && res.UserName == user.Identity.Name)/* if the current user is on its own details*/
           this.txtUserName.Enabled = false;
 
         PopulatePage(res);
