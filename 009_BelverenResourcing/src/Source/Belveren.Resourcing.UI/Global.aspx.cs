@@ -54,9 +54,16 @@ namespace Belveren.Resourcing.UI
             string[] userLanguages = Request.UserLanguages;
             if (userLanguages != null && userLanguages.Length > 0) 
             {
-                System.Globalization.CultureInfo ci = 
-                    System.Globalization.CultureInfo.CreateSpecificCulture(userLanguages[0]);
-                Thread.CurrentThread.CurrentCulture = ci;
+                try
+                {
+                    System.Globalization.CultureInfo ci = 
+                        System.Globalization.CultureInfo.CreateSpecificCulture(userLanguages[0].Split(';')[0].Trim());
+                    Thread.CurrentThread.CurrentCulture = ci;
+                }
+                catch (ArgumentException)
+                {
+                    // Unrecognised language tag: keep the default culture.
+                }
             }			
 		}
 
