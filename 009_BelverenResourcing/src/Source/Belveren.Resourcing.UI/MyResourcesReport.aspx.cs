@@ -119,10 +119,10 @@ namespace Belveren.Resourcing.UI
 				Literal resourceUserName =(Literal) e.Item.FindControl("resourceUserName");
 				Literal resourceSkills =(Literal) e.Item.FindControl("resourceSkills");
 
-				resourceName.Text=resource.FullName;
+				resourceName.Text=HttpUtility.HtmlEncode(resource.FullName);
 				resourceEmail.NavigateUrl = string.Format("mailto:{0}", resource.Email);
-				resourceEmail.Text=resource.Email;
-				resourceUserName.Text=resource.UserName;
+				resourceEmail.Text=HttpUtility.HtmlEncode(resource.Email);
+				resourceUserName.Text=HttpUtility.HtmlEncode(resource.UserName);
 
 				string skills = "";
 				Capability[] capabilities = resource.Capabilities;
@@ -130,7 +130,7 @@ namespace Belveren.Resourcing.UI
 				{
 					foreach (Capability c in resource.Capabilities) 
 					{
-						skills += c.Skill.Name + " (" + c.SkillLevel.Name + ")" + "<br>";
+						skills += HttpUtility.HtmlEncode(c.Skill.Name) + " (" + HttpUtility.HtmlEncode(c.SkillLevel.Name) + ")" + "<br>";
 					}
 				}
 				else 
