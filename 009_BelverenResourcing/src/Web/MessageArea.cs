@@ -9,7 +9,7 @@ using System.Drawing.Design;
 #endregion
 
 namespace Belveren.Resourcing.UI.UserControls {
-	[DefaultProperty("Text"), ToolboxData("<{0}:MessagArea runat=server></{0}:MessagArea>"), Designer(typeof(MessageAreaDesigner))]
+	[DefaultProperty("Text"), ToolboxData("<{0}:MessageArea runat=server></{0}:MessageArea>"), Designer(typeof(MessageAreaDesigner))]
 	public class MessageArea : System.Web.UI.WebControls.WebControl {
 		const string bangImageUrl = @"images\bang.gif";
 		const string infoImageUrL = @"images\i.gif";
