@@ -770,7 +770,7 @@ namespace Belveren.WTO.Persistence
 
 			timeOffDetails.DefaultView.Sort = sortCriteria;
 
-			DataRow [] selectedTimeOffTypeDetails = timeOffDetails.Select(selectionCriteria);
+			DataRow [] selectedTimeOffTypeDetails = timeOffDetails.Select(selectionCriteria, sortCriteria);
 			hasEmployeeTimeOffAssociation = false;
 			int checkValue = -1;
 			int isAllowed = -1;
@@ -856,7 +856,7 @@ namespace Belveren.WTO.Persistence
 
 			timeOffDetails.DefaultView.Sort = sortCriteria;
 
-			DataRow [] selectedTimeOffTypeDetails = timeOffDetails.Select(selectionCriteria);
+			DataRow [] selectedTimeOffTypeDetails = timeOffDetails.Select(selectionCriteria, sortCriteria);
 			hasEmployeeTimeOffAssociation = false;
 			reportStartDate = System.DateTime.MinValue;
 			int checkValue = -1;
