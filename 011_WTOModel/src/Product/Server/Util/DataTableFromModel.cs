@@ -19,7 +19,7 @@ namespace Belveren.WTO.Util
 			Type objectType = modelObject.GetType();
 			System.Reflection.PropertyInfo []modelProperties = objectType.GetProperties();
 			foreach(PropertyInfo modelProperty in modelProperties)
-				if(!(modelProperty.PropertyType is ICollection) && modelProperty.PropertyType.BaseType.ToString().IndexOf("Belveren.") < 0) 
+				if(!typeof(ICollection).IsAssignableFrom(modelProperty.PropertyType) && (modelProperty.PropertyType.BaseType == null || modelProperty.PropertyType.BaseType.ToString().IndexOf("Belveren.") < 0)) 
 				    propertiesList.Add(modelProperty);
 
 			return (PropertyInfo[])propertiesList.ToArray(typeof(PropertyInfo));
