@@ -245,7 +245,7 @@ namespace Belveren.WTO.Persistence
             //Search Query to retrieve all data from "timeoff" table
             queryString.Append( "SELECT distinct * FROM timeoff" );
             queryString.Append( " WHERE ((start_date >= @date1 " ); 
-            queryString.Append(" AND start_date <= @date2) OR " );
+            queryString.Append(" AND start_date <= @date2) OR (start_date <= @date1 AND end_date >= @date2) OR " );
             queryString.Append(" (end_date >= @date1 " );
             queryString.Append(" AND end_date <= @date2)) " );
             
