@@ -51,10 +51,10 @@ namespace Belveren.WTO.Util
         {
             int totalDecimalPlaces = 3;
             bool hasExceededLimit = false;
-            int decimalPointPosition = valueToCheck.ToString().IndexOf(".");            
+            int decimalPointPosition = valueToCheck.ToString("0.####################", System.Globalization.CultureInfo.InvariantCulture).IndexOf(".");            
             if (decimalPointPosition >= 0)
             {
-                string decimalPortion = valueToCheck.ToString().Substring(decimalPointPosition + 1);             
+                string decimalPortion = valueToCheck.ToString("0.####################", System.Globalization.CultureInfo.InvariantCulture).Substring(decimalPointPosition + 1);             
                 hasExceededLimit = decimalPortion.Length > totalDecimalPlaces ? true : false;           
             }
             return hasExceededLimit;
