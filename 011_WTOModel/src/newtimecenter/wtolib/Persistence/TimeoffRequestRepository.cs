@@ -377,7 +377,8 @@ namespace Belveren.WTO.Persistence
       sql.Append(" WHERE ((start_date >= @date1 ");
       sql.Append(" AND start_date <= @date2) OR ");
       sql.Append(" (end_date >= @date1 ");
-      sql.Append(" AND end_date <= @date2)) ");
+      sql.Append(" AND end_date <= @date2) OR ");
+      sql.Append(" (start_date <= @date1 AND end_date >= @date2)) ");
 
       if (!status.Equals("-1") && status.Length > 0)
       {
@@ -469,7 +470,7 @@ namespace Belveren.WTO.Persistence
 
     public static TimeoffRequest[] FindByDateEmployee(DateTime[] dateRange)
     {
-      String sql = "SELECT distinct * FROM timeoff  WHERE ( (start_date >= @date1 AND end_date <= @date2)  OR (start_date >= @date1 AND start_date <= @date2)  OR (end_date >= @date1 AND end_date <= @date2) ) Order by start_date";
+      String sql = "SELECT distinct * FROM timeoff  WHERE ( (start_date >= @date1 AND end_date <= @date2)  OR (start_date >= @date1 AND start_date <= @date2)  OR (end_date >= @date1 AND end_date <= @date2)  OR (start_date <= @date1 AND end_date >= @date2) ) Order by start_date";
 
       IDbCommand cmd = Broker.Provider.GetCommand();
 
