@@ -84,7 +84,7 @@ namespace Belveren.WTO.Persistence
 		
 		public static void DeleteAll()
 		{
-			BaseRepository.DeleteAll(typeof(TimeoffRequest));
+			BaseRepository.DeleteAll(typeof(TimeoffRequestLifecycle));
 		}
 
 
