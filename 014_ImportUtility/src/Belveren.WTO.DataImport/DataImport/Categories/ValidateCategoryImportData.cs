@@ -607,6 +607,11 @@ namespace Belveren.WTO.DataImport.Categories
             ValidationResult result = new ValidationResult();
             foreach (string columnName in ImportCategoryDataColumn.GetCategoryVaryingColumnNames())
             {
+                if (columnIndex >= columnNames.Length)
+                {
+                    result.AddMessage("Expected \"" + columnName + groupNumber + "\" column is missing. ", ValidationResult.ErrorCode.MissingData);
+                    break;
+                }
                 if (columnNames[columnIndex].ToLower().ToString() != columnName.ToLower() + groupNumber.ToString())
                 {
                     string column = columnNames[columnIndex].ToString();
