@@ -27,7 +27,8 @@ namespace Belveren.WTO.DataImport
             {
                 try
                 {
-                    TextReader tr = new StreamReader(fileName);
+                    using (TextReader tr = new StreamReader(fileName))
+                    {
 
                     // The first line is the header
                     string header = tr.ReadLine();
@@ -62,6 +63,7 @@ namespace Belveren.WTO.DataImport
 
                     // Close the reader
                     tr.Close();
+                    }
                 }
 
                 catch (System.Exception ex)
