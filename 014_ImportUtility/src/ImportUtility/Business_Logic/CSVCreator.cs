@@ -50,7 +50,7 @@ namespace Belveren.WTO.DataImport
                     }
                     else
                         csvDataString.Append(CSV_DELIMITER);
-                    csvDataString.Append(rowItem);
+                    csvDataString.Append(rowItem.IndexOf(',') >= 0 ? "\"" + rowItem + "\"" : rowItem);
                 }
             }
             CreateFile(csvDataString.ToString());
