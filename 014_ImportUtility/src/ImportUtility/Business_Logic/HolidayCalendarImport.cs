@@ -552,6 +552,11 @@ namespace Belveren.WTO.DataImport.HolidayCalendar
 
             foreach (string holidayColumnName in ImportHolidaysDataColumn.GetHolidayColumnNames())
             {
+                if (columnIndex >= columnNames.Length)
+                {
+                    validationResult.AddMessage("Expected \"" + holidayColumnName + holidayNumber + "\". ", ValidationResult.ErrorCode.ERRORCODE_INVALID_DATA);
+                    break;
+                }
                 if (columnNames[columnIndex].ToLower().ToString() != holidayColumnName.ToLower() + holidayNumber.ToString())
                 {
                     ColumnName = columnNames[columnIndex].ToString();
