@@ -173,11 +173,16 @@ namespace Belveren.WTO.UI.UserControls
 			if(objtor==null)
 			{
 				AllTOR.Remove(timeOffId);
+				if(AllTOR.Count == 0)
+				{
+					return;
+				}
 				if(CurrentPosition>AllTOR.Count-1)
 				{
 					CurrentPosition = AllTOR.Count - 1;
 				}
 				this.MovetoTOR(parentRefresh);
+				return;
 			}
 
 			string mode = this.GetQueryStringValue("mode");
