@@ -428,7 +428,8 @@ namespace Belveren.WTO.UI
 				}
 			}
 			//WTO2089
-			LbxGroups.SelectedIndex = 0;
+			if (LbxGroups.Items.Count > 0)
+				LbxGroups.SelectedIndex = 0;
 		}
 
 		private void BindGroupsToListBox(Group[] groupsToBind)
