@@ -414,6 +414,10 @@ namespace Belveren.WTO.UI
             string id = Convert.ToString(Request.Params["id"]);
             if (id != null && id.Length > 0)
             {
+                if (this.GetForbiddenActions(Constants.ActionId.AdminPermTypes).Contains(Constants.ActionItemId.Edit))
+                {
+                    Response.Redirect(Forbidden.URL());
+                }
                 permissionType = PermissionTypeRepository.FindById(id);
             }
             else if (this.GetForbiddenActions(Constants.ActionId.AdminPermTypes).Contains(Constants.ActionItemId.Add))
