@@ -368,6 +368,7 @@ namespace Belveren.WTO.UI
 		{
 			GlobalizationHelper helper = GetGlobalizationHelper();
 			HolidayCalendarModel holidayCalendar = (HolidayCalendarModel) Session["holidaycalendar"];
+			RedirectIfCalendarNotExists(holidayCalendar);
 			holidayCalendar.Name = TbxName.Text;
 			holidayCalendar.Enabled =CbxEnabled.Checked;
 			if(LbxHolidays.Items.Count > 0)
@@ -400,6 +401,7 @@ namespace Belveren.WTO.UI
 			GlobalizationHelper helper = GetGlobalizationHelper();
 
 			HolidayCalendarModel holidayCalendar = (HolidayCalendarModel) Session["holidaycalendar"];
+			RedirectIfCalendarNotExists(holidayCalendar);
 			holidayCalendar.Name = TbxName.Text;
 			holidayCalendar.Enabled =CbxEnabled.Checked;
 
