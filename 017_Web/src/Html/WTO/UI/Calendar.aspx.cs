@@ -569,7 +569,8 @@ namespace Belveren.WTO.UI
             }
             else if (!itemToBeChecked.EnteredById.ToLower().Equals(currentEmployeeId.ToLower()))
             {
-                if (Convert.ToInt32(Constants.TimeoffRequestStatus.Open) == itemToBeChecked.Status || Convert.ToInt32(Constants.TimeoffRequestStatus.Reserved) == itemToBeChecked.Status || Convert.ToInt32(Constants.TimeoffRequestStatus.Submitted) == itemToBeChecked.Status || itemToBeChecked.Status == 0 || Convert.ToInt32(Constants.TimeoffRequestStatus.Saved) == itemToBeChecked.Status)
+                if (Convert.ToInt32(Constants.TimeoffRequestStatus.Open) == itemToBeChecked.Status || Convert.ToInt32(Constants.TimeoffRequestStatus.Reserved) == itemToBeChecked.Status || Convert.ToInt32(Constants.TimeoffRequestStatus.Submitted) == itemToBeChecked.Status || itemToBeChecked.Status == 0 || Convert.ToInt32(Constants.TimeoffRequestStatus.Saved) == itemToBeChecked.Status
+                    || (IsSharedCalendar && Convert.ToInt32(Constants.TimeoffRequestStatus.Approved) == itemToBeChecked.Status))
                 {
                     isAccessible = true;
                 }
@@ -580,7 +581,8 @@ namespace Belveren.WTO.UI
             }
             else if (itemToBeChecked.EnteredById.ToLower().Equals(currentEmployeeId.ToLower()))
             {
-                if (Convert.ToInt32(Constants.TimeoffRequestStatus.Open) == itemToBeChecked.Status || Convert.ToInt32(Constants.TimeoffRequestStatus.Reserved) == itemToBeChecked.Status || Convert.ToInt32(Constants.TimeoffRequestStatus.Submitted) == itemToBeChecked.Status || itemToBeChecked.Status == 0 || Convert.ToInt32(Constants.TimeoffRequestStatus.Saved) == itemToBeChecked.Status)
+                if (Convert.ToInt32(Constants.TimeoffRequestStatus.Open) == itemToBeChecked.Status || Convert.ToInt32(Constants.TimeoffRequestStatus.Reserved) == itemToBeChecked.Status || Convert.ToInt32(Constants.TimeoffRequestStatus.Submitted) == itemToBeChecked.Status || itemToBeChecked.Status == 0 || Convert.ToInt32(Constants.TimeoffRequestStatus.Saved) == itemToBeChecked.Status
+                    || (IsSharedCalendar && Convert.ToInt32(Constants.TimeoffRequestStatus.Approved) == itemToBeChecked.Status))
                 {
                     isAccessible = true;
                 }
