@@ -265,7 +265,7 @@ namespace Belveren.WTO.UI
 				}
 			
 				System.Web.UI.WebControls.HyperLink firstNameHyperlink = (System.Web.UI.WebControls.HyperLink) e.Item.FindControl("firstNameHyperlink");
-				firstNameHyperlink.Text = user.FirstName;
+				firstNameHyperlink.Text = Server.HtmlEncode(user.FirstName);
 
 				if (editButtonStatus.Equals(false))
 				{
@@ -277,7 +277,7 @@ namespace Belveren.WTO.UI
 				}
 
 				System.Web.UI.WebControls.HyperLink lastNameHyperlink = (System.Web.UI.WebControls.HyperLink) e.Item.FindControl("lastNameHyperlink");
-				lastNameHyperlink.Text = user.LastName;
+				lastNameHyperlink.Text = Server.HtmlEncode(user.LastName);
 				if (editButtonStatus.Equals(false))
 				{
 					lastNameHyperlink.NavigateUrl = "";
@@ -293,7 +293,7 @@ namespace Belveren.WTO.UI
 				else
 					lblEnabled.Text = "No";
 				System.Web.UI.WebControls.HyperLink emailHyperlink = (System.Web.UI.WebControls.HyperLink) e.Item.FindControl("emailHyperlink");
-				emailHyperlink.Text = user.EmailID;
+				emailHyperlink.Text = Server.HtmlEncode(user.EmailID);
 				emailHyperlink.NavigateUrl = "mailto:" + user.EmailID;
 			}
 		}
