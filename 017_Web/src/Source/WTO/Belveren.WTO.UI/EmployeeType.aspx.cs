@@ -183,7 +183,7 @@ namespace Belveren.WTO.UI
         public void Authenticate()
         {
             ArrayList permission = GetForbiddenActions(Constants.ActionId.EMPLOYEE_TYPES);
-            if (permission.Contains(Constants.ActionItemId.VIEW) && permission.Contains(Constants.ActionItemId.MANAGE))
+            if (permission.Contains(Constants.ActionItemId.MANAGE))
             {
                 BtnSave.Enabled = false;
             }
