@@ -57,13 +57,13 @@ namespace Belveren.WTO.UI {
 	    #endregion Control declarations
 	    
 	    private void Page_Load(object sender, System.EventArgs e) {
+		    Authenticate();
             if (Request.QueryString["logFileName"] != null && Request.QueryString["logFileName"].Length > 0)
             {
                 DownloadCSVFile(Request.QueryString["logFileName"].ToString());
             }
 
             Server.ScriptTimeout = 3600;
-		    Authenticate();
 		    AddHTMLHeaders();
   			HideAndShowCorrespondingDivs();
 		    if (!IsPostBack) {
@@ -362,13 +362,13 @@ namespace Belveren.WTO.UI {
         {
             if (!physicalfileName.EndsWith(".log"))
             {
-                string filepath = Server.MapPath(DATA_EXPORT_FOLDER) + Path.DirectorySeparatorChar + physicalfileName;
+                string filepath = Server.MapPath(DATA_EXPORT_FOLDER) + Path.DirectorySeparatorChar + Path.GetFileName(physicalfileName);
                 string fileName = physicalfileName.Replace(CSV_EXTENSION, "");
                 SaveCSVFileForExport(filepath, fileName);
             }
             else
             {
-                DownLoadLogFile(physicalfileName);
+                DownLoadLogFile(DATA_EXPORT_FOLDER + "/" + Path.GetFileName(physicalfileName));
             }
         }
 
@@ -435,13 +435,13 @@ namespace Belveren.WTO.UI {
         protected LinkButton LnkDownload;
 
 		private void Page_Load(object sender, System.EventArgs e) {
+            Authenticate();
             if (Request.QueryString["logFileName"] != null && Request.QueryString["logFileName"].Trim().Length != 0)
             {
                 DownLoadLogFile();
             }
 
             Server.ScriptTimeout = 3600;
-            Authenticate();
 			AddHTMLHeaders();
             if (!IsPostBack)
             {                
@@ -531,21 +531,28 @@ namespace Belveren.WTO.UI {
             {
                 if (MigrationFileLocation.PostedFile != null)
                 {
+                    string filePath = null;
                     try
                     {
                         HttpPostedFile file = MigrationFileLocation.PostedFile;
                         DateTime dtNow = DateTime.Now;
                         string fileName = Path.GetFileNameWithoutExtension(file.FileName) + dtNow.Year.ToString() + dtNow.Month.ToString() + dtNow.Day.ToString() + dtNow.Hour.ToString() + dtNow.Minute.ToString() + dtNow.Second.ToString() + dtNow.Millisecond.ToString() + Path.GetExtension(file.FileName);
                         logFileName = physicalFileName + "/" + fileName + ".log";
-                        string filePath = Server.MapPath(physicalFileName) + Path.DirectorySeparatorChar + fileName;
+                        filePath = Server.MapPath(physicalFileName) + Path.DirectorySeparatorChar + fileName;
                         file.SaveAs(filePath);
                         Belveren.Helper.WTODataGenerator.DataImport importer = new Belveren.Helper.WTODataGenerator.DataImport();
                         log = importer.ProcessFile(physicalFileName + Path.DirectorySeparatorChar + fileName);
-                        File.Delete(filePath);
                     }
                     catch
                     {
                         MessageArea1.Text = gbh.GetValidationString("InvalidMigrationFile");
+                    }
+                    finally
+                    {
+                        if (filePath != null)
+                        {
+                            File.Delete(filePath);
+                        }
                     }
                 }
                 else
@@ -599,6 +606,10 @@ namespace Belveren.WTO.UI {
     {
         string logFileName = Request.QueryString["logFileName"].ToString();
         string filepath = Server.MapPath(logFileName);
+        if (!string.Equals(Path.GetDirectoryName(Path.GetFullPath(filepath)), Path.GetFullPath(Server.MapPath("DataImport")), StringComparison.OrdinalIgnoreCase))
+        {
+            Response.Redirect(Forbidden.URL());
+        }
         string strTmp = logFileName.Replace("\\", "/");
         string filename = strTmp.Split('/')[1];
         StreamReader sr = new StreamReader(filepath);
