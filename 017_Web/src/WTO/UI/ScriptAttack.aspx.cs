@@ -24,7 +24,7 @@ namespace Belveren.WTO.UI
 
 				if (Session["RequestURL"] != null && Session["RequestURL"].ToString().Length > 0)
 				{
-					this.backButton.Attributes.Add("onclick", "document.location.href ='" + Session["RequestURL"] + "';return false;");
+					this.backButton.Attributes.Add("onclick", "document.location.href ='" + System.Web.HttpUtility.JavaScriptStringEncode(Session["RequestURL"].ToString()) + "';return false;");
 					Session["RequestURL"] = string.Empty;
 				}
 				else
