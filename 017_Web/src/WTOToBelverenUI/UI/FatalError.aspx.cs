@@ -106,8 +106,8 @@ namespace Belveren.WTO.UI {
         /// <param name="e">Arguments from the event handler.</param>
         private void Page_Load(object sender, System.EventArgs e) {
             SetTextInPage();
-            if(Request.QueryString["redirectTo"] != null && Request.QueryString["redirectTo"].Length > 0) {
-                BtnBack.Attributes.Add("onclick", "document.location.href ='" + Request.QueryString["redirectTo"] +"';return false;");
+            if(Request.QueryString["redirectTo"] != null && Request.QueryString["redirectTo"].Length > 0 && UrlValidation.IsLocal(Request.QueryString["redirectTo"])) {
+                BtnBack.Attributes.Add("onclick", "document.location.href ='" + HttpUtility.JavaScriptStringEncode(Request.QueryString["redirectTo"]) +"';return false;");
             } else {
                 BtnBack.Attributes.Add("onclick","history.back(); return false;");
             }
