@@ -35,8 +35,12 @@ namespace Belveren.WTO.UI {
         protected void Application_BeginRequest(Object sender, EventArgs e){
             string[] userLanguages = Request.UserLanguages;
             if(userLanguages != null && userLanguages.Length > 0) {
-                CultureInfo cultureInfo = CultureInfo.CreateSpecificCulture(userLanguages[0]);
-                Thread.CurrentThread.CurrentCulture = cultureInfo;
+                string language = userLanguages[0].Split(';')[0].Trim();
+                try {
+                    CultureInfo cultureInfo = CultureInfo.CreateSpecificCulture(language);
+                    Thread.CurrentThread.CurrentCulture = cultureInfo;
+                } catch (ArgumentException) {
+                }
             }
         }
 
@@ -132,7 +136,8 @@ namespace Belveren.WTO.UI {
                 this.Response.Redirect(Server.UrlEncode(ScriptAttack.URL()));
                 return;
             } else {
-                    if (!ex.InnerException.GetType().Equals(typeof(FileNotFoundException))) {
+                    if (ex.InnerException != null ? !ex.InnerException.GetType().Equals(typeof(FileNotFoundException))
+                            : !(ex is HttpException && ((HttpException)ex).GetHttpCode() == 404)) {
                         this.Response.Redirect(this.Request.UrlReferrer != null ? FatalError.URL(this.Request.UrlReferrer.AbsolutePath) : FatalError.URL());
                     }
             }
