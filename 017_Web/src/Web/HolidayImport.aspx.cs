@@ -36,13 +36,13 @@ namespace Belveren.WTO.UI {
 
         private void Page_Load(object sender, EventArgs e) {
 
+            Authenticate();
+
             if (Request.QueryString["logFileName"] != null &&
                 Request.QueryString["logFileName"].Trim().Length != 0) {
                 DownLoadLogFile();
             }
             Server.ScriptTimeout = 3600;
-
-            Authenticate();
 
             AddHTMLHeaders();
 
@@ -160,6 +160,9 @@ namespace Belveren.WTO.UI {
 
             string sFile = Request.QueryString["logFileName"].ToString();
             string sLogFilePath = System.AppDomain.CurrentDomain.BaseDirectory + sFile;
+            if (!string.Equals(Path.GetDirectoryName(Path.GetFullPath(sLogFilePath)), Path.GetFullPath(Server.MapPath("DataImport")), StringComparison.OrdinalIgnoreCase)) {
+                Response.Redirect(Forbidden.URL());
+            }
             string sLogfN = sFile.Replace("\\","/");
             string fileName = sLogfN.Split('/')[1];
             StreamReader srLogFileData = new StreamReader(sLogFilePath);
