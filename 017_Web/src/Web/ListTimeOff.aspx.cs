@@ -282,6 +282,10 @@ namespace Belveren.WTO.UI
             Employee employee = EmployeeRepository.FindById(userId);
             string reportingUserId = employee.ReportingTo;
             employee = EmployeeRepository.FindById(reportingUserId);
+            if (employee == null)
+            {
+                return string.Empty;
+            }
             User user = UserRepository.FindById(employee.SecurityUserId);
             return GetDisplayName(user.UserName);
         }
