@@ -252,7 +252,7 @@ namespace Belveren.WTO.UI
             Session["Permissions"] = actionStrings;
             string redirectPage = Request["ReturnUrl"];
 
-            if(redirectPage == null)
+            if(redirectPage == null || !UrlValidation.IsLocal(redirectPage))
                 redirectPage = Redirect.URL();
             if(userName.Equals("root"))
                 redirectPage = UserListPage.URL();
