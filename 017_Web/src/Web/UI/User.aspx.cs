@@ -517,7 +517,9 @@ namespace Belveren.WTO.UI
                 
             }
 
-            DdlHolidayCalendar.Items.FindByValue(employee.HolidayCalendarId).Selected = true;
+            ListItem holidayCalendarItem = DdlHolidayCalendar.Items.FindByValue(employee.HolidayCalendarId);
+            if (holidayCalendarItem != null)
+                holidayCalendarItem.Selected = true;
 
             projectStartDate.SelectedDate = employee.JoiningDate;
 
@@ -672,6 +674,12 @@ namespace Belveren.WTO.UI
         private bool IsSaved()
         {
             GlobalizationHelper globalizationHelper = GetGlobalizationHelper();
+            ArrayList forbiddenActions = GetForbiddenActions(Constants.ActionId.Employee);
+            if (forbiddenActions.Contains(EditingUser() ? Constants.ActionItemId.EDIT_EMPLOYEE : Constants.ActionItemId.CREATE_EMPLOYEE))
+            {
+                Response.Redirect(Forbidden.URL());
+                return false;
+            }
             StringBuilder errorMessages = new StringBuilder();
             User user = null;
             if (this.ViewState["IdToSave"] == null)
@@ -1992,7 +2000,7 @@ namespace Belveren.WTO.UI
             ArrayList employeeTimeOffTypeList = new ArrayList();
             string exceptionTypeId = string.Empty;
             DateTime dateToCheck = DateTime.MinValue;
-            EmployeeTimeOffType[] timeOffToCheckForAssignment = null;
+            EmployeeTimeOffType[] timeOffToCheckForAssignment = new EmployeeTimeOffType[0];
             if (Session["EmployeeTOTs"] != null)
             {
                 timeOffToCheckForAssignment = (EmployeeTimeOffType[])Session["EmployeeTOTs"];
