@@ -476,6 +476,8 @@ namespace Belveren.WTO.UI
             employee = EmployeeRepository.FindById(userId);
             string reportingTo = employee.ReportingTo;
             employee = EmployeeRepository.FindById(reportingTo);
+            if (employee == null)
+                return string.Empty;
             user = UserRepository.FindById(employee.SecurityUserId);
             return GetDisplayName(user.UserName);
         }
