@@ -39,12 +39,12 @@ namespace Belveren.WTO.UI
 
         private void Page_Load(object sender, System.EventArgs e)
         {
+            Authenticate();
             if (Request.QueryString["logFileName"] != null && Request.QueryString["logFileName"].Trim().Length != 0)
             {
                 DownLoadLogFile();
             }
             Server.ScriptTimeout = 3600;
-            Authenticate();
             AddHTMLHeaders();
 
             if (!IsPostBack)
@@ -259,6 +259,11 @@ namespace Belveren.WTO.UI
         {
             string relativeFileName = Request.QueryString["logFileName"].ToString();
             string fileName = AppDomain.CurrentDomain.BaseDirectory + relativeFileName;
+            string allowedDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataImport")) + Path.DirectorySeparatorChar;
+            if (!Path.GetFullPath(fileName).StartsWith(allowedDir, StringComparison.OrdinalIgnoreCase))
+            {
+                return;
+            }
 
             string relativePath = relativeFileName.Replace("\\", "/");
             string oFileName = relativePath.Split('/')[1];
