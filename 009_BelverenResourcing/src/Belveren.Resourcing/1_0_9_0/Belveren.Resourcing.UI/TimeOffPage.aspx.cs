@@ -99,7 +99,7 @@ namespace Belveren.Resourcing.UI {
 
 			//Display a message if one is found.
 			if( MsgToDisplay() != null ) {
-				Message1.Text = MsgToDisplay();
+				Message1.Text = HttpUtility.HtmlEncode(MsgToDisplay());
 				Message1.Content = MessageArea.MessageType.Information;
 			}
 

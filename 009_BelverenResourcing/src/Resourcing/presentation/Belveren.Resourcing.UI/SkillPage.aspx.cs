@@ -101,7 +101,7 @@ namespace Belveren.Resourcing.UI
 
 			if(MsgToDisplay() != null)
 			{
-				Message1.Text = MsgToDisplay();
+				Message1.Text = HttpUtility.HtmlEncode(MsgToDisplay());
 				Message1.Content = MessageArea.MessageType.Information;
 			}	
 
