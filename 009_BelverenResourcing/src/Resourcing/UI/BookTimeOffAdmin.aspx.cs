@@ -144,10 +144,14 @@ namespace Belveren.Resourcing.UI
 					availableResources.DataValueField = "ResourceId";
 
 					Resource resource = ResourceRepository.FindById(resourceId);
+					if (resource == null)
+						Response.Redirect(BookTimeOffAdminListPage.URL());
 					availableResources.Items.Add(new ListItem(resource.FullName, resource.Identity.ToString()));
 					
 					string timeOffId = Request.QueryString["timeOffId"];
 					TimeOffBooking timeOffBooking = resource.GetTimeOffBooking(new DomainIdentity(timeOffId));
+					if (timeOffBooking == null)
+						Response.Redirect(BookTimeOffAdminListPage.URL());
 					startDate.calendar.SelectedDate = timeOffBooking.StartTime;
 					endDate.calendar.SelectedDate = timeOffBooking.EndTime;
 					ViewState["timeOffBookingId"] = timeOffBooking.Identity.ToString();

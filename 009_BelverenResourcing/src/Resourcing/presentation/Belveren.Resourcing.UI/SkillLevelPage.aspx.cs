@@ -106,7 +106,8 @@ namespace Belveren.Resourcing.UI
 				if(id != null)
 				{
 					skillLevel = SkillLevelRepository.FindById(new DomainIdentity(id));
-					txtLevelName.Text = skillLevel.Name;
+					if(skillLevel != null)
+						txtLevelName.Text = skillLevel.Name;
 				}
 			}
 			this.DataBind();

@@ -110,8 +110,9 @@ namespace Belveren.Resourcing.UI
 			if (!this.Page.IsPostBack)
 			{
 				if(id != null)
-				{
 					skill = SkillRepository.FindById(new DomainIdentity(id));
+				if(skill != null)
+				{
 					txtSkillName.Text = skill.Name;
 					SetSkillLevelDataSource(skill.SkillLevels);
 				}
