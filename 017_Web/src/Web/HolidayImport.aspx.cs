@@ -192,6 +192,7 @@ namespace Belveren.WTO.UI {
             try {
 
                 if ((MigrationFileLocation.PostedFile != null)) {
+                    string localPath = null;
                     try {
 
                         HttpPostedFile file = MigrationFileLocation.PostedFile;
@@ -209,18 +210,21 @@ namespace Belveren.WTO.UI {
                                         + today.Millisecond.ToString()
                                         + System.IO.Path.GetExtension(file.FileName);
                         logFileName = dirPath + "/" + newFileName;
-                        string localPath = Server.MapPath(dirPath) + Path.DirectorySeparatorChar + newFileName;
+                        localPath = Server.MapPath(dirPath) + Path.DirectorySeparatorChar + newFileName;
                         file.SaveAs(localPath);
 
                         ImportBase importBase = new ImportBase();
 
                         importBase.UserID = this.GetIdFromUserName();
                         log = importBase.ProcessFile(localPath, Constants.ImportType.Migration, logFileName);
-
-                        System.IO.File.Delete(localPath);
                     }
                     catch {
                         MessageArea1.Text = gbh.GetValidationString("InvalidMigrationFile");
+                    }
+                    finally {
+                        if (localPath != null) {
+                            System.IO.File.Delete(localPath);
+                        }
                     }
 
                 }

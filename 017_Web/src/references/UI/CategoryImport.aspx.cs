@@ -162,6 +162,7 @@ namespace Belveren.WTO.UI
             {
                 if (this.MigrationFileLocation.PostedFile != null)
                 {
+                    string fileNamePath = null;
                     try
                     {
                         HttpPostedFile file = MigrationFileLocation.PostedFile;
@@ -179,18 +180,24 @@ namespace Belveren.WTO.UI
                                             Path.GetExtension(file.FileName);
 
                         this.logFileName = dataImportPath + "/" + fileName;
-                        string fileNamePath = Server.MapPath(dataImportPath) + Path.DirectorySeparatorChar + fileName;
+                        fileNamePath = Server.MapPath(dataImportPath) + Path.DirectorySeparatorChar + fileName;
 
                         file.SaveAs(fileNamePath);
 
                         ImportBase importBase = new ImportBase();
                         importBase.UserID = GetIdFromUserName();
                         dataLog = importBase.ProcessFile(fileNamePath, Constants.ImportType.Category, this.logFileName);
-                        File.Delete(fileNamePath);
                     }
                     catch
                     {
                         this.MessageArea1.Text = gbh.GetValidationString("InvalidMigrationFile");
+                    }
+                    finally
+                    {
+                        if (fileNamePath != null)
+                        {
+                            File.Delete(fileNamePath);
+                        }
                     }
 
                 }
