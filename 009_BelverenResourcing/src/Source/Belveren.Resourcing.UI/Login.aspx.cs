@@ -154,7 +154,7 @@ namespace Belveren.Resourcing.UI
             
             // Decide page to redirect to
             string returnUrl = Request["ReturnUrl"];
-            if (returnUrl == null)
+            if (returnUrl == null || !UrlValidation.IsLocal(returnUrl))
             {
                 returnUrl = WelcomePage.URL();
             }
