@@ -113,6 +113,8 @@ namespace Belveren.WTO.UI.Helper
 					// Set it here coz the supervisor can approve, delegate timeoff actions 
 					// for other employees .
 					approver = GetSupervisor();
+					if(approver == null)
+						break;
 					//Approver name
 					toEmployeeId = approver.Identity.ToString();	
 				
