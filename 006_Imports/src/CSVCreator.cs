@@ -51,7 +51,7 @@ namespace Belveren.Helper.WTODataGenerator
                 {
                     if (isFirst) { isFirst = false; CSVFileContent.Append("\r\n"); }
                     else CSVFileContent.Append(CSV_DELIMITER);
-                    CSVFileContent.Append(value);
+                    CSVFileContent.Append(value.IndexOf(',') >= 0 ? "\"" + value + "\"" : value);
                 }
             }
             CreateFile(CSVFileContent.ToString());

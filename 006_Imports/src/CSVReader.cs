@@ -37,12 +37,12 @@ namespace Belveren.Helper.WTODataGenerator
         {
             using (DataTable dataTable = new DataTable())
             {
-                TextReader textRead;
                 string csvData;
                 string[] arrayValue;
                 try
                 {
-                    textRead = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + folderName + "/" + fileName);
+                    using (TextReader textRead = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + folderName + "/" + fileName))
+                    {
                     csvData = textRead.ReadLine();
                     arrayValue = GetValues(csvData);
 
@@ -67,7 +67,7 @@ namespace Belveren.Helper.WTODataGenerator
                         }
                     }
                     textRead.Close();                   
-                        
+                    }
                 }
                 catch (Exception ex)
                 {
