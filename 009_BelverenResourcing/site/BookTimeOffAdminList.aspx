@@ -21,8 +21,8 @@
     <asp:Repeater id="timeOffBookingsList" runat="server">
       <ItemTemplate>
         <tr>
-          <td><%# DataBinder.Eval(Container.DataItem, "ResourceName") %><asp:Literal id="hiddenResourceId" runat="server" Visible="false" Text='<%# DataBinder.Eval(Container.DataItem, "ResourceId") %>' /></td>
-          <td><%# DataBinder.Eval(Container.DataItem, "TimeOffName") %></td>
+          <td><%# Server.HtmlEncode((string)DataBinder.Eval(Container.DataItem, "ResourceName")) %><asp:Literal id="hiddenResourceId" runat="server" Visible="false" Text='<%# DataBinder.Eval(Container.DataItem, "ResourceId") %>' /></td>
+          <td><%# Server.HtmlEncode((string)DataBinder.Eval(Container.DataItem, "TimeOffName")) %></td>
           <td><%# DataBinder.Eval(Container.DataItem, "StartDate") %></td>
           <td><%# DataBinder.Eval(Container.DataItem, "EndDate") %></td>
           <td>

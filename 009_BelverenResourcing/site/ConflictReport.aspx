@@ -11,7 +11,7 @@
   <uc:TopCap id="TopCap1" runat="server" />
   <asp:Repeater id="rptResources" runat="server">
     <ItemTemplate>
-      <h4><%# DataBinder.Eval(Container.DataItem, "ResourceName") %></h4>
+      <h4><%# Server.HtmlEncode((string)DataBinder.Eval(Container.DataItem, "ResourceName")) %></h4>
       <table>
         <caption><asp:Literal id="litConflict" runat="server" /></caption>
         <tr>
@@ -23,7 +23,7 @@
         <asp:Repeater id="rptConflicts" runat="server">
           <ItemTemplate>
             <tr>
-              <td><%# DataBinder.Eval(Container.DataItem, "ProjectName") %></td>
+              <td><%# Server.HtmlEncode((string)DataBinder.Eval(Container.DataItem, "ProjectName")) %></td>
               <td><%# DataBinder.Eval(Container.DataItem, "StartDate", "{0:d}") %></td>
               <td><%# DataBinder.Eval(Container.DataItem, "EndDate", "{0:d}") %></td>
               <td><%# DataBinder.Eval(Container.DataItem, "Allocation") %></td>

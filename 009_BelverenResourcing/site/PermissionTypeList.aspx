@@ -18,7 +18,7 @@
       <ItemTemplate>
         <tr>
           <td><asp:HyperLink id="nameLink" runat="server" /></td>
-          <td><%# DataBinder.Eval(Container.DataItem, "Description") %></td>
+          <td><%# Server.HtmlEncode((string)DataBinder.Eval(Container.DataItem, "Description")) %></td>
           <td>
             <ri:RiButton id="editButton" runat="server" CommandName="edit" ImageUrl="images/button_edit_off.gif" ImageUrlDisabled="images/button_edit_disabled.gif" AlternateText="Edit" />
             <ri:RiButton id="deleteButton" runat="server" CommandName="delete" ImageUrl="images/button_delete_off.gif" ImageUrlDisabled="images/button_delete_disabled.gif" AlternateText="Delete" ConfirmMessage="Delete this permission type?" />

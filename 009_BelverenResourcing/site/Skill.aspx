@@ -50,7 +50,7 @@
     <asp:Repeater id="rptSkillLevels" runat="server">
       <ItemTemplate>
         <tr>
-          <td><%# DataBinder.Eval(Container.DataItem, "Name") %></td>
+          <td><%# Server.HtmlEncode((string)DataBinder.Eval(Container.DataItem, "Name")) %></td>
           <td><rc:DataImageButton id="deleteButton" runat="server" CommandName="delete" CausesValidation="false" ImageUrl="images/button_delete_off.gif" AlternateText="Delete" /></td>
         </tr>
       </ItemTemplate>

@@ -19,7 +19,7 @@
     <asp:Repeater id="timeOffBookingsList" runat="server">
       <ItemTemplate>
         <tr>
-          <td><%# DataBinder.Eval(Container.DataItem, "TimeOffName") %></td>
+          <td><%# Server.HtmlEncode((string)DataBinder.Eval(Container.DataItem, "TimeOffName")) %></td>
           <td><%# DataBinder.Eval(Container.DataItem, "StartDate") %></td>
           <td><%# DataBinder.Eval(Container.DataItem, "EndDate") %></td>
           <td>

@@ -42,7 +42,7 @@
   <table>
     <asp:Repeater id="permissionTypeList" runat="server" OnItemDataBound="repeater_ItemDataBound">
       <ItemTemplate>
-        <tr><td><asp:CheckBox id="chkbxPermissionType" runat="server" Text='<%# DataBinder.Eval(Container.DataItem, "Name") %>' /></td></tr>
+        <tr><td><asp:CheckBox id="chkbxPermissionType" runat="server" Text='<%# Server.HtmlEncode((string)DataBinder.Eval(Container.DataItem, "Name")) %>' /></td></tr>
       </ItemTemplate>
     </asp:Repeater>
   </table>

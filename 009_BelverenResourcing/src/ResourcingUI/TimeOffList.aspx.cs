@@ -213,7 +213,7 @@ namespace Belveren.Resourcing.UI
 				editButton.DataItem = listRecord.Id;
 				deleteButton.DataItem = listRecord.Id;
 				
-				timeOffHyperlink.Text = listRecord.Name;
+				timeOffHyperlink.Text = Server.HtmlEncode(listRecord.Name);
 			}
 			else if( e.Item.ItemType == ListItemType.Footer )
 			{

@@ -540,7 +540,7 @@ namespace Belveren.Resourcing.UI
         lblCapabilityId.Text = capability.Identity.ToString();
         lblSkillId.Text = capability.Skill.Identity.ToString();
         lblSkillLevelId.Text = capability.SkillLevel.Identity.ToString();
-        lblSkillName.Text = capability.Skill.Name;
+        lblSkillName.Text = HttpUtility.HtmlEncode(capability.Skill.Name);
 
         DataImageButton DeleteButton = (DataImageButton)e.Item.FindControl("btnDelete");
         DeleteButton.DataItem = (e.Item.ItemIndex).ToString();

@@ -67,7 +67,7 @@ namespace Belveren.Resourcing.UI
 				Resource resource = ResourceRepository.FindById(user.ResourceId);
 
 				litReportDate.Text=System.DateTime.Now.ToLongDateString();
-				litReportRunByUser.Text=resource.FullName;
+				litReportRunByUser.Text=HttpUtility.HtmlEncode(resource.FullName);
 				Resource[] resources=ResourceRepository.FindAll();
 				rptResources.DataSource=resources;
 				this.DataBind();

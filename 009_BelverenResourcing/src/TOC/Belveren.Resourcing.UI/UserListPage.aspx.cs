@@ -241,11 +241,11 @@ namespace Belveren.Resourcing.UI
 				deleteButton.DataItem = resource.UserIdString;				
 
 				// assign the page text
-				firstNameLink.Text		= resource.FirstName;
-				lastNameLink.Text = resource.LastName;
+				firstNameLink.Text		= Server.HtmlEncode(resource.FirstName);
+				lastNameLink.Text = Server.HtmlEncode(resource.LastName);
 				
 				HyperLink emailLink		= (HyperLink) e.Item.FindControl("emailHyperlink");
-				emailLink.Text			= resource.Email;
+				emailLink.Text			= Server.HtmlEncode(resource.Email);
 				emailLink.NavigateUrl	= "mailto:" + resource.Email;
 
 				//Check for Bookable

@@ -160,7 +160,7 @@ namespace Belveren.Resourcing.UI
 			{
 				if(skillLevel != null) 
 				{
-					strSkillLevels += skillLevel.Name + ", ";
+					strSkillLevels += Server.HtmlEncode(skillLevel.Name) + ", ";
 				}
 			}
 
@@ -246,7 +246,7 @@ namespace Belveren.Resourcing.UI
 					hlName.NavigateUrl = SkillPage.URL(skill.Identity.ToString());
 				}  
 
-				hlName.Text = skill.Name;
+				hlName.Text = Server.HtmlEncode(skill.Name);
 				btnDelete.DataItem = skill.Identity.ToString();
 				btnEdit.DataItem = skill.Identity.ToString();
 			}

@@ -801,7 +801,7 @@ namespace Belveren.Resourcing.UI.GUIHelper.Calendar
                 string urlId = calendarRow.GenerateUniqueIdForCalendarRowHeaderLink(table.Rows.Count);
 
                 SecurityHyperLink headerLink = new SecurityHyperLink(RowHeadersAreLinks && CalendarViewPopupMode == false,
-					urlId, pageUrl, Color.Black, fontSize, true, fontName, calendarRow.RowHeader);
+					urlId, pageUrl, Color.Black, fontSize, true, fontName, System.Web.HttpUtility.HtmlEncode(calendarRow.RowHeader));
                 nameCell.Controls.Add(headerLink);
                 nameCell.ColumnSpan = 2;
             }
@@ -817,8 +817,8 @@ namespace Belveren.Resourcing.UI.GUIHelper.Calendar
 
             contentCell.ToolTip = displayString;
 
-            displayString = ViewHelper.TruncateString(displayString, 
-                Math.Max(length*(ExpanderColumnWidth/NumSections) - 2, 2));
+            displayString = System.Web.HttpUtility.HtmlEncode(ViewHelper.TruncateString(displayString, 
+                Math.Max(length*(ExpanderColumnWidth/NumSections) - 2, 2)));
 
             CalendarCell currentCell = calendarRow[col];
 

@@ -126,7 +126,7 @@ namespace Belveren.Resourcing.UI {
 			}
 			
 			if (MsgToDisplay() != null) {
-				this.MessageArea1.Text = MsgToDisplay();
+				this.MessageArea1.Text = Server.HtmlEncode(MsgToDisplay());
 				this.MessageArea1.Content = MessageArea.MessageType.Information;
 			}
 
@@ -307,7 +307,7 @@ namespace Belveren.Resourcing.UI {
 				lblresource.Text = assignment.Identity.ToString();
                 
                 Label lblResourceName = (Label)e.Item.FindControl("lblResourceName");
-                lblResourceName.Text = assignment.Resource.FullName;
+                lblResourceName.Text = Server.HtmlEncode(assignment.Resource.FullName);
 
 				Label lblResId = (Label) e.Item.FindControl("lblResourceId");
 				lblResId.Text = assignment.Resource.Identity.ToString();
@@ -349,7 +349,7 @@ namespace Belveren.Resourcing.UI {
 				lblPlacehold.Text = assignment.Identity.ToString();
                 
 				Label lblPlacholderName = (Label) e.Item.FindControl("lblPlaceholderName");
-				lblPlacholderName.Text = assignment.Name;
+				lblPlacholderName.Text = Server.HtmlEncode(assignment.Name);
 
 				DataImageButton btnDeletePlaceholder = (DataImageButton) e.Item.FindControl("btnDeletePlaceholder");
 				btnDeletePlaceholder.DataItem = assignment.Identity.ToString();
@@ -503,7 +503,7 @@ namespace Belveren.Resourcing.UI {
 				else {
 					assignment = new ResourcePlaceholder(repeaterAssignmentId, project);
 					Label placeholderName = (Label) i.FindControl("lblPlaceHolderName");
-					assignment.Name = placeholderName.Text;
+					assignment.Name = Server.HtmlDecode(placeholderName.Text);
 					project.AssignPlaceholder(assignment);
 				}
 				
