@@ -154,7 +154,7 @@
     <asp:DataGrid id="dgrApproverDetails" runat="server" AutoGenerateColumns="false" ShowHeader="false">
       <Columns>
         <asp:TemplateColumn>
-          <ItemTemplate><%# GetEmployeeNameFromId(Convert.ToString(DataBinder.Eval(Container.DataItem, "CurrentHandlerId"))) %></ItemTemplate>
+          <ItemTemplate><%# Server.HtmlEncode(GetEmployeeNameFromId(Convert.ToString(DataBinder.Eval(Container.DataItem, "CurrentHandlerId")))) %></ItemTemplate>
         </asp:TemplateColumn>
         <asp:BoundColumn DataField="Status" />
         <asp:BoundColumn DataField="HandledDate" />

@@ -27,7 +27,7 @@
             <tr>
               <td><asp:HyperLink id="firstNameHyperlink" runat="server" /></td>
               <td><asp:HyperLink id="lastNameHyperlink" runat="server" /></td>
-              <td><%# DataBinder.Eval(Container.DataItem, "UserName") %></td>
+              <td><%# Server.HtmlEncode((string)DataBinder.Eval(Container.DataItem, "UserName")) %></td>
               <td><asp:HyperLink id="emailHyperlink" runat="server" /></td>
               <td><%# DataBinder.Eval(Container.DataItem, "EmployeeId") %></td>
               <td><asp:Label id="LblEnabled" runat="server" /></td>

@@ -364,7 +364,7 @@ namespace Belveren.WTO.UI
                 path = path + "&requestedFrom=" + ((int)Constants.AccrualRequestedFrom.PendingApprovalPageCalledFromUI).ToString();
                 imgbtnEdit.Attributes.Add("onclick", "return openWindow('" + path + "',800,525,'yes','yes')");
                 hplEmpName.Attributes.Add("href", "javascript:openWindowForTORS('" + path + "',800,525,'yes','yes')");
-                hplEmpName.Text = GetDisplayName(timeoffRequest.User.UserName);
+                hplEmpName.Text = Server.HtmlEncode(GetDisplayName(timeoffRequest.User.UserName));
 
                 if (exceptionType.Enabled)
                 {
@@ -580,7 +580,7 @@ namespace Belveren.WTO.UI
                 if (!grantorId.Equals(currentUserIdentity) && thisTimeoff.EnteredForId.Equals(currentUserIdentity))
                 {
                     GlobalizationHelper globalizationHelper = GetGlobalizationHelper();
-                    msgError.Text = string.Format(globalizationHelper.GetValidationString("NoSelfApproval"), approverName);
+                    msgError.Text = string.Format(globalizationHelper.GetValidationString("NoSelfApproval"), Server.HtmlEncode(approverName));
                     return;
                 }
 
@@ -723,11 +723,11 @@ namespace Belveren.WTO.UI
 
                 if (emp.Enabled)
                 {
-                    LblEmployeeName.Text = GetDisplayName(timeoffRequest.User.UserName);
+                    LblEmployeeName.Text = Server.HtmlEncode(GetDisplayName(timeoffRequest.User.UserName));
                 }
                 else
                 {
-                    LblEmployeeName.Text = GetDisplayName(timeoffRequest.User.UserName) + DisabledText;
+                    LblEmployeeName.Text = Server.HtmlEncode(GetDisplayName(timeoffRequest.User.UserName)) + DisabledText;
                     LblEmployeeName.CssClass = "DisabledText";
                 }
                 SetTimeOffTypeText(LblTimeoffType, timeoffRequest);

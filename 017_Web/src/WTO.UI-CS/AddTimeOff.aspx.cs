@@ -1614,7 +1614,7 @@ namespace Belveren.WTO.UI
                 DivStartDayHours.Style["visibility"] = "hidden";
                 HdStartDayHoursStatus.Value = false.ToString();
             }
-            LblOnceSaved.Text = IsEnabledEmployee(timeOff.EnteredById) ? GetDisplayName(timeOff.User.UserName) : GetDisplayName(timeOff.User.UserName) + DisabledText;
+            LblOnceSaved.Text = IsEnabledEmployee(timeOff.EnteredById) ? Server.HtmlEncode(GetDisplayName(timeOff.User.UserName)) : Server.HtmlEncode(GetDisplayName(timeOff.User.UserName)) + DisabledText;
             LblOnceSaved.Visible = true;
             DdlEmployeeName.Visible = false;
             ListItem item2 = DdlTimeOffType.Items.FindByValue(TimeOffRequest.TimeoffTypeId);
@@ -1772,7 +1772,7 @@ namespace Belveren.WTO.UI
                 LblEndDayDuration.Visible = false;
             }
 
-            LblEmployeeNameValue.Text = IsEnabledEmployee(timeOff.EnteredForId) ? GetDisplayName(timeOff.User.UserName) : (GetDisplayName(timeOff.User.UserName) + DisabledText);
+            LblEmployeeNameValue.Text = IsEnabledEmployee(timeOff.EnteredForId) ? Server.HtmlEncode(GetDisplayName(timeOff.User.UserName)) : (Server.HtmlEncode(GetDisplayName(timeOff.User.UserName)) + DisabledText);
             LblEndDateValue.Text = timeOff.EndDate.ToString(UserDateFormat, DateTimeFormatInfo.InvariantInfo);
             LblStartDateValue.Text = timeOff.StartDate.ToString(UserDateFormat, DateTimeFormatInfo.InvariantInfo);
             timeOffTypeWithStatus.Append(GetTimeOffNameFromId(timeOff.TimeoffTypeId));

@@ -497,7 +497,7 @@ namespace Belveren.WTO.UI
 				{
 					#region User Name Display
 					StringBuilder displayName = new StringBuilder();
-					displayName.Append(allDisplayName[timeOffItem["EmployeeUserName"].ToString()].ToString());
+					displayName.Append(Server.HtmlEncode(allDisplayName[timeOffItem["EmployeeUserName"].ToString()].ToString()));
 					if (timeOffItem["EmployeeDisabled"].ToString().Equals("Y"))
 					{
 						displayName.Append(" ");
@@ -507,7 +507,7 @@ namespace Belveren.WTO.UI
 					}
 						
 					LblEmployeeName.Text = displayName.ToString();
-					LblERReportingToDisp.Text = GetDisplayName(timeOffItem["ReportingToUserName"].ToString());
+					LblERReportingToDisp.Text = Server.HtmlEncode(GetDisplayName(timeOffItem["ReportingToUserName"].ToString()));
 					
 					timeOffCounter++;
 					#endregion

@@ -232,7 +232,7 @@ namespace Belveren.WTO.UI
                     + "',800,525,'yes','yes')");
                 
                 // Binding the values in the controls.
-                NameHyperLink.Text = GetDisplayName(timeoffRequest.User.UserName);
+                NameHyperLink.Text = Server.HtmlEncode(GetDisplayName(timeoffRequest.User.UserName));
 
                 if (exceptionType.Enabled)
                 {
@@ -257,7 +257,7 @@ namespace Belveren.WTO.UI
                 LblStartDate.Text = timeoffRequest.StartDate.ToString(UserDateFormat, DateTimeFormatInfo.InvariantInfo);
                 LblEndDate.Text = timeoffRequest.EndDate.ToString(UserDateFormat, DateTimeFormatInfo.InvariantInfo);
                 LblStatus.Text = WTOUtility.GetTORStatusForDisplay((Constants.TimeoffStatus)timeoffRequest.Status);
-                LblReportingTo.Text = GetReportingUserName(timeoffRequest.EnteredForId);
+                LblReportingTo.Text = Server.HtmlEncode(GetReportingUserName(timeoffRequest.EnteredForId));
                 LblNotes.Text = timeoffRequest.Notes.Equals(string.Empty) ? NOTES_NO : NOTES_YES;
                 LblNotes.Style.Add("cursor", "default");
                 if (LblNotes.Text.Equals(NOTES_YES))

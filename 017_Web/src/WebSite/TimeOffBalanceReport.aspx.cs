@@ -612,7 +612,7 @@ namespace Belveren.WTO.UI
                 LblDaysTaken.Text = rowView["DaysTaken"].ToString();
                 this.LblDaysRemainingDisp.Text = rowView["DaysRemaining"].ToString();
 
-                LblEmployeeName.Text = rowView["EmployeeName"].ToString();
+                LblEmployeeName.Text = Server.HtmlEncode(rowView["EmployeeName"].ToString());
 
                 if (rowView["EmployeeDisabled"].ToString().Equals("Y"))
                 {

@@ -18,7 +18,7 @@ namespace Belveren.WTO.UI.UserControls
 			User user;
 
 			user = UserRepository.FindByUserName(WTOUtility.GetUserNameWithoutDomain(System.Threading.Thread.CurrentPrincipal.Identity.Name));
-			LblFullName.Text =  user.FirstName + " " + user.LastName;
+			LblFullName.Text =  Server.HtmlEncode(user.FirstName + " " + user.LastName);
 		}
 		#endregion
 

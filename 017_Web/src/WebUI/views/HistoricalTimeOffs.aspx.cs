@@ -373,11 +373,11 @@ namespace Belveren.WTO.UI
 
                 if (IsEnabledEmployee(timeoff.EnteredForId))
                 {
-                    NameHyperlink.Text = GetDisplayName(timeoff.User.UserName);
+                    NameHyperlink.Text = Server.HtmlEncode(GetDisplayName(timeoff.User.UserName));
                 }
                 else
                 {
-                    NameHyperlink.Text = GetDisplayName(timeoff.User.UserName) + DisabledText; ;
+                    NameHyperlink.Text = Server.HtmlEncode(GetDisplayName(timeoff.User.UserName)) + DisabledText; ;
                     NameHyperlink.Style["color"] = "gray";
                 }
                 SetTimeOffTypeText(LblTimeoffType, timeoff);
@@ -385,7 +385,7 @@ namespace Belveren.WTO.UI
                 LblEndDate.Text = timeoff.EndDate.ToString(UserDateFormat, System.Globalization.DateTimeFormatInfo.InvariantInfo);
                 LblStatus.Text = WTOUtility.GetTORStatusForDisplay((Constants.TimeoffStatus)timeoff.Status);
                
-                LblReportingTo.Text = GetReportingUserName(timeoff.EnteredForId);
+                LblReportingTo.Text = Server.HtmlEncode(GetReportingUserName(timeoff.EnteredForId));
                 LblSavedDate.Text = timeoff.LastActionDate.ToString(UserDateFormat + " hh:mm:ss tt", System.Globalization.DateTimeFormatInfo.InvariantInfo);
             }
         }
@@ -834,11 +834,11 @@ namespace Belveren.WTO.UI
                 TimeoffRequest timeoff = (TimeoffRequest)e.Item.DataItem;
                 if (IsEnabledEmployee(timeoff.EnteredForId))
                 {
-                    LblEmployeeName.Text = GetDisplayName(timeoff.User.UserName);
+                    LblEmployeeName.Text = Server.HtmlEncode(GetDisplayName(timeoff.User.UserName));
                 }
                 else
                 {
-                    LblEmployeeName.Text = GetDisplayName(timeoff.User.UserName) + DisabledText;
+                    LblEmployeeName.Text = Server.HtmlEncode(GetDisplayName(timeoff.User.UserName)) + DisabledText;
                     LblEmployeeName.CssClass = "DisabledText";
                 }
                 SetTimeOffTypeText(LblTimeOffType, timeoff);

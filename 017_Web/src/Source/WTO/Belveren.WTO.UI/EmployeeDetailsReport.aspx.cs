@@ -354,8 +354,10 @@ namespace Belveren.WTO.UI
             if (IsRowAnItem(e))
             {
                 Belveren.WTO.Model.EmployeeDetails employeeDetail = (Belveren.WTO.Model.EmployeeDetails)e.Item.DataItem;
-                e.Item.Cells[0].Text = allDisplayName[employeeDetail.UserName].ToString();
-                e.Item.Cells[4].Text = GetDisplayName(employeeDetail.ReportingToUserName);
+                e.Item.Cells[0].Text = Server.HtmlEncode(allDisplayName[employeeDetail.UserName].ToString());
+                e.Item.Cells[2].Text = Server.HtmlEncode(employeeDetail.LoginName);
+                e.Item.Cells[3].Text = Server.HtmlEncode(employeeDetail.EmailID);
+                e.Item.Cells[4].Text = Server.HtmlEncode(GetDisplayName(employeeDetail.ReportingToUserName));
                 e.Item.Cells[7].Text = employeeDetail.JoiningDate.ToString(UserDateFormat, System.Globalization.DateTimeFormatInfo.InvariantInfo);
                 e.Item.Cells[8].Text = employeeDetail.UserGroups;
                 Label lbl = (Label)e.Item.FindControl("LblEmployeeType");

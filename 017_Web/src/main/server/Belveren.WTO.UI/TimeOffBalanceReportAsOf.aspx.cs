@@ -740,7 +740,7 @@ namespace Belveren.WTO.UI
 				lblHoursTaken.Text = rowTimeOffDetails["HoursTaken"].ToString();
 				LblDaysRemainingDisp.Text = rowTimeOffDetails["DaysRemaining"].ToString();
 				lblHoursRemaining.Text = rowTimeOffDetails["HoursRemaining"].ToString();
-				lblEmpName.Text = rowTimeOffDetails["EmployeeName"].ToString();
+				lblEmpName.Text = Server.HtmlEncode(rowTimeOffDetails["EmployeeName"].ToString());
 				lblLiability.Text = ReturnFormattedLiability(rowTimeOffDetails["CostPerHour"].ToString());              
                 
                 HtmlTableCell Liability=(HtmlTableCell)e.Item.FindControl("LiabilityValue");
