@@ -35,7 +35,7 @@ namespace Belveren.Tests
         }
 
         [Fact]
-        public void TheResourceListShowsTheResources_AndDeletesOne()
+        public void TheResourceListShowsTheResources_AndDeletesOne_WhosePageThenOpensEmpty()
         {
             Resource quinn = NewResource("zquinn", "Aabel", true);
             PageResponse list = host.Run("UserList.aspx", null);
@@ -45,6 +45,7 @@ namespace Belveren.Tests
             Assert.Equal("/UserList.aspx", response.Location);
             Assert.Null(UserRepository.FindByUserName("zquinn"));
             Assert.Null(ResourceRepository.FindById(quinn.IdString));
+            Assert.Null(host.Run("User.aspx?id=" + quinn.IdString, null).Error);
         }
 
         [Fact]
@@ -68,7 +69,7 @@ namespace Belveren.Tests
         }
 
         [Fact]
-        public void APermissionTypeIsAddedEditedAndDeleted_ButNotWithoutANameNorWhileUsersHaveIt()
+        public void APermissionTypeIsAddedEditedAndDeleted_ThenItsPageOpensEmpty_ButNotWithoutANameNorWhileUsersHaveIt()
         {
             string name = "Aa auditors " + Guid.NewGuid().ToString("N").Substring(0, 6);
             PageResponse response = host.Post("PermissionType.aspx", "txtName=" + name, "LOGIN=on", "VIEW_CONFLICT_REPORT=on", "submitButton");
@@ -91,6 +92,7 @@ namespace Belveren.Tests
             response = host.Post("PermissionTypeList.aspx", list, SkillPageTests.RowButton(list, name, "deleteButton"));
             Assert.Equal("/PermissionTypeList.aspx", response.Location);
             Assert.Null(PermissionTypeRepository.FindById(added.IdString));
+            Assert.Null(host.Run("PermissionType.aspx?id=" + added.IdString, null).Error);
 
             response = host.Post("PermissionType.aspx", "txtName=", "submitButton");
             Assert.Contains(new PermissionType("").Validate().AllMessagesAsString("<br>"), response.Html);

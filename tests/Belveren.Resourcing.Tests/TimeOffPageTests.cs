@@ -88,7 +88,7 @@ namespace Belveren.Tests
         }
 
         [Fact]
-        public void TheResourceDeletesABooking()
+        public void TheResourceDeletesABooking_WhosePageThenOpensEmpty()
         {
             Resource admin = ResourceRepository.FindByUserName("admin");
             TimeOffBooking booking = admin.BookTimeOff(Vacation, new DateTime(2032, 5, 3), new DateTime(2032, 5, 4));
@@ -98,6 +98,7 @@ namespace Belveren.Tests
             PageResponse response = host.Post("TimeOffBookings.aspx", list, SkillPageTests.RowButton(list, ProjectPageTests.Date(2032, 5, 3), "deleteButton"));
             Assert.Equal("/TimeOffBookings.aspx", response.Location);
             Assert.Null(ResourceRepository.FindByUserName("admin").GetTimeOffBooking(booking.Identity));
+            Assert.Null(host.Run("BookTimeOff.aspx?id=" + booking.IdString, null).Error);
         }
 
         [Fact]
