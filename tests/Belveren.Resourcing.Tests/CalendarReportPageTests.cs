@@ -33,11 +33,12 @@ namespace Belveren.Tests
         }
 
         [Fact]
-        public void TheCalendarsShowAssignmentsAndTimeOffOfTheResourcesTheyShow_AtTheChosenZoomAndLength()
+        public void TheCalendarsShowAssignmentsAndTimeOffOfTheResourcesTheyShow_AtTheChosenZoomAndLength_UpToTheEndOfTheLastDay()
         {
             Project project = NewProject("Fieldwork", new DateTime(2031, 10, 6), "admin", 100);
             Resource sally = ResourceRepository.FindByUserName("sally");
             sally.BookTimeOff(TimeOffRepository.FindAll().Single(t => t.Name == "Training"), new DateTime(2031, 10, 13), new DateTime(2031, 10, 17));
+            sally.BookTimeOff(TimeOffRepository.FindAll().Single(t => t.Name == "Vacation"), new DateTime(2031, 10, 31, 9, 0, 0), new DateTime(2031, 10, 31, 17, 0, 0));
             ResourceRepository.Save(sally);
 
             PageResponse all = host.Post("CalendarView.aspx", "calStartDate=" + Date(2031, 10, 6), "goButton");
@@ -45,6 +46,7 @@ namespace Belveren.Tests
             Assert.Contains("title=\"100% - " + project.Name + "\"", all.Html);
             Assert.Contains("title=\"Training\"", all.Html);
             Assert.DoesNotContain("February 2032", all.Html);
+            Assert.Contains("title=\"Vacation\"", host.Post("CalendarView.aspx", all, "__EVENTTARGET=radioLinkWeekDay$link").Html);
             Assert.Contains("February 2032", host.Post("CalendarView.aspx", all, "__EVENTTARGET=moreOrLess$more").Html);
 
             PageResponse mine = host.Run("CalendarView.aspx?id=loggedInUser", null);
