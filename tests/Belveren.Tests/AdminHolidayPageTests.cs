@@ -37,13 +37,17 @@ namespace Belveren.Tests
         }
 
         [Fact]
-        public void AddHolidayWithoutACalendar_ShowsTheList_AndItsCancelBackToTheCalendar()
+        public void AddHolidayWithoutACalendar_ShowsTheList_AndItsCancelBackToTheCalendar_WhoseAddWithoutItGoesToTheList()
         {
             PageHost.PageHost admin = database.SignedIn("admin", WtoDatabase.AdminPassword);
             Assert.Contains("RptHolidayCalendar", admin.Run("AddHoliday.aspx", null).Html);
-            admin.Run("HolidayCalendar.aspx?id=" + HolidayCalendarRepository.FindByName("Holidays for Canada").Identity, null);
+            string canada = "HolidayCalendar.aspx?id=" + HolidayCalendarRepository.FindByName("Holidays for Canada").Identity;
+            PageResponse calendar = admin.Run(canada, null);
             PageResponse back = BrowserForm.Click(admin, "AddHoliday.aspx", admin.Run("AddHoliday.aspx", null), "BtnCancel");
             Assert.Contains("value=\"Holidays for Canada\"", back.Html);
+
+            admin.Run("HolidayCalendarList.aspx", null);
+            Assert.Equal("/HolidayCalendarList.aspx", BrowserForm.Click(admin, canada, calendar, "BtnAdd").Location);
         }
 
         [Fact]

@@ -15,6 +15,7 @@ namespace Belveren.Tests
     public class ImportPageTests
     {
         private const string EmployeeHeader = "EntryNo,FirstName,LastName,UserName,Password,E-mail,Supervisor,EmployeeType,DateHired,PermissionType,HoursPerDay,EmployeeId,Enabled,HolidayCalendar,DaysOff,CostPerHour";
+        private const string TimeOffHeader = "TimeOffType1,AsOfDate1,InitialBalance1,InitialBalanceType1,DefaultAccrue1,AccrueOn1,AccrueValue1,DefaultReset1,ResetOn1,ResetValueType1,ResetValue1";
         internal const string CategoryHeader = "EntryNo,Category,Description,CategoryEnabled,Group1,GroupDescription1,GroupEnabled1,Employees1,ShareTimeOffInfoIn1,ShareTimeOffInfoAcross1,ShareTimeOffToGroups1";
         private readonly WtoDatabase database;
         private readonly string id = Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -62,11 +63,16 @@ namespace Belveren.Tests
         }
 
         [Fact]
-        public void AnEmployeeIsImported()
+        public void AnEmployeeIsImported_AndAgainBesideANewOneHiredAfterHisTimeOffStarted()
         {
-            PageResponse response = Import(database, "DataImport.aspx", EmployeeHeader + "\n1,Ann,Import,ann" + id + ",secret1,,admin,Full-time Salaried,01/15/2020,Time Off User,8,,Y,Holidays for United States,Sat/Sun,\n");
+            string ann = "1,Ann,Import,ann" + id + ",secret1,,admin,Full-time Salaried,01/15/2020,Time Off User,8,,Y,Holidays for United States,Sat/Sun,";
+            PageResponse response = Import(database, "DataImport.aspx", EmployeeHeader + "," + TimeOffHeader + "\n" + ann + ",Vacation,01/15/2020,5,Set To,,,,,,,\n");
             Assert.Contains("Successfully imported 1/1 employees.", response.Html);
             Assert.Equal("ann" + id, EmployeeRepository.FindByUserName("ann" + id).UserName);
+
+            string again = ann + ",,,,,,,,,,,\n";
+            response = Import(database, "DataImport.aspx", EmployeeHeader + "," + TimeOffHeader + "\n" + again + again.Replace("1,Ann,Import,ann", "2,Bob,Import,bob").Replace("01/15/2020", "01/15/2021"));
+            Assert.Contains("Successfully imported 2/2 employees.", response.Html);
         }
 
         [Fact]
@@ -76,6 +82,9 @@ namespace Belveren.Tests
             Assert.Contains("Invalid CSV column name(s) found.", response.Html);
             Assert.Contains("Expected \"E-mail\" instead of \"Supervisor\".", SiteFile(response, "DataImport/[^\"]*.log"));
             Assert.Null(UserRepository.FindByUserName("nomail" + id));
+
+            response = Import(database, "DataImport.aspx", EmployeeHeader + ",Category1,Groups1," + TimeOffHeader.Replace("ResetValue1", "ResetValu1") + "\n");
+            Assert.Contains("Expected \"ResetValue1\" instead of \"ResetValu1\".", SiteFile(response, "DataImport/[^\"]*.log"));
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace Belveren.Tests
         }
 
         [Fact]
-        public void TheStatusReport_ShowsTheRequest_WithTheDaysRemaining()
+        public void TheStatusReport_ShowsTheRequest_WithTheDaysRemaining_AndOneAroundTheReportedDay()
         {
             DateTime start = TimeOffRequestPageTests.Start.AddDays(7);
             TimeOffRequestPageTests.Submit(tom, start, start, "Status report");
@@ -42,6 +42,10 @@ namespace Belveren.Tests
             string csv = Generate("TimeOffStatusReport.aspx", new[] { "CalStartDate", "CalEndDate" }, new[] { start, start }, Constants.TimeOffStatusDisplay.Pending, "BtnCSV");
             Assert.Contains("\"Hill, Tom\",", csv);
             Assert.DoesNotContain("\"\"\"", csv);
+
+            TimeOffRequestPageTests.Submit(tom, start.AddDays(1), start.AddDays(3), "Status report around a day");
+            report = Generate("TimeOffStatusReport.aspx", new[] { "CalStartDate", "CalEndDate" }, new[] { start.AddDays(2), start.AddDays(2) }, Constants.TimeOffStatusDisplay.Pending);
+            Assert.Matches("Vacation " + TimeOffRequestPageTests.Day(start.AddDays(1)) + " " + TimeOffRequestPageTests.Day(start.AddDays(3)) + " 3 SUBMITTED ", report);
         }
 
         [Fact]

@@ -156,12 +156,22 @@ namespace Belveren.Tests
         }
 
         [Fact]
-        public void TheAdminApprovesARequestFromTheHistory()
+        public void TheAdminApprovesFromTheHistory_ARequestAroundTheFilteredDay_OfAnEmployeeWithoutASupervisor()
         {
-            Submit(database.SignedIn("sam", "password"), Start, Start, note);
-            PageHost.PageHost admin = database.SignedIn("admin", WtoDatabase.AdminPassword);
-            Process(admin, "HistoricalTimeOffs.aspx", Filter(admin, "HistoricalTimeOffs.aspx"), "RiBtnApprove");
-            Assert.Equal((int)Constants.TimeoffStatus.Approved, int.Parse(Request("status")));
+            Belveren.WTO.Model.Employee sam = EmployeeRepository.FindByUserName("sam");
+            database.Execute("UPDATE employee SET reporting_to = '' WHERE id = '" + sam.Identity + "'");
+            try
+            {
+                Submit(database.SignedIn("sam", "password"), Start.AddDays(-1), Start.AddDays(1), note);
+                PageHost.PageHost admin = database.SignedIn("admin", WtoDatabase.AdminPassword);
+                Process(admin, "HistoricalTimeOffs.aspx", Filter(admin, "HistoricalTimeOffs.aspx"), "RiBtnApprove");
+                Assert.Equal((int)Constants.TimeoffStatus.Approved, int.Parse(Request("status")));
+                Assert.Contains("Id=" + Request("id"), Filter(admin, "ListTimeOff.aspx", Constants.TimeOffStatusDisplay.Approved).Html);
+            }
+            finally
+            {
+                database.Execute("UPDATE employee SET reporting_to = '" + sam.ReportingTo + "' WHERE id = '" + sam.Identity + "'");
+            }
         }
 
         [Fact]
