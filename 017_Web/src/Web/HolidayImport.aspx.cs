@@ -36,13 +36,13 @@ namespace Belveren.WTO.UI {
 
         private void Page_Load(object sender, EventArgs e) {
 
+            Authenticate();
+
             if (Request.QueryString["logFileName"] != null &&
                 Request.QueryString["logFileName"].Trim().Length != 0) {
                 DownLoadLogFile();
             }
             Server.ScriptTimeout = 3600;
-
-            Authenticate();
 
             AddHTMLHeaders();
 
@@ -160,6 +160,9 @@ namespace Belveren.WTO.UI {
 
             string sFile = Request.QueryString["logFileName"].ToString();
             string sLogFilePath = System.AppDomain.CurrentDomain.BaseDirectory + sFile;
+            if (!string.Equals(Path.GetDirectoryName(Path.GetFullPath(sLogFilePath)), Path.GetFullPath(Server.MapPath("DataImport")), StringComparison.OrdinalIgnoreCase)) {
+                Response.Redirect(Forbidden.URL());
+            }
             string sLogfN = sFile.Replace("\\","/");
             string fileName = sLogfN.Split('/')[1];
             StreamReader srLogFileData = new StreamReader(sLogFilePath);
@@ -189,6 +192,7 @@ namespace Belveren.WTO.UI {
             try {
 
                 if ((MigrationFileLocation.PostedFile != null)) {
+                    string localPath = null;
                     try {
 
                         HttpPostedFile file = MigrationFileLocation.PostedFile;
@@ -206,18 +210,21 @@ namespace Belveren.WTO.UI {
                                         + today.Millisecond.ToString()
                                         + System.IO.Path.GetExtension(file.FileName);
                         logFileName = dirPath + "/" + newFileName;
-                        string localPath = Server.MapPath(dirPath) + Path.DirectorySeparatorChar + newFileName;
+                        localPath = Server.MapPath(dirPath) + Path.DirectorySeparatorChar + newFileName;
                         file.SaveAs(localPath);
 
                         ImportBase importBase = new ImportBase();
 
                         importBase.UserID = this.GetIdFromUserName();
                         log = importBase.ProcessFile(localPath, Constants.ImportType.Migration, logFileName);
-
-                        System.IO.File.Delete(localPath);
                     }
                     catch {
                         MessageArea1.Text = gbh.GetValidationString("InvalidMigrationFile");
+                    }
+                    finally {
+                        if (localPath != null) {
+                            System.IO.File.Delete(localPath);
+                        }
                     }
 
                 }

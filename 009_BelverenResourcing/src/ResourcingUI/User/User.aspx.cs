@@ -134,7 +134,7 @@ namespace Belveren.Resourcing.UI
 
       if (MsgToDisplay() != null)
       {
-        Message1.Text = MsgToDisplay();
+        Message1.Text = HttpUtility.HtmlEncode(MsgToDisplay());
         Message1.Content = MessageArea.MessageType.Information;
       }      
       string id = Request.Params["id"];
@@ -172,7 +172,7 @@ namespace Belveren.Resourcing.UI
           this.cancelButton.DataItem = uri.AbsoluteUri;
 
         Resource res = ResourceRepository.FindById(id);        
-        if(!InAddMode() && res.UserName == user.Identity.Name)/* if the current user is on its own details*/
+        if(!InAddMode() && res != null && res.UserName == user.Identity.Name)/* if the current user is on its own details*/
           this.txtUserName.Enabled = false;
 
         PopulatePage(res);
@@ -540,7 +540,7 @@ namespace Belveren.Resourcing.UI
         lblCapabilityId.Text = capability.Identity.ToString();
         lblSkillId.Text = capability.Skill.Identity.ToString();
         lblSkillLevelId.Text = capability.SkillLevel.Identity.ToString();
-        lblSkillName.Text = capability.Skill.Name;
+        lblSkillName.Text = HttpUtility.HtmlEncode(capability.Skill.Name);
 
         DataImageButton DeleteButton = (DataImageButton)e.Item.FindControl("btnDelete");
         DeleteButton.DataItem = (e.Item.ItemIndex).ToString();

@@ -39,12 +39,12 @@ namespace Belveren.WTO.UI
 
         private void Page_Load(object sender, System.EventArgs e)
         {
+            Authenticate();
             if (Request.QueryString["logFileName"] != null && Request.QueryString["logFileName"].Trim().Length != 0)
             {
                 DownLoadLogFile();
             }
             Server.ScriptTimeout = 3600;
-            Authenticate();
             AddHTMLHeaders();
 
             if (!IsPostBack)
@@ -162,6 +162,7 @@ namespace Belveren.WTO.UI
             {
                 if (this.MigrationFileLocation.PostedFile != null)
                 {
+                    string fileNamePath = null;
                     try
                     {
                         HttpPostedFile file = MigrationFileLocation.PostedFile;
@@ -179,18 +180,24 @@ namespace Belveren.WTO.UI
                                             Path.GetExtension(file.FileName);
 
                         this.logFileName = dataImportPath + "/" + fileName;
-                        string fileNamePath = Server.MapPath(dataImportPath) + Path.DirectorySeparatorChar + fileName;
+                        fileNamePath = Server.MapPath(dataImportPath) + Path.DirectorySeparatorChar + fileName;
 
                         file.SaveAs(fileNamePath);
 
                         ImportBase importBase = new ImportBase();
                         importBase.UserID = GetIdFromUserName();
                         dataLog = importBase.ProcessFile(fileNamePath, Constants.ImportType.Category, this.logFileName);
-                        File.Delete(fileNamePath);
                     }
                     catch
                     {
                         this.MessageArea1.Text = gbh.GetValidationString("InvalidMigrationFile");
+                    }
+                    finally
+                    {
+                        if (fileNamePath != null)
+                        {
+                            File.Delete(fileNamePath);
+                        }
                     }
 
                 }
@@ -259,6 +266,11 @@ namespace Belveren.WTO.UI
         {
             string relativeFileName = Request.QueryString["logFileName"].ToString();
             string fileName = AppDomain.CurrentDomain.BaseDirectory + relativeFileName;
+            string allowedDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataImport")) + Path.DirectorySeparatorChar;
+            if (!Path.GetFullPath(fileName).StartsWith(allowedDir, StringComparison.OrdinalIgnoreCase))
+            {
+                return;
+            }
 
             string relativePath = relativeFileName.Replace("\\", "/");
             string oFileName = relativePath.Split('/')[1];

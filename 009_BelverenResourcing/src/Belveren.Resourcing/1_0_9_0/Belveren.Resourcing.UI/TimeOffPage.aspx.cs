@@ -99,7 +99,7 @@ namespace Belveren.Resourcing.UI {
 
 			//Display a message if one is found.
 			if( MsgToDisplay() != null ) {
-				Message1.Text = MsgToDisplay();
+				Message1.Text = HttpUtility.HtmlEncode(MsgToDisplay());
 				Message1.Content = MessageArea.MessageType.Information;
 			}
 
@@ -110,8 +110,10 @@ namespace Belveren.Resourcing.UI {
 					TimeOffService svr = new TimeOffService();
 					TimeOffDTO ent = svr.GetTimeOffDTO(timeOffIdString);
 
-					timeOffId.Text = ent.Id;
-					timeOffName.Text = ent.Name;                    					   
+					if( ent != null ) {
+						timeOffId.Text = ent.Id;
+						timeOffName.Text = ent.Name;                    					   
+					}
 				}
 				DataBind();
 			}

@@ -95,7 +95,7 @@ namespace Belveren.Resourcing.UI
 
 			if(MsgToDisplay() != null)
 			{
-				Message1.Text = MsgToDisplay();
+				Message1.Text = HttpUtility.HtmlEncode(MsgToDisplay());
 				Message1.Content = MessageArea.MessageType.Information;
 			}	
 			
@@ -106,7 +106,8 @@ namespace Belveren.Resourcing.UI
 				if(id != null)
 				{
 					skillLevel = SkillLevelRepository.FindById(new DomainIdentity(id));
-					txtLevelName.Text = skillLevel.Name;
+					if(skillLevel != null)
+						txtLevelName.Text = skillLevel.Name;
 				}
 			}
 			this.DataBind();

@@ -101,7 +101,7 @@ namespace Belveren.Resourcing.UI
 
 			if(MsgToDisplay() != null)
 			{
-				Message1.Text = MsgToDisplay();
+				Message1.Text = HttpUtility.HtmlEncode(MsgToDisplay());
 				Message1.Content = MessageArea.MessageType.Information;
 			}	
 
@@ -110,8 +110,9 @@ namespace Belveren.Resourcing.UI
 			if (!this.Page.IsPostBack)
 			{
 				if(id != null)
-				{
 					skill = SkillRepository.FindById(new DomainIdentity(id));
+				if(skill != null)
+				{
 					txtSkillName.Text = skill.Name;
 					SetSkillLevelDataSource(skill.SkillLevels);
 				}
