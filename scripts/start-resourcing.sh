@@ -7,7 +7,7 @@ scripts/setup.sh
 dotnet build Belveren.sln --no-restore -nologo -clp:NoSummary -v quiet
 . scripts/settings.sh
 . scripts/host.sh
-SITE=$PWD/009_BelverenResourcing/site
-install_if_empty resourcing $SITE $RESOURCING_DB 009_BelverenResourcing/Schema/Resourcing.sql sample
+SITE=$PWD/Belveren.Resourcing.UI/site
+install_if_empty resourcing $SITE $RESOURCING_DB Belveren.Resourcing.UI/Schema/Resourcing.sql sample
 host_site resourcing $SITE $RESOURCING_PORT $RESOURCING_FASTCGI_PORT
 echo "Resourcing: http://$WEB_HOST:$RESOURCING_PORT/Login.aspx"

@@ -7,8 +7,8 @@ scripts/setup.sh
 dotnet build Belveren.sln --no-restore -nologo -clp:NoSummary -v quiet
 . scripts/settings.sh
 . scripts/host.sh
-SITE=$PWD/017_Web/site
-install_if_empty wto $SITE $WTO_DB 011_WTOModel/Schema/WTO.sql password
+SITE=$PWD/Belveren.WTO.UI/site
+install_if_empty wto $SITE $WTO_DB Belveren.WTO/Schema/WTO.sql password
 host_site wto $SITE $WTO_PORT $WTO_FASTCGI_PORT
 # Notification mails go to the mail server of the system preferences (the sample data's: localhost, port 25); a
 # small SMTP receiver there (Debian's aiosmtpd) writes each message that the site sends to mail.log.

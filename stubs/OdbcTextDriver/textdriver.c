@@ -1,8 +1,8 @@
 /*
  * Stand-in for the Microsoft Text Driver (*.txt; *.csv), the Windows ODBC
  * driver that cannot be had on this Debian/Mono machine. It is written from
- * this project's calls only: BaseCsvReader.ValidateFile (014_ImportUtility)
- * and CSVReader.ValidateFile (006_Imports) open
+ * this project's calls only: BaseCsvReader.ValidateFile (Belveren.WTO)
+ * and CSVReader.ValidateFile (Belveren.WTO) open
  *     Driver={Microsoft Text Driver (*.txt; *.csv)};Dbq=<folder>
  * through Mono's System.Data.Odbc and unixODBC, run
  *     select * from [<file>]

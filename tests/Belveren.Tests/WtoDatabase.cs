@@ -9,7 +9,7 @@ namespace Belveren.Tests
     {
         public const string AdminPassword = "password";
 
-        public WtoDatabase() : base("wto", "wto_test", "017_Web/site", "011_WTOModel/Schema/WTO.sql", AdminPassword)
+        public WtoDatabase() : base("wto", "wto_test", "Belveren.WTO.UI/site", "Belveren.WTO/Schema/WTO.sql", AdminPassword)
         {
         }
 
