@@ -962,6 +962,13 @@ namespace Belveren.WTO.UI
 			set{Session["RecordsPerPage"]=value;}
 		}
 
+		/// <summary>Whether the file lies in the site's DataImport folder, where the imports write their logs and invalid rows.</summary>
+		protected bool IsInImportFolder(string physicalPath)
+		{
+			return string.Equals(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(physicalPath)),
+				System.IO.Path.GetFullPath(Server.MapPath("DataImport")), StringComparison.OrdinalIgnoreCase);
+		}
+
 		/// <summary>
 		/// HoursPerDay
 		/// </summary>

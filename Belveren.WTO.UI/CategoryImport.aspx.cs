@@ -266,8 +266,7 @@ namespace Belveren.WTO.UI
         {
             string relativeFileName = Request.QueryString["logFileName"].ToString();
             string fileName = AppDomain.CurrentDomain.BaseDirectory + relativeFileName;
-            string allowedDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataImport")) + Path.DirectorySeparatorChar;
-            if (!Path.GetFullPath(fileName).StartsWith(allowedDir, StringComparison.OrdinalIgnoreCase))
+            if (!IsInImportFolder(fileName))
             {
                 return;
             }

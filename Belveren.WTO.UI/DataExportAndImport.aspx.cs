@@ -606,7 +606,7 @@ namespace Belveren.WTO.UI {
     {
         string logFileName = Request.QueryString["logFileName"].ToString();
         string filepath = Server.MapPath(logFileName);
-        if (!string.Equals(Path.GetDirectoryName(Path.GetFullPath(filepath)), Path.GetFullPath(Server.MapPath("DataImport")), StringComparison.OrdinalIgnoreCase))
+        if (!IsInImportFolder(filepath))
         {
             Response.Redirect(Forbidden.URL());
         }

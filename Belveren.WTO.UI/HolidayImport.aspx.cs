@@ -160,7 +160,7 @@ namespace Belveren.WTO.UI {
 
             string sFile = Request.QueryString["logFileName"].ToString();
             string sLogFilePath = System.AppDomain.CurrentDomain.BaseDirectory + sFile;
-            if (!string.Equals(Path.GetDirectoryName(Path.GetFullPath(sLogFilePath)), Path.GetFullPath(Server.MapPath("DataImport")), StringComparison.OrdinalIgnoreCase)) {
+            if (!IsInImportFolder(sLogFilePath)) {
                 Response.Redirect(Forbidden.URL());
             }
             string sLogfN = sFile.Replace("\\","/");
