@@ -517,9 +517,7 @@ namespace Belveren.WTO.UI
                 
             }
 
-            ListItem holidayCalendarItem = DdlHolidayCalendar.Items.FindByValue(employee.HolidayCalendarId);
-            if (holidayCalendarItem != null)
-                holidayCalendarItem.Selected = true;
+            DdlHolidayCalendar.Items.FindByValue(employee.HolidayCalendarId).Selected = true;
 
             projectStartDate.SelectedDate = employee.JoiningDate;
 
@@ -2000,7 +1998,7 @@ namespace Belveren.WTO.UI
             ArrayList employeeTimeOffTypeList = new ArrayList();
             string exceptionTypeId = string.Empty;
             DateTime dateToCheck = DateTime.MinValue;
-            EmployeeTimeOffType[] timeOffToCheckForAssignment = new EmployeeTimeOffType[0];
+            EmployeeTimeOffType[] timeOffToCheckForAssignment = null;
             if (Session["EmployeeTOTs"] != null)
             {
                 timeOffToCheckForAssignment = (EmployeeTimeOffType[])Session["EmployeeTOTs"];
