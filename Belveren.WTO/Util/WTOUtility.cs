@@ -51,10 +51,11 @@ namespace Belveren.WTO.Util
         {
             int totalDecimalPlaces = 3;
             bool hasExceededLimit = false;
-            int decimalPointPosition = valueToCheck.ToString("0.####################", System.Globalization.CultureInfo.InvariantCulture).IndexOf(".");            
+            string valueText = valueToCheck.ToString("0.####################", System.Globalization.CultureInfo.InvariantCulture);
+            int decimalPointPosition = valueText.IndexOf(".");            
             if (decimalPointPosition >= 0)
             {
-                string decimalPortion = valueToCheck.ToString("0.####################", System.Globalization.CultureInfo.InvariantCulture).Substring(decimalPointPosition + 1);             
+                string decimalPortion = valueText.Substring(decimalPointPosition + 1);             
                 hasExceededLimit = decimalPortion.Length > totalDecimalPlaces ? true : false;           
             }
             return hasExceededLimit;
