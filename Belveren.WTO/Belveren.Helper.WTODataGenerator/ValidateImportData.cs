@@ -122,12 +122,6 @@ namespace Belveren.Helper.WTODataGenerator
             return categoryValidation;
         }
 
-        //Get time off type indexvalue
-        static int GetTimeOffTypeIndexValue(int columnIndex, int timeOffTypeNumber)
-        {
-            return (columnIndex - (((timeOffTypeNumber - 1) * ImportDataColumnName.TimeOffTypeDetailsColumnNames.Count) + (ImportDataColumnName.FixedColumnNames.Count)));
-        }
-
         //Get category indexvalue
         static int GetCategoriesIndexValue(int columnIndex, int timeOffTypeNumber, int categoryNumber)
         {
