@@ -220,11 +220,11 @@ namespace Belveren.Helper.DatabaseMigration
 					return DbType.Decimal;
 				case OleDbType.VarNumeric:
 					return DbType.VarNumeric;
-				case OleDbType.Date:
 				case OleDbType.DBDate:
 					return DbType.Date;
 				case OleDbType.DBTime:
 					return DbType.Time;
+				case OleDbType.Date:
 				case OleDbType.DBTimeStamp:
 				case OleDbType.Filetime:
 					return DbType.DateTime;

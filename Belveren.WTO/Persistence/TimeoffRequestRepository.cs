@@ -442,7 +442,10 @@ namespace Belveren.WTO.Persistence
       Key key = new Key(true);
       key.Add("Status", (int)timeoffStatus);
       IList list = BaseRepository.Provider.RetrieveList(typeof(TimeoffRequest), key);
-      ArrayList arrayList = new ArrayList(list);
+      ArrayList arrayList = new ArrayList();
+      foreach (TimeoffRequest timeoff in list)
+        if (GetNextHandlerId(timeoff) == reportingToId)
+          arrayList.Add(timeoff);
       return (TimeoffRequest[])arrayList.ToArray(typeof(TimeoffRequest));
     }
 
